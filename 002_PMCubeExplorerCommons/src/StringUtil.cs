@@ -1,0 +1,41 @@
+using System;
+using System.Collections.Generic;
+using System.Text;
+
+namespace PMCubeExplorer.Commons
+{
+    public static class StringUtil
+    {
+        public static void FormatSet(HashSet<string> items, StringBuilder sb)
+        {
+            sb.Append("{");
+            // Despite its name, the flag means "an item has already been written". It puts commas
+            // between items only, so { a,b } is written as {a,b}.
+            var first = false;
+            foreach(var item in items)
+            {
+                if (first)
+                {
+                    sb.Append(",");
+                }
+                else
+                {
+                    first = true;
+                }
+                sb.Append(item);
+            }
+            sb.Append("}");
+            
+        }
+
+        public static string FormatPercent(double fitness, int decimalPlaces)
+        {
+            // Every comma, including a thousands separator, is turned into a dot. In cultures
+            // whose decimal separator is a comma this yields a dot decimal. Example: 0.1234 with 1
+            // place gives 12.3 %.
+            return String.Format("{0:P" + decimalPlaces + "}", fitness).Replace(",", ".");
+        }
+
+        public static string AverageSymbol { get { return "⌀"; } }
+    }
+}

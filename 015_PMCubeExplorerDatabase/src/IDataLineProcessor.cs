@@ -1,0 +1,9 @@
+using System.Data.Common;
+
+namespace PMCubeExplorer.Database
+{
+    public interface IDataLineProcessor
+    {
+        void ProcessLine(DbDataReader reader);
+    }
+}

@@ -1,0 +1,6 @@
+using System.Data.Common;
+
+namespace PMCubeExplorer.Database
+{
+    public delegate void SqlDataLineHandler(DbDataReader reader);
+}

@@ -1,0 +1,30 @@
+namespace PMCubeExplorer.Database.PostgreSql
+{
+    /// <summary>
+    /// PostgreSQLのフォーマットを行うクラスです。
+    /// </summary>
+    public class PostgreSqlFormatter : DatabaseFormatter
+    {
+        #region IDatabaseStatement メンバ
+
+        /// <summary>
+        /// 構文として指定しない場合の値を取得する
+        /// </summary>
+        public override bool IsAutoIdImplementedAsType
+        {
+            // True means the auto-increment key is written as a column type instead of an extra
+            // clause.
+            get { return true; }
+        }
+
+        /// <summary>
+        /// 構文として指定しない場合の値の型
+        /// </summary>
+        public override string AutoIdSqlCodeType()
+        {
+            // SERIAL makes an integer column whose values come from a sequence.
+            return "SERIAL";
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,23 @@
+using System;
+using System.Collections.Generic;
+
+namespace PMCubeExplorer.ETL.Adapter.BRAVOBEX
+{
+    /// <summary>
+    /// Describes one column of a delimited text source; every column starts as an unnamed string
+    /// column with no values.
+    /// </summary>
+    public class BravobexColumn
+    {
+        public String Name { get; set; }
+        public HashSet<String> Values { get; set; }
+        public Type ValueType { get; set; }
+        public BravobexColumn()
+            : base()
+        {
+            Values = new HashSet<String>();
+            ValueType = typeof(String);
+            Name = String.Empty;
+        }
+    }
+}

@@ -1,0 +1,40 @@
+namespace PMCubeExplorer.Metadata.UI.Properties {
+    
+    
+    [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.VisualStudio.Editors.SettingsDesigner.SettingsSingleFileGenerator", "11.0.0.0")]
+    internal sealed partial class Settings : global::System.Configuration.ApplicationSettingsBase {
+        
+        private static Settings defaultInstance = ((Settings)(global::System.Configuration.ApplicationSettingsBase.Synchronized(new Settings())));
+        
+        public static Settings Default {
+            get {
+                return defaultInstance;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("300")]
+        public double DimensionLevelSelectionDialogWidth {
+            get {
+                return ((double)(this["DimensionLevelSelectionDialogWidth"]));
+            }
+            set {
+                this["DimensionLevelSelectionDialogWidth"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("300")]
+        public double DimensionLevelSelectionDialogHeight {
+            get {
+                return ((double)(this["DimensionLevelSelectionDialogHeight"]));
+            }
+            set {
+                this["DimensionLevelSelectionDialogHeight"] = value;
+            }
+        }
+    }
+}

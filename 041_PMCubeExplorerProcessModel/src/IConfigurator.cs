@@ -1,0 +1,12 @@
+using PMCubeExplorer.Commons.UI.ViewModels;
+
+namespace PMCubeExplorer.ProcessModel
+{
+    public interface IConfigurator
+    {
+        /// <summary>
+        /// The settings passed to IProcessModelOperationPlugin.CreateOperation.
+        /// </summary>
+        AbstractProcessModelOperationSettings Settings { get; }
+    }
+}

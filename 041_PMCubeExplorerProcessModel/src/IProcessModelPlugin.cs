@@ -1,0 +1,21 @@
+using System;
+using System.Collections.Generic;
+using PMCubeExplorer.Commons.Plugin;
+
+namespace PMCubeExplorer.ProcessModel
+{
+    public interface IProcessModelPlugin
+        : IPlugin
+    {
+        Type ModelType { get; }
+
+        string FileExtension { get; }
+
+        string FileFilter { get; }
+
+        /// <summary>
+        /// Known types the serializer needs to read and write this plugin's models.
+        /// </summary>
+        List<Type> GetSerializationTypes();
+    }
+}

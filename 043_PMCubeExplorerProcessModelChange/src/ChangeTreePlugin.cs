@@ -1,0 +1,52 @@
+using PMCubeExplorer.Commons.Plugin;
+using PMCubeExplorer.DataSelection;
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.ComponentModel.Composition;
+
+namespace PMCubeExplorer.ProcessModel.ChangeTree
+{
+    /// <summary>
+    /// Exported through MEF so the host discovers this plugin by its IPlugin contract.
+    /// </summary>
+    [Export(typeof(IPlugin))]
+    public class ChangeTreePlugin : IProcessModelPlugin, IPlugin
+    {
+        public string Name
+        {
+            get { return "Change Tree"; }
+        }
+
+        public Type ModelType
+        {
+            get { return typeof(ChangeTree); }
+        }
+
+        public string FileExtension
+        {
+            get { return ".ct"; }
+        }
+
+        /// <summary>
+        /// File-dialog filter in "description|pattern" form; the pattern must agree with
+        /// FileExtension.
+        /// </summary>
+        public string FileFilter
+        {
+            get { return "Change tree (*.ct)|*.ct"; }
+        }
+
+        /// <summary>
+        /// Types handed to the serializer; a new list is returned per call, holding only
+        /// ChangeTree.
+        /// </summary>
+        public List<Type> GetSerializationTypes()
+        {
+            var types = new List<Type>();
+            types.Add(typeof(ChangeTree));
+            
+            return types;
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace PMCubeExplorer.ProcessModel.ProcessTree
+{
+    public interface IProcessTreeNodeVisitor
+    {
+        void Visit(IProcessTreeNode node);
+    }
+}
