@@ -1,5 +1,3 @@
-using System.ComponentModel;
-
 namespace PMCubeExplorer.Commons.Enumerations
 {
     /// <summary>

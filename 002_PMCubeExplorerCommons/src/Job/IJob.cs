@@ -1,5 +1,4 @@
 using PMCubeExplorer.Commons.Job;
-using PMCubeExplorer.Commons.Model;
 using System;
 using System.Linq;
 using System.Threading;
