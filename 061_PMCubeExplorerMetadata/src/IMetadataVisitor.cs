@@ -1,0 +1,7 @@
+namespace PMCubeExplorer.Metadata
+{
+    public interface IMetadataVisitor
+    {
+        void Visit(AbstractMetadataElement elem);
+    }
+}
