@@ -103,8 +103,8 @@ namespace PMCubeExplorer.Commons
 		}
 
 		/// <summary>
-		/// Equal-width bounds measured from zero, not from min: min 10s, max 30s and 4 buckets give
-		/// 5s, 10s, 15s, 30s. Empty or all-equal values return no bounds.
+		/// Equal-width bounds from min to max: min 10s, max 30s and 4 buckets give 15s, 20s, 25s,
+		/// 30s. Empty or all-equal values return no bounds.
 		/// </summary>
 		public static  List<TimeSpan> CalculateUpperBounds(int buckets, IEnumerable<TimeSpan> values)
 		{
@@ -115,14 +115,14 @@ namespace PMCubeExplorer.Commons
                 var max = values.Max();
                 var min = values.Min();
                 var diff = max - min;
-                    //lower bound is always zero and is not in upperBounds
+                    //lower bound is min and is not in upperBounds
                 if (max > min)
                 {
                     for (var i = 1; i < buckets; i++)
                     {
                         // Casting i to double keeps i / buckets from being truncated to zero by
                         // integer division.
-                        upperBounds.Add(new TimeSpan((long)(diff.Ticks * (double)i / buckets)));
+                        upperBounds.Add(min + new TimeSpan((long)(diff.Ticks * (double)i / buckets)));
                     }
                     //last bin contains all values greater than second largest value
                     //But it is also upper Bound for other values of value > second largest value

@@ -40,9 +40,12 @@ namespace PMCubeExplorer.Commons
             SelectButton.IsEnabled = SelectionBox.SelectedItem != null;
         }
 
+        /// <summary>
+        /// Null unless the user chose Select, so a cancelled choice is never applied.
+        /// </summary>
         public object SelectedItem
         {
-            get { return SelectionBox.SelectedItem; }
+            get { return IsOkay ? SelectionBox.SelectedItem : null; }
             set { SelectionBox.SelectedItem = value; }
         }
 

@@ -302,9 +302,7 @@ namespace PMCubeExplorer.Commons
         public static double PooledStandardDeviation(int sampleSize1, int sampleSize2, double mean1, double mean2, double variance1, double variance2)
         {
             var varianceSum = (sampleSize1 - 1) * variance1 + (sampleSize2 - 1) * variance2;
-            // The denominator adds 2 to the combined size, so the result differs from the usual
-            // n1+n2-2 pooled formula. Example: sizes 5 and 5 give 12 here.
-            var sampleSizesSum = sampleSize1 + sampleSize2 + 2;
+            var sampleSizesSum = sampleSize1 + sampleSize2 - 2;
             // mean1 and mean2 are accepted but not used in this calculation.
             return Math.Sqrt(varianceSum / sampleSizesSum);
         }

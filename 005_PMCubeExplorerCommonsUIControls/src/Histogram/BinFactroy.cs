@@ -96,17 +96,16 @@ namespace PMCubeExplorer.Commons.UI.Controls.Histogram
       if ( min < max )
       {
         int range = max - min;
-        // Caps the count at the range when range < binCount - 1, so each bin is at least one
-        // integer wide. Example: min 0, max 3, binCount 10 gives 3 bins of size 1.0; if range
-        // equals binCount - 1, binCount is kept and bins are narrower than one.
-        binCount = range < binCount - 1 ? range : binCount;
+        // Caps the count at the range when range < binCount, so each bin is at least one
+        // integer wide. Example: min 0, max 3, binCount 10 gives 3 bins of size 1.0.
+        binCount = range < binCount ? range : binCount;
         double binSize = (double)range / (binCount );
         for ( int binIndex = 0; binIndex < binCount; binIndex++ )
         {
           NumericalBin<int> tmpBin = new NumericalBin<int>();
           bins.Add(tmpBin);
-          // The truncating cast can give neighbouring bins the same bound when binSize is below
-          // one. Example: min 0, max 10, binCount 4 gives binSize 2.5 and lower bounds 0, 2, 5, 7.
+          // The cast truncates. Example: min 0, max 10, binCount 4 gives binSize 2.5 and lower
+          // bounds 0, 2, 5, 7.
           tmpBin.LowerBound = (int)(min + binIndex * binSize);
           tmpBin.IsLowerBoundInclusive = true;
           if ( binIndex == binCount - 1 )
