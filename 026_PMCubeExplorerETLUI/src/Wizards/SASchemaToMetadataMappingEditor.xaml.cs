@@ -162,13 +162,12 @@ namespace PMCubeExplorer.ETL.UI.Wizards
         /// </summary>
         private void SelectAttribute(IEnumerable<IAttribute> dimensions, string caption)
         {
-            var dlg = new ItemSelectionDialog()
+            var dlg = new PMCubeExplorer.Commons.ListSelectionDialog(dimensions.ToList(), "Name")
             {
-                Items = dimensions,
-                DisplayMemberPath = "Name",
-                Caption = caption
+                Title = caption
             };
-            if (dlg.ShowDialog() == true && dlg.Value != null)
+            dlg.ShowDialog();
+            if (dlg.SelectedItem != null)
             {
                 // The selection is read again after the dialog closes, and nothing is mapped if no
                 // column item is selected then.
@@ -177,7 +176,7 @@ namespace PMCubeExplorer.ETL.UI.Wizards
                 {
                     var targetAttribute = new StagingAreaToMetadataMappingTargetItem();
                     // If the chosen value is not an IAttribute, Attribute is set to null.
-                    targetAttribute.Attribute = dlg.Value as IAttribute;
+                    targetAttribute.Attribute = dlg.SelectedItem as IAttribute;
                     selected.TargetMetadataAttribute = targetAttribute;
                     selected.IsSelected = true;
                 }
