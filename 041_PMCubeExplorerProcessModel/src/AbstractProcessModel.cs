@@ -1,3 +1,4 @@
+using System;
 using System.Runtime.Serialization;
 using System.Collections.Generic;
 
@@ -6,6 +7,7 @@ namespace PMCubeExplorer.ProcessModel
     /// <summary>
     /// IsReference keeps shared references and cycles intact during serialization.
     /// </summary>
+    [Serializable]
     [DataContract(IsReference = true)]
     public abstract class AbstractProcessModel
         : IProcessModel

@@ -1,4 +1,3 @@
-using PMCubeExplorer.Commons.UI.ViewModels;
 
 namespace PMCubeExplorer.ProcessModel
 {

@@ -10,6 +10,7 @@ namespace PMCubeExplorer.ProcessModel.PetriNet
    /// Petri net. 
    /// See http://www.informatik.uni-hamburg.de/TGI/PetriNets/
    /// </summary>
+   [Serializable]
    [DataContract(IsReference = true)]
    public class PetriNet
       : AbstractProcessModel
@@ -187,6 +188,34 @@ namespace PMCubeExplorer.ProcessModel.PetriNet
       {
          from.RemoveOutPlace(to);
          to.RemoveInTransition(from);
+      }
+
+      /// <summary>
+      /// True if a transition can fire again after its own firing (a cycle through the net).
+      /// </summary>
+      public override bool HasLoops()
+      {
+         return Transitions.Any(transition => Reaches(transition, transition, new HashSet<Transition>()));
+      }
+
+      private static bool Reaches(Transition from, Transition target, HashSet<Transition> visited)
+      {
+         foreach (var next in from.OutPlaces.SelectMany(place => place.OutTransitions))
+         {
+            if (next == target || (visited.Add(next) && Reaches(next, target, visited)))
+            {
+               return true;
+            }
+         }
+         return false;
+      }
+
+      /// <summary>
+      /// True if a transition splits into several places (an AND split).
+      /// </summary>
+      public override bool HasParallelism()
+      {
+         return Transitions.Any(transition => transition.OutPlaces.Count > 1);
       }
 
       /// <summary>

@@ -8,6 +8,7 @@ namespace PMCubeExplorer.ProcessModel.PetriNet
    /// <summary>
    /// A place is a node and holds tokens that let transitions occur (or fire).
    /// </summary>
+   [Serializable]
    [DataContract(IsReference = true)]
    public class Place : INode
    {

@@ -8,6 +8,7 @@ namespace PMCubeExplorer.ProcessModel.PetriNet
    /// <summary>
    /// A transition is a nod representing events.
    /// </summary>
+   [Serializable]
    [DataContract(IsReference = true)]
    public class Transition : INode
    {

@@ -1,9 +1,11 @@
+using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using System.Text;
 
 namespace PMCubeExplorer.ProcessModel.ProcessTree
 {
+    [Serializable]
     [DataContract]
     public abstract class AbstractProcessTreeNode : IProcessTreeNode
     {

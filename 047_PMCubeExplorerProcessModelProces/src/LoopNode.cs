@@ -1,7 +1,9 @@
+using System;
 using System.Runtime.Serialization;
 
 namespace PMCubeExplorer.ProcessModel.ProcessTree
 {
+    [Serializable]
     [DataContract]
     public class LoopNode : AbstractProcessTreeNode
     {

@@ -1,3 +1,4 @@
+using System;
 using PMCubeExplorer.ProcessModel.ProcessTree.Visitors;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
@@ -5,6 +6,7 @@ using System.Text;
 
 namespace PMCubeExplorer.ProcessModel.ProcessTree
 {
+    [Serializable]
     [DataContract]
     public class ProcessTree : AbstractProcessModel
     {

@@ -11,6 +11,7 @@ namespace PMCubeExplorer.ProcessModel.CausalNet
     /// <summary>
     /// Implementation of the CausalNet model.
     /// </summary>
+    [Serializable]
     [DataContract]
     public class CausalNet : AbstractProcessModel
     {

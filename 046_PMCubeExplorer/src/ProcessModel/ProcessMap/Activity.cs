@@ -1,3 +1,4 @@
+using System;
 using System.Runtime.Serialization;
 
 namespace PMCubeExplorer.ProcessModel.ProcessMap
@@ -5,6 +6,7 @@ namespace PMCubeExplorer.ProcessModel.ProcessMap
     /// <summary>
     /// Represents a single activity in a process map
     /// </summary>
+    [Serializable]
     [DataContract]
     public class Activity : Node
     {

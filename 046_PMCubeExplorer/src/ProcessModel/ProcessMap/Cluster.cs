@@ -9,6 +9,7 @@ namespace PMCubeExplorer.ProcessModel.ProcessMap
     /// <summary>
     /// A Cluster is an aggregation of activities. Can be used as an event node in a process map.
     /// </summary>
+    [Serializable]
     [DataContract]
     public class Cluster : Node
     {

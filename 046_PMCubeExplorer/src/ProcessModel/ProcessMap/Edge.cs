@@ -8,6 +8,7 @@ namespace PMCubeExplorer.ProcessModel.ProcessMap
     /// <summary>
     /// A edge represents a path from node <see cref="From"/> to <see cref="To"/> in a process map.
     /// </summary>
+    [Serializable]
     [DataContract(IsReference = true)]
     public class Edge
     {

@@ -1,3 +1,4 @@
+using System;
 using System.Runtime.Serialization;
 
 namespace PMCubeExplorer.ProcessModel.ProcessMap
@@ -5,6 +6,7 @@ namespace PMCubeExplorer.ProcessModel.ProcessMap
     /// <summary>
     /// Represents a node used in a process map. Can either be an activity (<see cref="Activity"/>) or a cluster of activities (<see cref="Cluster"/>).
     /// </summary>
+    [Serializable]
     [DataContract(IsReference = true)]
     public abstract class Node
     {

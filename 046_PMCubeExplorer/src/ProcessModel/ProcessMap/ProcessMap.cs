@@ -9,6 +9,7 @@ namespace PMCubeExplorer.ProcessModel.ProcessMap
     /// <summary>
     /// Implements a process map.
     /// </summary>
+    [Serializable]
     [DataContract]
     public class ProcessMap : AbstractProcessModel
     {
@@ -168,6 +169,23 @@ namespace PMCubeExplorer.ProcessModel.ProcessMap
                     Edges.Remove(edge);
                 }
             }
+        }
+
+        /// <summary>
+        /// True if a node reaches itself through the edges.
+        /// </summary>
+        public override bool HasLoops()
+        {
+            var matrix = CreateReachabilityMatrix();
+            return matrix.Keys.Any(node => matrix.GetValue(node, node));
+        }
+
+        /// <summary>
+        /// A process map has no parallel construct: its edges only say what follows what.
+        /// </summary>
+        public override bool HasParallelism()
+        {
+            return false;
         }
 
         public override int NumberOfEventNodes()

@@ -1,0 +1,9 @@
+namespace PMCubeExplorer.ProcessModel.PetriNet
+{
+   /// <summary>
+   /// A node of a Petri net: a place or a transition.
+   /// </summary>
+   public interface INode
+   {
+   }
+}
