@@ -18,15 +18,11 @@ namespace PMCubeExplorer.ProcessModel.Converter.ProcessTreeToPetriNetConverter {
         /// </summary>
         private HashSet<Transition> Transitions { get; set; }
         private HashSet<Place> Places { get; set; }
-        private int SilentTransitionCounter { get; set; }
 
         /// <summary>
         /// Initializes an instance of type <see cref="ProcessTreeToPetriNetConverter"/>
         /// </summary>
         public ProcessTreeToPetriNetConverter() {
-            // Starts at -1 so the first silent id is "(silent_0)". The counter is never reset, so
-            // a second conversion on the same instance keeps counting.
-            SilentTransitionCounter = -1;
         }
 
         /// <summary>
@@ -197,9 +193,12 @@ namespace PMCubeExplorer.ProcessModel.Converter.ProcessTreeToPetriNetConverter {
             return new Tuple<Transition, Transition>(first, current);
         }
 
+        /// <summary>
+        /// Silent transitions have no name: Transition.IsSilent tests for the empty name, and
+        /// conformance checking fires them by that.
+        /// </summary>
         private string CreateSilentTransitionId() {
-            SilentTransitionCounter += 1;
-            return "(silent_" + SilentTransitionCounter + ")";
+            return String.Empty;
         }
 
     }
