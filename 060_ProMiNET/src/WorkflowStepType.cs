@@ -20,6 +20,7 @@ namespace ProMiNET
         Visualization,
         Modification,
         LogCombination,
-        Export
+        Export,
+        Normal
     }
 }

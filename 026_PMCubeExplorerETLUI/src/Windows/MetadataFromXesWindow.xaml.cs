@@ -31,7 +31,7 @@ namespace PMCubeExplorer.ETL.UI.Windows {
                     ImportFactory importFactory = FileImporterFactory.Instance;
                     // The importer takes directory and file name separately, hence the FileInfo
                     // split.
-                    var log = importFactory.LogImporter.Import(xesFile.DirectoryName, xesFile.Name);
+                    var log = importFactory.LogImporter.Import(xesFile.DirectoryName, xesFile.Name, null);
                     BusyIndicator.ReportProgress(1);
 
                     // generate metadata

@@ -15,6 +15,8 @@ namespace ProMiNET.Logging
         Warn  = 4,
         Error = 5,
         Fatal = 6,
-        Off   = 7
+        Off   = 7,
+        Verbose = Trace,
+        Warning = Warn
     }
 }
