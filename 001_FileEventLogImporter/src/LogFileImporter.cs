@@ -246,9 +246,7 @@ namespace FileEventLogImporter
                                ? pEventLogName
                                : pEventLogName + ".xes";
 
-            // A backslash is appended even if the connection string already ends with one; Windows
-            // tolerates the doubled separator.
-            string filepath = pConnString + "\\" + eventLogName;
+            string filepath = Path.Combine(pConnString, eventLogName);
 
             // Throws rather than returning null, so Import and ImportFiltered propagate the
             // exception to the caller after logging it.

@@ -281,8 +281,12 @@ namespace ProMiNET
             this.PublishCollectionChanged(new NotifyCollectionChangedEventArgs(
                 NotifyCollectionChangedAction.Reset));
             // The Reset notification carries no items, so listeners have to rebuild their view
-            // from the now empty list.
-            this.SelectedWorkflowStep = null;
+            // from the now empty list. The setter accepts held steps only, so the selection is
+            // dropped here.
+            WorkflowStep lastSelected = this.mSelectedWorkflowStep;
+            this.mSelectedWorkflowStep = null;
+            this.NotifyPropertyChanged("SelectedWorkflowStep");
+            this.PublishSelectionChangedEvent(new WorkflowStepSelectionArgs(null, lastSelected));
         }
         #endregion
 

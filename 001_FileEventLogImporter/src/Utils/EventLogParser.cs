@@ -4,6 +4,7 @@ namespace FileEventLogImporter.Utils
 
     using System;
     using System.Collections.Generic;
+    using System.Globalization;
     using System.IO;
     using System.Linq;
     using System.Xml;
@@ -533,7 +534,7 @@ namespace FileEventLogImporter.Utils
             IXFactory lXFactory = XFactoryRegistry.Instance.Current;
 
             double lValue;
-            if (double.TryParse(pValue, out lValue))
+            if (double.TryParse(pValue, NumberStyles.Float, CultureInfo.InvariantCulture, out lValue))
             {
                 return lXFactory.CreateAttributeContinuous(pKey, lValue, pExtension);
             }
