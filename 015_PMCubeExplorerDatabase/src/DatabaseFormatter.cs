@@ -142,7 +142,7 @@ namespace PMCubeExplorer.Database
 
         // Data Formatting
 
-        public string TypeNumeric
+        public virtual string TypeNumeric
         {
             get { return "NUMERIC(" + DEFAULT_INT_PRECISION + ")"; }
         }
@@ -152,9 +152,24 @@ namespace PMCubeExplorer.Database
             get { return "VARCHAR(" + DEFAULT_STRING_PRECISION + ")"; }
         }
 
-        public string TypeTimeStamp
+        public virtual string TypeTimeStamp
         {
             get { return "DATETIME"; }
+        }
+
+        public virtual string TypeBigInt
+        {
+            get { return "NUMERIC(19)"; }
+        }
+
+        public virtual string TypeDouble
+        {
+            get { return "DOUBLE PRECISION"; }
+        }
+
+        public virtual string TypeBoolean
+        {
+            get { return "BOOLEAN"; }
         }
 
         public string GetDatabaseType(string type)
@@ -170,6 +185,18 @@ namespace PMCubeExplorer.Database
             if (type == typeof(System.DateTime).ToString())
             {
                 return TypeTimeStamp;
+            }
+            if (type == typeof(System.Int64).ToString())
+            {
+                return TypeBigInt;
+            }
+            if (type == typeof(System.Double).ToString())
+            {
+                return TypeDouble;
+            }
+            if (type == typeof(System.Boolean).ToString())
+            {
+                return TypeBoolean;
             }
             throw new NotSupportedException("unsupported type: " + type);
         }

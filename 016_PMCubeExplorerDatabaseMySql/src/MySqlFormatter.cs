@@ -1,7 +1,25 @@
+using System;
+
 namespace PMCubeExplorer.Database.MySql
 {
     public class MySqlFormatter : DatabaseFormatter
     {
+        /// <summary>
+        /// AUTO_INCREMENT needs an integer column; NUMERIC(10) is refused.
+        /// </summary>
+        public override string TypeNumeric
+        {
+            get { return "INTEGER"; }
+        }
+
+        /// <summary>
+        /// COUNT returns BIGINT.
+        /// </summary>
+        public override Type CountResultType()
+        {
+            return typeof(long);
+        }
+
         public override bool IsAutoIdImplementedAsConstraint
         {
             get { return true; }

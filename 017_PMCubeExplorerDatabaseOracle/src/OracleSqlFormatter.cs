@@ -61,6 +61,19 @@ namespace PMCubeExplorer.Database.Oracle
             return typeof(Decimal);
         }
 
+        public override string TypeTimeStamp
+        {
+            get { return "TIMESTAMP"; }
+        }
+
+        /// <summary>
+        /// Oracle SQL has no BOOLEAN column type before 23ai.
+        /// </summary>
+        public override string TypeBoolean
+        {
+            get { return "NUMBER(1)"; }
+        }
+
         public override bool IsAutoIdImplementedAsTrigger
         {
             get { return true; }

@@ -1,3 +1,5 @@
+using System;
+
 namespace PMCubeExplorer.Database.PostgreSql
 {
     /// <summary>
@@ -26,5 +28,26 @@ namespace PMCubeExplorer.Database.PostgreSql
             return "SERIAL";
         }
         #endregion
+
+        /// <summary>
+        /// Same type as the SERIAL ids that the keys refer to.
+        /// </summary>
+        public override string TypeNumeric
+        {
+            get { return "INTEGER"; }
+        }
+
+        public override string TypeTimeStamp
+        {
+            get { return "TIMESTAMP"; }
+        }
+
+        /// <summary>
+        /// COUNT returns bigint.
+        /// </summary>
+        public override Type CountResultType()
+        {
+            return typeof(long);
+        }
     }
 }
