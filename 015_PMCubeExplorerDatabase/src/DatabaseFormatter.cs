@@ -159,7 +159,7 @@ namespace PMCubeExplorer.Database
 
         public virtual string TypeBigInt
         {
-            get { return "NUMERIC(19)"; }
+            get { return "DECIMAL(19)"; }
         }
 
         public virtual string TypeDouble

@@ -13,6 +13,14 @@ namespace PMCubeExplorer.Database.MySql
         }
 
         /// <summary>
+        /// CAST (as the ETL scripts use it) knows DOUBLE only.
+        /// </summary>
+        public override string TypeDouble
+        {
+            get { return "DOUBLE"; }
+        }
+
+        /// <summary>
         /// COUNT returns BIGINT.
         /// </summary>
         public override Type CountResultType()

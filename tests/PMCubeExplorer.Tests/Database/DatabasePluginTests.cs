@@ -91,8 +91,11 @@ namespace PMCubeExplorer.Tests.Database
                 var f = provider.Formatter;
                 string id = "id " + (f.IsAutoIdImplementedAsType ? f.AutoIdSqlCodeType() : f.TypeNumeric) + " NOT NULL PRIMARY KEY"
                     + (f.IsAutoIdImplementedAsConstraint ? " " + f.AutoIdSqlCodeConstraint() : "");
-                var columns = new[] { typeof(string), typeof(int), typeof(long), typeof(double), typeof(bool), typeof(DateTime) }
-                    .Select((type, i) => "c" + i + " " + f.GetDatabaseType(type.ToString()));
+                var types = new[] { typeof(string), typeof(int), typeof(long), typeof(double), typeof(bool), typeof(DateTime) }
+                    .Select(type => f.GetDatabaseType(type.ToString())).ToList();
+                var columns = types.Select((type, i) => "c" + i + " " + type);
+                // The ETL scripts CAST staged text to these types.
+                var values = new[] { "x", "1", "9000000000", "0.5" }.Select((v, i) => "CAST('" + v + "' AS " + types[i] + ")");
                 provider.ExecuteSQL(new[]
                 {
                     "CREATE TABLE parent (" + id + ", ts " + f.TypeTimeStamp + ")",
@@ -100,7 +103,7 @@ namespace PMCubeExplorer.Tests.Database
                         + ", FOREIGN KEY (parent_id) REFERENCES parent(id))",
                     "INSERT INTO parent (ts) VALUES (CURRENT_TIMESTAMP)",
                     "INSERT INTO parent (ts) VALUES (CURRENT_TIMESTAMP)",
-                    "INSERT INTO child (parent_id, c0, c1, c2, c3, c4, c5) VALUES (2, 'x', 1, 9000000000, 0.5, TRUE, CURRENT_TIMESTAMP)"
+                    "INSERT INTO child (parent_id, c0, c1, c2, c3, c4, c5) VALUES (2, " + string.Join(", ", values) + ", TRUE, CURRENT_TIMESTAMP)"
                 });
 
                 var count = provider.GetDataTable("SELECT COUNT(*) FROM parent");
