@@ -1,4 +1,3 @@
-using PMCubeExplorer.ETL.Service;
 using PMCubeExplorer.Metadata;
 using System;
 

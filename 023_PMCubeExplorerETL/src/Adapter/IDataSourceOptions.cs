@@ -1,0 +1,9 @@
+namespace PMCubeExplorer.ETL.Adapter
+{
+    /// <summary>
+    /// The options of a data source, each adapter with its own (for example BravobexOptions).
+    /// </summary>
+    public interface IDataSourceOptions
+    {
+    }
+}

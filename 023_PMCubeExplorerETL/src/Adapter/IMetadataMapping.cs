@@ -1,0 +1,9 @@
+namespace PMCubeExplorer.ETL.Adapter
+{
+    /// <summary>
+    /// An adapter's mapping of its source to the metadata.
+    /// </summary>
+    public interface IMetadataMapping
+    {
+    }
+}
