@@ -34,7 +34,7 @@ namespace PMCubeExplorer.ETL
 
             foreach (var attr in xLog.GlobalTraceAttributes)
             {
-                metadata.Cube.CaseDimensions.Add(AttributeToDimension(attr));
+                metadata.Cube.CaseDimensions.Add(AttributeToDimension(attr, "c_"));
             }
 
             foreach (var attr in xLog.GlobalEventAttributes)
@@ -45,15 +45,14 @@ namespace PMCubeExplorer.ETL
                 }
                 else
                 {
-                    metadata.Cube.EventDimensions.Add(AttributeToDimension(attr));
+                    metadata.Cube.EventDimensions.Add(AttributeToDimension(attr, "e_"));
                 }
             }
 
             metadata.Cube.FactTable.Name = DEFAULT_TABLE_NAME_FACT;
             metadata.Cube.FactTable.Id = DEFAULT_COLUMN_NAME_FACT_ID;
 
-            // The case table's FactId is set to the fact table's name, not to its id column.
-            metadata.Cube.CaseTable.FactId = DEFAULT_TABLE_NAME_FACT;
+            metadata.Cube.CaseTable.FactId = DEFAULT_COLUMN_NAME_FACT_ID;
             metadata.Cube.CaseTable.Id = DEFAULT_COLUMN_NAME_CASE_ID;
             metadata.Cube.CaseTable.Name = DEFAULT_TABLE_NAME_CASE;
 
@@ -109,7 +108,7 @@ namespace PMCubeExplorer.ETL
 
         private void HandleTimestamp(MetadataContainer metadata, IXAttribute attr)
         {
-            var attribute = new SimpleAttribute(attr.Key);
+            var attribute = new SimpleAttribute(ETLUtil.ConvertToDbColumnName(attr.Key)) { Type = GetTypeString(attr) };
 
             metadata.Cube.EventTable.Attributes.Add(attribute);
             metadata.Cube.EventTable.OrderingAttribute = attribute;
@@ -121,7 +120,7 @@ namespace PMCubeExplorer.ETL
             metadata.Semantics.Add(new Tuple<IConcept, IAttribute>(timestampSemantic, attribute));
         }
 
-        private Dimension AttributeToDimension(IXAttribute attr)
+        private Dimension AttributeToDimension(IXAttribute attr, String prefix)
         {
             // The type string comes from the attribute's XES kind, for example "System.Double" for
             // a continuous attribute.
@@ -133,19 +132,20 @@ namespace PMCubeExplorer.ETL
 
             level.TableInfo.Description = DEFAULT_COLUMN_NAME_DESCRIPTION;
             level.TableInfo.Id = DEFAULT_COLUMN_NAME_ID;
-            level.TableInfo.Name = DeriveDimensionName(level);
+            level.TableInfo.Name = DeriveDimensionName(level, prefix);
             level.TableInfo.Value = DEFAULT_COLUMN_NAME_VALUE;
 
             return dim;
         }
 
         /// <summary>
-        /// Spaces and colons become underscores, so "concept:name" maps to "dim_concept_name".
-        /// Different keys can map to the same name, such as "a b" and "a:b".
+        /// Spaces and colons become underscores, and the prefix tells case from event dimensions, so
+        /// the event attribute "concept:name" maps to "dim_e_concept_name". Different keys can map
+        /// to the same name, such as "a b" and "a:b".
         /// </summary>
-        private String DeriveDimensionName(DimensionLevel level)
+        private String DeriveDimensionName(DimensionLevel level, String prefix)
         {
-            return String.Format("dim_{0}", level.Name.Replace(" ", "_").Replace(":", "_"));
+            return String.Format("dim_{0}{1}", prefix, level.Name.Replace(" ", "_").Replace(":", "_"));
         }
 
         private string GetTypeString(IXAttribute attr)

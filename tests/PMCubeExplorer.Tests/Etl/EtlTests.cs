@@ -1,0 +1,114 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Text;
+using FileEventLogImporter.Utils;
+using PMCubeExplorer.Database;
+using PMCubeExplorer.ETL;
+using PMCubeExplorer.Metadata;
+using PMCubeExplorer.Metadata.Concept;
+using PMCubeExplorer.Tests.Database;
+using Xunit;
+
+namespace PMCubeExplorer.Tests.Etl
+{
+    /// <summary>
+    /// The ETL jobs below their windows: metadata from a XES log (MetadataFromXesWindow), the cube's
+    /// DDL (GenerateScriptWindow), staging area to cube (TransformDataWizard) and indexes
+    /// (IndexDataCubeWizard), on PostgreSQL and MariaDB.
+    /// </summary>
+    public class EtlTests
+    {
+        // Global attributes of each XES kind; trace and event level share concept:name.
+        private const string Xes = "<log xmlns=\"http://www.xes-standard.org/\">" +
+            "<global scope=\"trace\"><string key=\"concept:name\" value=\"?\"/><int key=\"amount\" value=\"0\"/></global>" +
+            "<global scope=\"event\"><string key=\"concept:name\" value=\"?\"/><string key=\"org:resource\" value=\"?\"/>" +
+            "<date key=\"time:timestamp\" value=\"1970-01-01T00:00:00.000+00:00\"/><float key=\"cost\" value=\"0\"/>" +
+            "<boolean key=\"urgent\" value=\"false\"/></global><classifier name=\"Activity\" keys=\"concept:name\"/></log>";
+
+        private static MetadataContainer ExtractMetadata()
+        {
+            return new XesMetadataExtractor().ExtractMetadata(EventLogParser.GetCompleteLog(new MemoryStream(Encoding.UTF8.GetBytes(Xes))));
+        }
+
+        private static IDBConnectionProvider CreateCube(TestDatabase db, MetadataContainer metadata)
+        {
+            var provider = db.Connect();
+            provider.ExecuteSQL(new SchemaGenerator(provider.Formatter).GenerateSqlMel(metadata));
+            return provider;
+        }
+
+        [Fact]
+        public void ExtractsCubeMetadataFromTheGlobalAttributesOfAXesLog()
+        {
+            var cube = ExtractMetadata();
+
+            Func<IEnumerable<Dimension>, IEnumerable<string>> describe = dims => dims.Select(d => d.Name + " " + d.Type + " " + d.Root.GetLeafLevel().TableInfo.Name);
+            Assert.Equal(new[] { "concept:name System.String dim_c_concept_name", "amount System.Int64 dim_c_amount" }, describe(cube.Cube.CaseDimensions));
+            Assert.Equal(new[] { "concept:name System.String dim_e_concept_name", "org:resource System.String dim_e_org_resource",
+                "cost System.Double dim_e_cost", "urgent System.Boolean dim_e_urgent" }, describe(cube.Cube.EventDimensions));
+            Assert.Equal(new[] { "dim_c_concept_name", "dim_c_amount" }, cube.Cube.FactTable.DimensionAttributes.Select(kvp => kvp.Key));
+            Assert.Equal(cube.Cube.EventDimensions.Select(d => d.Root.GetLeafLevel()), cube.Cube.EventTable.DimensionAttributes.Select(kvp => kvp.Value));
+            Assert.Equal("fact_table fact_id case_table case_id fact_id event_table event_id case_id", string.Join(" ", cube.Cube.FactTable.Name, cube.Cube.FactTable.Id,
+                cube.Cube.CaseTable.Name, cube.Cube.CaseTable.Id, cube.Cube.CaseTable.FactId, cube.Cube.EventTable.Name, cube.Cube.EventTable.Id, cube.Cube.EventTable.CaseId));
+
+            var timestamp = Assert.Single(cube.Cube.EventTable.Attributes);
+            Assert.Equal("timetimestamp System.DateTime", timestamp.Name + " " + timestamp.Type);
+            Assert.Same(timestamp, cube.Cube.EventTable.OrderingAttribute);
+            Assert.Same(timestamp, Assert.Single(cube.Semantics, s => s.Item1 is Timestamp).Item2);
+            Assert.Equal(DefaultAggregationFuntions.Min, Assert.Single(cube.Cube.EventTable.AggregationFunctions).Value);
+            Assert.Same(cube.Cube.EventDimensions[0], cube.Cube.EventTable.DefaultClassifierAttribute);
+        }
+
+        [Theory]
+        [InlineData("PG")]
+        [InlineData("MYSQL")]
+        public void CubeSchemaOfXesMetadataRunsOnServer(string server)
+        {
+            var metadata = ExtractMetadata();
+            // A coarser level above the resource: its table must come before the resource's.
+            var resource = metadata.Cube.EventDimensions[1];
+            var team = new DimensionLevel(resource) { Name = "team" };
+            team.TableInfo.Name = "dim_team";
+            team.TableInfo.Id = "id";
+            team.TableInfo.Value = "value";
+            team.TableInfo.Description = "description";
+            var resourceLevel = resource.Root.Children[0];
+            resource.Root.RemoveChild(resourceLevel);
+            resource.Root.AddChild(team);
+            team.AddChild(resourceLevel);
+            resourceLevel.TableInfo.ForeignKeyToParentTable = "team_id";
+
+            using (var db = new TestDatabase(server))
+            {
+                var provider = CreateCube(db, metadata);
+
+                Func<string, string> columns = table => string.Join(" ", provider.GetDataTable("SELECT * FROM " + table).Columns.Cast<DataColumn>().Select(c => c.ColumnName));
+                Assert.Equal("id value description team_id", columns("dim_e_org_resource"));
+                Assert.Equal("fact_id dim_c_concept_name dim_c_amount", columns("fact_table"));
+                Assert.Equal("case_id fact_id", columns("case_table"));
+                Assert.Equal("event_id case_id timetimestamp dim_e_concept_name dim_e_org_resource dim_e_cost dim_e_urgent", columns("event_table"));
+                provider.ExecuteSQL("INSERT INTO dim_e_cost (value, description) VALUES (2.5, 'x')");
+                provider.ExecuteSQL("INSERT INTO dim_e_urgent (value, description) VALUES (TRUE, 'x')");
+                // The foreign keys hold: an event of no case is refused.
+                Assert.Throws<DBException>(() => provider.ExecuteSQL("INSERT INTO event_table (case_id) VALUES (1)"));
+            }
+        }
+
+        [Theory]
+        [InlineData("PG")]
+        [InlineData("MYSQL")]
+        public void IndexScriptRunsOnServer(string server)
+        {
+            var metadata = ExtractMetadata();
+            using (var db = new TestDatabase(server))
+            {
+                var statements = new IndexScriptGenerator().CreateSql(metadata);
+                CreateCube(db, metadata).ExecuteSQL(statements);
+                Assert.Equal(7, statements.Count);
+            }
+        }
+    }
+}
