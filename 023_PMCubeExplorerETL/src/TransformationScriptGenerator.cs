@@ -56,13 +56,14 @@ namespace PMCubeExplorer.ETL
 
             Metadata.DimensionLevelTableInfo tableInfo = dim.Root.GetLeafLevel().TableInfo;
             sb.AppendFormat("INSERT INTO {0} ({1}, {2})\n", tableInfo.Name, tableInfo.Value, tableInfo.Description);
-            // The staged value is stored cast to the staged column's own type as the level value,
-            // and uncast as the description.
-            sb.AppendFormat("SELECT DISTINCT CAST ({0} as {1}), {2}\n", saAttribute.Name, saAttribute.Type, saAttribute.Name);
+            // The staged value is stored cast to the dimension's type as the level value, and
+            // uncast as the description.
+            String value = String.Format("CAST({0} AS {1})", saAttribute.Name, Formatter.GetDatabaseType(dim.Type));
+            sb.AppendFormat("SELECT DISTINCT {0}, {1}\n", value, saAttribute.Name);
             sb.AppendFormat("FROM {0}\n", saTableName);
             // NOT IN keeps the script repeatable. A NULL in the level's value column makes NOT IN
             // match no rows, so nothing would be inserted.
-            sb.AppendFormat("WHERE {0} NOT IN (\n", saAttribute.Name);
+            sb.AppendFormat("WHERE {0} NOT IN (\n", value);
             sb.AppendFormat("SELECT {0} FROM {1});", tableInfo.Value, tableInfo.Name);
 
             return sb.ToString();
@@ -132,7 +133,7 @@ namespace PMCubeExplorer.ETL
                                     String.Format("{0}.{1}",
                                                 Formatter.FormatAlias(leafTable),
                                                 ((Metadata.Dimension)item.TargetMetadataAttribute.Attribute).Root.GetLeafLevel().TableInfo.Value), 
-                                    String.Format("{0}.{1}",saTable.StagingAreaTable.Name, item.StagingAreaColumn.Name));
+                                    FormatDimensionValue(saTable, item));
             }
 
             // NOT EXISTS prevents duplicate fact rows when a combination was loaded earlier.
@@ -145,6 +146,22 @@ namespace PMCubeExplorer.ETL
                                                                                         GetFactTableColumnName(metadata, item), Formatter.FormatAlias(item.TableInfo.Name), item.TableInfo.Id))));
 
             return sb.ToString();
+        }
+
+        /// <summary>
+        /// Staged columns are text: a staged value is compared as the type of its dimension's values.
+        /// </summary>
+        private String FormatDimensionValue(StagingAreaToMetadataMappingTableItem table, StagingAreaToMetadataMappingColumnItem item)
+        {
+            return String.Format("CAST({0}.{1} AS {2})", table.StagingAreaTable.Name, item.StagingAreaColumn.Name, Formatter.GetDatabaseType(((Metadata.Dimension)item.TargetMetadataAttribute.Attribute).Type));
+        }
+
+        /// <summary>
+        /// The staged case id, as the numeric type of the case table's id.
+        /// </summary>
+        private String FormatCaseId(StagingAreaToMetadataMappingTableItem table, StagingAreaToMetadataMappingColumnItem caseIdColumn)
+        {
+            return String.Format("CAST({0}.{1} AS {2})", table.StagingAreaTable.Name, caseIdColumn.StagingAreaColumn.Name, Formatter.TypeNumeric);
         }
 
         /// <summary>
@@ -190,12 +207,12 @@ namespace PMCubeExplorer.ETL
 
                 
             List<String> columnSelect = new List<String>();
-            columnSelect.Add(String.Format("{0}.{1}", table.StagingAreaTable.Name, caseIdColumn.StagingAreaColumn.Name));
+            columnSelect.Add(FormatCaseId(table, caseIdColumn));
             columnSelect.Add(String.Format("{0}.{1}", metadata.Cube.FactTable.Name,  metadata.Cube.FactTable.Id));
             // Selected values follow simpleColumns, while the column list follows
             // CaseTable.Attributes. The two must name the same attributes in the same order, or
             // values land in the wrong columns.
-            columnSelect.Add(String.Join(", ", simpleColumns.Select((item) => String.Format("CAST ({0}.{1} AS {2})", table.StagingAreaTable.Name, item.StagingAreaColumn.Name, Formatter.GetDatabaseType(((Metadata.SimpleAttribute)item.TargetMetadataAttribute.Attribute).Type)))));
+            columnSelect.Add(String.Join(", ", simpleColumns.Select((item) => String.Format("CAST({0}.{1} AS {2})", table.StagingAreaTable.Name, item.StagingAreaColumn.Name, Formatter.GetDatabaseType(((Metadata.SimpleAttribute)item.TargetMetadataAttribute.Attribute).Type)))));
 
             columnSelect.RemoveAll((item) => item == String.Empty);
             
@@ -211,7 +228,7 @@ namespace PMCubeExplorer.ETL
                    sb.AppendFormat("JOIN {0} ON {1} = {2}\n",
                                     leafLevel.TableInfo.Name,
                                     String.Format("{0}.{1}", leafLevel.TableInfo.Name, leafLevel.TableInfo.Value),
-                                    String.Format("{0}.{1}", table.StagingAreaTable.Name, item.StagingAreaColumn.Name));
+                                    FormatDimensionValue(table, item));
             }
 
             // Fact table is matched on every dimension id. With no case dimensions this produces
@@ -222,7 +239,7 @@ namespace PMCubeExplorer.ETL
                                                                                                         GetFactTableColumnName(metadata, item), item.TableInfo.Name, item.TableInfo.Id))));
 
             // Case ids already loaded are skipped, so reruns add only new cases.
-            sb.AppendFormat("WHERE {0}.{1} NOT IN (\n", table.StagingAreaTable.Name, caseIdColumn.StagingAreaColumn.Name);
+            sb.AppendFormat("WHERE {0} NOT IN (\n", FormatCaseId(table, caseIdColumn));
             sb.AppendFormat("\tSELECT {0} FROM {1}\n);",metadata.Cube.CaseTable.Id, 
                                                        metadata.Cube.CaseTable.Name);
             
@@ -292,9 +309,9 @@ namespace PMCubeExplorer.ETL
             sb.AppendFormat("INSERT INTO {0} ({1})\n", metadata.Cube.EventTable.Name, String.Join(", ", colNames));
 
             List<String> columnSelect = new List<String>();
-            columnSelect.Add(String.Format("{0}.{1}", table.StagingAreaTable.Name, caseIdColumn.StagingAreaColumn.Name));           
+            columnSelect.Add(FormatCaseId(table, caseIdColumn));
             columnSelect.Add(String.Join(", ", targetDims.Select((item) => String.Format("{0}.{1}", item.TableInfo.Name, item.TableInfo.Id))));
-            columnSelect.Add(String.Join(", ", simpleColumns.Select((item) => String.Format("CAST ({0}.{1} AS {2})", table.StagingAreaTable.Name, item.StagingAreaColumn.Name, Formatter.GetDatabaseType(((Metadata.SimpleAttribute)item.TargetMetadataAttribute.Attribute).Type)))));
+            columnSelect.Add(String.Join(", ", simpleColumns.Select((item) => String.Format("CAST({0}.{1} AS {2})", table.StagingAreaTable.Name, item.StagingAreaColumn.Name, Formatter.GetDatabaseType(((Metadata.SimpleAttribute)item.TargetMetadataAttribute.Attribute).Type)))));
             columnSelect.RemoveAll((item) => item == String.Empty);
         
             // No DISTINCT here, so every staged row becomes an event and rerunning the script
@@ -312,12 +329,12 @@ namespace PMCubeExplorer.ETL
                 sb.AppendFormat("JOIN {0} ON {1} = {2}\n",
                                  leafLevel.TableInfo.Name,
                                  String.Format("{0}.{1}", leafLevel.TableInfo.Name, leafLevel.TableInfo.Value),
-                                 String.Format("{0}.{1}", table.StagingAreaTable.Name, item.StagingAreaColumn.Name));
+                                 FormatDimensionValue(table, item));
             }
 
             // IN limits events to known cases. Rows for cases that were not loaded are dropped
             // without notice.
-            sb.AppendFormat("WHERE {0}.{1} IN (SELECT {2} FROM {3});", table.StagingAreaTable.Name, caseIdColumn.StagingAreaColumn.Name,
+            sb.AppendFormat("WHERE {0} IN (SELECT {1} FROM {2});", FormatCaseId(table, caseIdColumn),
                                                        metadata.Cube.CaseTable.Id, metadata.Cube.CaseTable.Name);
 
             return sb.ToString();

@@ -7,6 +7,7 @@ using System.Text;
 using FileEventLogImporter.Utils;
 using PMCubeExplorer.Database;
 using PMCubeExplorer.ETL;
+using PMCubeExplorer.ETL.StagingArea;
 using PMCubeExplorer.Metadata;
 using PMCubeExplorer.Metadata.Concept;
 using PMCubeExplorer.Tests.Database;
@@ -94,6 +95,57 @@ namespace PMCubeExplorer.Tests.Etl
                 provider.ExecuteSQL("INSERT INTO dim_e_urgent (value, description) VALUES (TRUE, 'x')");
                 // The foreign keys hold: an event of no case is refused.
                 Assert.Throws<DBException>(() => provider.ExecuteSQL("INSERT INTO event_table (case_id) VALUES (1)"));
+            }
+        }
+
+        [Theory]
+        [InlineData("PG")]
+        [InlineData("MYSQL")]
+        public void TransformationScriptMovesStagedRowsIntoTheCube(string server)
+        {
+            var metadata = ExtractMetadata();
+            using (var db = new TestDatabase(server))
+            {
+                var provider = CreateCube(db, metadata);
+                var staging = new SATable { Name = "staging" };
+                var targets = new Dictionary<string, IAttribute> { { "case_nr", null }, { "trace_name", metadata.Cube.CaseDimensions[0] },
+                    { "amount", metadata.Cube.CaseDimensions[1] }, { "activity", metadata.Cube.EventDimensions[0] }, { "resource", metadata.Cube.EventDimensions[1] },
+                    { "cost", metadata.Cube.EventDimensions[2] }, { "ts", metadata.Cube.EventTable.Attributes[0] } };
+                staging.AddRange(targets.Keys.Select(name => new DatabaseAttribute(name, provider.Formatter.TypeVarchar, false)));
+                provider.ExecuteSQL(new SchemaGenerator(provider.Formatter).GenerateSqlStatgingArea(new SASchema { staging }));
+                provider.ExecuteSQL("INSERT INTO staging VALUES " +
+                    "('1', 'a', '5', 'register', 'ann', '1.5', '2020-01-01T10:00:00.000'), ('1', 'a', '5', 'pay', 'bob', '0.5', '2020-01-01T12:00:00.000'), " +
+                    "('2', 'a', '5', 'register', 'ann', '1.5', '2020-01-02T10:00:00.000'), " +
+                    "('3', 'b', '7', 'pay', 'ann', '0.5', '2020-01-03T12:00:00.000'), ('3', 'b', '7', 'register', 'carl', '1.5', '2020-01-03T10:00:00.000')");
+
+                // The mapping editor reads the staging area and maps each column.
+                var mapping = new StagingAreaToMetadataMapping(StagingAreaManager.Instance.ReadStagingAreaSchema(provider), metadata);
+                foreach (var column in mapping.Tables.Single(table => table.StagingAreaTable.Name == "staging").ColumnMappings)
+                {
+                    var target = targets[column.StagingAreaColumn.Name];
+                    column.TargetMetadataAttribute = target == null ? new CaseIdTargetItem() : new StagingAreaToMetadataMappingTargetItem { Attribute = target };
+                    column.IsSelected = true;
+                }
+
+                provider.Connect();
+                var generator = new TransformationScriptGenerator(provider.Formatter);
+                string[] tables = { "dim_c_concept_name", "dim_c_amount", "dim_e_concept_name", "dim_e_org_resource", "dim_e_cost", "fact_table", "case_table", "event_table" };
+                Func<long[]> transform = () =>
+                {
+                    provider.ExecuteSQL(generator.GenerateSqlFillDimensions(mapping));
+                    provider.ExecuteSQL(generator.GenerateSqlUpdateFactTable(mapping));
+                    provider.ExecuteSQL(generator.GenerateSqlUpdateCaseTable(mapping));
+                    provider.ExecuteSQL(generator.GenerateSqlUpdateEventTable(mapping));
+                    return tables.Select(table => Convert.ToInt64(provider.GetDataTable("SELECT COUNT(*) FROM " + table).Rows[0][0])).ToArray();
+                };
+
+                Assert.Equal(new long[] { 2, 2, 2, 3, 2, 2, 3, 5 }, transform());
+                var events = provider.GetDataTable("SELECT r.value, c.value FROM event_table e JOIN dim_e_org_resource r ON e.dim_e_org_resource = r.id " +
+                    "JOIN dim_e_cost c ON e.dim_e_cost = c.id JOIN case_table k ON e.case_id = k.case_id JOIN fact_table f ON k.fact_id = f.fact_id " +
+                    "JOIN dim_c_amount a ON f.dim_c_amount = a.id WHERE a.value = 7 ORDER BY e.timetimestamp");
+                Assert.Equal(new[] { "carl 1.5", "ann 0.5" }, events.AsEnumerable().Select(row => row[0] + " " + Convert.ToDouble(row[1])));
+                // A second run adds no dimension value, fact or case again.
+                Assert.Equal(new long[] { 2, 2, 2, 3, 2, 2, 3 }, transform().Take(7));
             }
         }
 
