@@ -16,17 +16,17 @@ namespace PMCubeExplorer.DataSelection
         {
             switch (op)
             {
-                case FilterOperator.Equals:
+                case FilterOperator.EqualTo:
                     return "=";
-                case FilterOperator.GreaterEqualsThan:
+                case FilterOperator.GreaterThanOrEqualTo:
                     return ">=";
                 case FilterOperator.GreaterThan:
                     return ">";
-                case FilterOperator.LessEqualsThen:
+                case FilterOperator.LessThanOrEqualTo:
                     return "<=";
                 case FilterOperator.LessThan:
                     return "<";
-                case FilterOperator.NotEquals:
+                case FilterOperator.NotEqualTo:
                     // Written as "!=", not "<>".
                     return "!=";
                 default:

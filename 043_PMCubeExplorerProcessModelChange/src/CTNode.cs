@@ -1,3 +1,4 @@
+using System;
 using PMCubeExplorer.DataSelection;
 using System.Collections.Generic;
 
@@ -6,6 +7,7 @@ namespace PMCubeExplorer.ProcessModel.ChangeTree
     /// <summary>
     /// Tree node; both constructors leave children and next_instances as empty lists, never null.
     /// </summary>
+    [Serializable]
     public class CTNode
     {
         public string label { get; set; }
@@ -15,8 +17,9 @@ namespace PMCubeExplorer.ProcessModel.ChangeTree
         public int count { get; set; }
         public List<CTNode> children { get; set; }
         /// <summary>
-        /// Traces that continue from this node.
+        /// Traces that continue from this node; the miner's working list, not saved with the model.
         /// </summary>
+        [field: NonSerialized]
         public List<SimpleTrace> next_instances { get; set; }
 
         public CTNode()

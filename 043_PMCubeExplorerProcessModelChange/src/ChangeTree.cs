@@ -1,7 +1,7 @@
+using System;
 using System.Collections.Generic;
 using PMCubeExplorer.Commons.Plugin;
 using System.ComponentModel.Composition;
-using PMCubeExplorer.ProcessModel.Util;
 using PMCubeExplorer.DataSelection;
 
 namespace PMCubeExplorer.ProcessModel.ChangeTree
@@ -10,6 +10,7 @@ namespace PMCubeExplorer.ProcessModel.ChangeTree
     /// Model whose content is a tree under a single root node; the overridden metrics report fixed
     /// values rather than values computed from the tree.
     /// </summary>
+    [Serializable]
     public class ChangeTree : AbstractProcessModel
     {
         public override bool HasLoops()

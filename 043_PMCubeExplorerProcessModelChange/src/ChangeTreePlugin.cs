@@ -4,6 +4,8 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
+using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
 
 namespace PMCubeExplorer.ProcessModel.ChangeTree
 {
@@ -35,6 +37,22 @@ namespace PMCubeExplorer.ProcessModel.ChangeTree
         public string FileFilter
         {
             get { return "Change tree (*.ct)|*.ct"; }
+        }
+
+        public void Serialize(string filename, IProcessModel processModel)
+        {
+            using (Stream stream = File.Open(filename, FileMode.Create))
+            {
+                new BinaryFormatter().Serialize(stream, processModel);
+            }
+        }
+
+        public IProcessModel Deserialize(string filename)
+        {
+            using (Stream stream = File.Open(filename, FileMode.Open))
+            {
+                return (IProcessModel)new BinaryFormatter().Deserialize(stream);
+            }
         }
 
         /// <summary>

@@ -1,0 +1,12 @@
+namespace PMCubeExplorer.DataSelection.Filter
+{
+    public enum FilterOperator
+    {
+        EqualTo,
+        NotEqualTo,
+        LessThan,
+        LessThanOrEqualTo,
+        GreaterThan,
+        GreaterThanOrEqualTo
+    }
+}
