@@ -1,0 +1,133 @@
+using System.Linq;
+using PMCubeExplorer.ConformanceChecking;
+using PMCubeExplorer.ConformanceChecking.PetriNet;
+using PMCubeExplorer.ConformanceChecking.ProcessMap;
+using PMCubeExplorer.ConformanceChecking.ProcessTree;
+using PMCubeExplorer.DataSelection;
+using PMCubeExplorer.DataSelection.Classifier;
+using PMCubeExplorer.ProcessModel;
+using PMCubeExplorer.ProcessModel.PetriNet;
+using PMCubeExplorer.ProcessModel.ProcessMap;
+using PMCubeExplorer.ProcessModel.ProcessTree;
+using PMCubeExplorer.Tests.DataSelection;
+using Xunit;
+using Net = PMCubeExplorer.ProcessModel.PetriNet.PetriNet;
+using Map = PMCubeExplorer.ProcessModel.ProcessMap.ProcessMap;
+using Tree = PMCubeExplorer.ProcessModel.ProcessTree.ProcessTree;
+
+namespace PMCubeExplorer.Tests.Conformance
+{
+    /// <summary>
+    /// The fitness operations' Execute names WPF's ProgressIndicator: these tests run its step for
+    /// one cell, with the plug-in that the operation finds.
+    /// </summary>
+    public class ConformanceCheckingTests
+    {
+        private static readonly string[] Labels = { "start", "a", "b", "c", "end" };
+
+        /// <summary>A cell's log metrics as the classifier operation makes them (variants between start and end).</summary>
+        private static LogMetrics Metrics(params string[] cases)
+        {
+            var metrics = new LogMetrics();
+            metrics.Init(LogMetricsTests.Log(cases), new SimpleAttributeClassifier(LogMetricsTests.Activity));
+            return metrics;
+        }
+
+        /// <summary>The operations' step per cell: the plug-in of the model's type checks the model against the cell's log.</summary>
+        private static IConformanceCheckingResult Fitness(IProcessModel model, LogMetrics metrics)
+        {
+            IConformanceCheckingPlugin plugin = TestPlugins.Manager.GetPlugins<IConformanceCheckingPlugin>().GetPluginByModel(model);
+            return plugin.CreateAlgorithm().CalculateFitness(metrics.SimpleEventLog, model);
+        }
+
+        /// <summary>start a b c end in sequence; a silent transition may skip b.</summary>
+        private static Net SkippableNet()
+        {
+            var net = new Net { StartPlace = new Place(), EndPlace = new Place() };
+            var places = new[] { net.StartPlace, new Place(), new Place(), new Place(), new Place(), net.EndPlace };
+            for (int i = 0; i < Labels.Length; i++)
+            {
+                var transition = new Transition(Labels[i]);
+                Net.LinkNodes(places[i], transition);
+                Net.LinkNodes(transition, places[i + 1]);
+                net.AddTransition(transition);
+            }
+            var skip = new Transition(string.Empty);
+            Net.LinkNodes(places[2], skip);
+            Net.LinkNodes(skip, places[3]);
+            net.AddTransition(skip);
+            net.AddPlaces(places);
+            return net;
+        }
+
+        [Fact]
+        public void EachCellsModelIsCheckedAgainstItsLogByThePluginOfItsModelType()
+        {
+            var metrics = Metrics("a b c", "a b c", "a c", "b c");
+
+            // Twice start a b c end: 5 tokens consumed and produced each; a c: the silent skip
+            // fires, 5 each; b c: b misses the token that a should have left, and the token after
+            // start remains: 4 each. Fitness = (2 - 1/19 - 1/19) / 2.
+            var net = SkippableNet();
+            var replay = (PetriNetConformanceCheckingResult)Fitness(net, metrics);
+            Assert.Equal(19, replay.ProducedTokensTotal);
+            Assert.Equal(19, replay.ConsumedTokensTotal);
+            Assert.Equal(1, replay.MissingTokensTotal[net.GetTransition("b").InPlaces.Single()]);
+            Assert.Equal(1, replay.MissingTokensTotal.CountTokens());
+            Assert.Equal(1, replay.RemainingTokensTotal[net.GetTransition("a").InPlaces.Single()]);
+            Assert.Equal(1, replay.RemainingTokensTotal.CountTokens());
+            Assert.Equal(1 - 1.0 / 19, replay.Fitness, 12);
+
+            // start -> a -> b -> c -> end and a -> c: only b after start deviates; 18 events.
+            var map = new Map();
+            var nodes = Labels.Select(label => new Activity { Name = label }).ToArray();
+            map.Activities.UnionWith(nodes);
+            for (int i = 0; i < nodes.Length - 1; i++)
+            {
+                map.Edges.Add(new Edge(nodes[i], nodes[i + 1]));
+            }
+            map.Edges.Add(new Edge(nodes[1], nodes[3]));
+            var deviations = (ProcessMapConformanceCheckingResult)Fitness(map, metrics);
+            Assert.Equal(18, deviations.TotalEventCount);
+            Assert.Equal(1, deviations.TotalDeviationCount);
+            Assert.Equal(18.0 / 19, deviations.Fitness, 12);
+
+            // start; a; (silent x b); c; end: b c misses a (1 of 3 expected besides start and end),
+            // the other traces fit: (1 + 1 + 1 + 5/6) / 4.
+            var choice = new ExclusiveChoiceNode();
+            choice.Children.AddRange(new IProcessTreeNode[] { new LeafNode(string.Empty), new LeafNode("b") });
+            var sequence = new SequenceNode();
+            sequence.Children.AddRange(new IProcessTreeNode[] { new LeafNode("start"), new LeafNode("a"), choice, new LeafNode("c"), new LeafNode("end") });
+            var tree = (ProcessTreeConformanceCheckingResult)Fitness(new Tree(sequence), metrics);
+            Assert.Equal(20, tree.TotalConformance.ExpectedEventCount);
+            Assert.Equal(1, tree.TotalConformance.MissingEvents[sequence.Children[1]]["a"]);
+            Assert.Equal(1, tree.TotalConformance.MissingEventCount);
+            Assert.Equal(0, tree.TotalConformance.UnexpectedEventsCount);
+            Assert.Equal(23.0 / 24, tree.Fitness, 12);
+        }
+
+        [Fact]
+        public void TheReferenceModelIsCheckedAgainstTheLogOfEveryCellThatHasAModel()
+        {
+            // CalculateFitnessToSelectedCellOperation: the cell's own model only decides whether
+            // the cell is checked; the plug-in is the reference model's.
+            var reference = SkippableNet();
+            IProcessModel[,] models = { { new Map(), null, new Tree(new LeafNode("a")) } };
+            LogMetrics[,] logs = { { Metrics("a b c"), Metrics("a b c"), Metrics("b c") } };
+
+            var results = new IConformanceCheckingResult[1, 3];
+            for (int y = 0; y < 3; y++)
+            {
+                if (models[0, y] != null)
+                {
+                    results[0, y] = Fitness(reference, logs[0, y]);
+                }
+            }
+
+            Assert.Equal(1.0, results[0, 0].Fitness);
+            Assert.Null(results[0, 1]);
+            Assert.Equal(0.75, results[0, 2].Fitness);
+            Assert.IsType<PetriNetConformanceCheckingResult>(results[0, 2]);
+        }
+    }
+}
