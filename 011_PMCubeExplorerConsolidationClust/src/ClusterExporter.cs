@@ -1,4 +1,4 @@
-using PMCubeExplorer.DataSelection;
+using PMCubeExplorer.ProcessModel;
 using System.IO;
 using System.Text;
 
@@ -16,18 +16,17 @@ namespace PMCubeExplorer.Consolidation.ClusteringConsolidation
             using (FileStream fs = File.Create(outliersAndClusterFile)) {
                 StreamWriter sw = new StreamWriter(fs);
                 for (int i = 0; i < result.Clusters.Count; i++) {
-                    // Representatives is indexed by cluster position, so this needs one
-                    // representative per cluster; with outliers-only mode the list is empty and
-                    // this throws.
-                    sw.WriteLine("Cluster " + i + ": (" + result.Representatives[i].Label + ")");
-                    foreach (Cell cell in result.Clusters[i]) {
-                        sw.WriteLine("\t" + cell.Label);
+                    // Representatives is indexed by cluster position; in outliers-only mode the
+                    // list is empty and the line names none.
+                    sw.WriteLine("Cluster " + i + ":" + (i < result.Representatives.Count ? " (" + result.Representatives[i].Label + ")" : ""));
+                    foreach (IProcessModel model in result.Clusters[i]) {
+                        sw.WriteLine("\t" + model.Label);
                     }
                     sw.WriteLine();
                 }
                 sw.WriteLine("Outliers");
-                foreach (Cell cell in result.Outliers) {
-                    sw.WriteLine("\t" + cell.Label);
+                foreach (IProcessModel model in result.Outliers) {
+                    sw.WriteLine("\t" + model.Label);
                 }
                 sw.Flush();
             }

@@ -54,7 +54,7 @@ namespace PMCubeExplorer.Consolidation.ClusteringConsolidation.Metric.ProcessMap
                     // consulting reachability.
                     if (nodeRowIsCluster && nodeColIsCluster && nodeRow == nodeCol)
                     {
-                        profile.OrderRelations.SetValue(identifierRow, identifierCol, OrderRelation.Inconsistent);
+                        profile.OrderRelations.SetValue(identifierRow, identifierCol, OrderRelation.ObservationConcurrencyRelation);
                         continue;
                     }
                     
@@ -65,11 +65,11 @@ namespace PMCubeExplorer.Consolidation.ClusteringConsolidation.Metric.ProcessMap
                     // gives Causalitity or Reverse. If neither reaches the other, the cell keeps
                     // the profile's initial value.
                     if (reachable && reachableReversed)
-                        profile.OrderRelations.SetValue(identifierRow, identifierCol, OrderRelation.Inconsistent);
+                        profile.OrderRelations.SetValue(identifierRow, identifierCol, OrderRelation.ObservationConcurrencyRelation);
                     else if (reachable)
-                        profile.OrderRelations.SetValue(identifierRow, identifierCol, OrderRelation.Causalitity);
+                        profile.OrderRelations.SetValue(identifierRow, identifierCol, OrderRelation.StrictOrderRelation);
                     else if (reachableReversed)
-                        profile.OrderRelations.SetValue(identifierRow, identifierCol, OrderRelation.Reverse);
+                        profile.OrderRelations.SetValue(identifierRow, identifierCol, OrderRelation.InverseStrictOrderRelation);
                 }
             }
         }

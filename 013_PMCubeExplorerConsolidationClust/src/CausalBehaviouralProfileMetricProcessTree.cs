@@ -109,8 +109,8 @@ namespace PMCubeExplorer.Consolidation.ClusteringConsolidation.Metric.ProcessTre
                 // repeat the tasks in any order.
                 foreach (string child2 in allChildTasks)
                 {
-                    profile.OrderRelations.SetValue(child1, child2, OrderRelation.Parallel);
-                    profile.OrderRelations.SetValue(child2, child1, OrderRelation.Parallel);
+                    profile.OrderRelations.SetValue(child1, child2, OrderRelation.ObservationConcurrencyRelation);
+                    profile.OrderRelations.SetValue(child2, child1, OrderRelation.ObservationConcurrencyRelation);
                 }
             }
         }
@@ -141,8 +141,8 @@ namespace PMCubeExplorer.Consolidation.ClusteringConsolidation.Metric.ProcessTre
         /// </summary>
         private void SequenceProfileUpdateFunc(CausalBehaviouralProfile profile, string from, string to)
         {
-            profile.OrderRelations.SetValue(from, to, OrderRelation.Causality);
-            profile.OrderRelations.SetValue(to, from, OrderRelation.Consequence);
+            profile.OrderRelations.SetValue(from, to, OrderRelation.StrictOrderRelation);
+            profile.OrderRelations.SetValue(to, from, OrderRelation.InverseStrictOrderRelation);
 
             profile.CoOccurenceRelations.SetValue(from, to, true);
             profile.CoOccurenceRelations.SetValue(to, from, true);
@@ -153,13 +153,13 @@ namespace PMCubeExplorer.Consolidation.ClusteringConsolidation.Metric.ProcessTre
         /// </summary>
         private void ExclusiveChoiceProfileUpdateFunc(CausalBehaviouralProfile profile, string from, string to)
         {
-            profile.OrderRelations.SetValue(from, to, OrderRelation.Exclusive);
-            profile.OrderRelations.SetValue(to, from, OrderRelation.Exclusive);
+            profile.OrderRelations.SetValue(from, to, OrderRelation.ExclusivenessRelation);
+            profile.OrderRelations.SetValue(to, from, OrderRelation.ExclusivenessRelation);
         }
         private void ParallelProfileUpdateFunc(CausalBehaviouralProfile profile, string from, string to)
         {
-            profile.OrderRelations.SetValue(from, to, OrderRelation.Parallel);
-            profile.OrderRelations.SetValue(to, from, OrderRelation.Parallel);
+            profile.OrderRelations.SetValue(from, to, OrderRelation.ObservationConcurrencyRelation);
+            profile.OrderRelations.SetValue(to, from, OrderRelation.ObservationConcurrencyRelation);
         }
 
     }

@@ -14,7 +14,9 @@ namespace PMCubeExplorer.Tests.Conformance
         private static readonly string[] Assemblies =
         {
             "PMCubeExplorer.ConformanceChecking.PetriNet", "PMCubeExplorer.ConformanceChecking.ProcessMap",
-            "PMCubeExplorer.ConformanceChecking.ProcessTree"
+            "PMCubeExplorer.ConformanceChecking.ProcessTree",
+            "PMCubeExplorer.Consolidation.ClusteringConsolidation.Metric.ProcessMap",
+            "PMCubeExplorer.Consolidation.ClusteringConsolidation.Metric.ProcessTree"
         };
 
         private static readonly Lazy<PluginManager> _Manager = new Lazy<PluginManager>(() =>
