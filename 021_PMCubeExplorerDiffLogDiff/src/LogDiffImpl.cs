@@ -80,6 +80,9 @@ namespace PMCubeExplorer.Diff.LogDiff
             {
                 count = log[trace];
                 currentState = ats.StartState;
+                // Every trace passes the start state.
+                currentState.AddAnnotation(1, count);
+                coveredStates.Add(currentState);
                 foreach (var e in trace)
                 {
                     // Assumes the graph was built from this same log, since a step with no
@@ -177,14 +180,14 @@ namespace PMCubeExplorer.Diff.LogDiff
             foreach (var state in excOnly1)
             {
                 var annotation = new Dictionary<double, int>();
-                annotation.Add(0, ats1.Cardinality);
+                annotation.Add(0, ats2.Cardinality);
                 mats.States.Add(new MergedState(state.Name, state.Annotations, annotation));
             }
 
             foreach (var state in excOnly2)
             {
                 var annotation = new Dictionary<double, int>();
-                annotation.Add(0, ats2.Cardinality);
+                annotation.Add(0, ats1.Cardinality);
                 mats.States.Add(new MergedState(state.Name, annotation, state.Annotations));
             }
 
@@ -202,7 +205,7 @@ namespace PMCubeExplorer.Diff.LogDiff
                 var from = mats.States.First(s => s.Name == transition.From.Name);
                 var to = mats.States.First(s => s.Name == transition.To.Name);
                 var annotation = new Dictionary<double, int>();
-                annotation.Add(0, ats1.Cardinality);
+                annotation.Add(0, ats2.Cardinality);
                 mats.Transitions.Add(new MergedTransition(from, to, transition.Activity, transition.Annotations, annotation));
             }
 
@@ -211,8 +214,8 @@ namespace PMCubeExplorer.Diff.LogDiff
                 var from = mats.States.First(s => s.Name == transition.From.Name);
                 var to = mats.States.First(s => s.Name == transition.To.Name);
                 var annotation = new Dictionary<double, int>();
-                annotation.Add(0, ats2.Cardinality);
-                mats.Transitions.Add(new MergedTransition(from, to, transition.Activity, transition.Annotations, annotation));
+                annotation.Add(0, ats1.Cardinality);
+                mats.Transitions.Add(new MergedTransition(from, to, transition.Activity, annotation, transition.Annotations));
             }
 
             mats.StartState = mats.States.FirstOrDefault(s => s.Name == ats1.StartState.Name);
@@ -240,7 +243,7 @@ namespace PMCubeExplorer.Diff.LogDiff
 
         /// <summary>
         /// Builds each graph before annotating it, because annotation only walks existing
-        /// transitions. Statistical testing is left to a separate TestAnnotations call.
+        /// transitions, then tests the merged annotations.
         /// </summary>
         public IProcessModel Compare(SimpleEventLog log1, SimpleEventLog log2)
         {
@@ -251,6 +254,7 @@ namespace PMCubeExplorer.Diff.LogDiff
             AnnotateTransitionSystem(ats2, log2);
 
             var mats = Merge(ats1, ats2);
+            TestAnnotations(mats);
             return mats;
         }
 

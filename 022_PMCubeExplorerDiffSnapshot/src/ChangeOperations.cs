@@ -43,7 +43,7 @@ namespace PMCubeExplorer.Diff.Snapshot
                 // node's links, so copied ones would point into the other graph.
                 newElement.ClearIncoming();
                 newElement.ClearOutgoing();
-                newElement.DiffStatus = TGraphNode.DiffStates.added;
+                newElement.DiffStatus = TGraphNode.DiffStates.Added;
 
                 // Throws on a duplicate element in the list, since the same node cannot map to two
                 // copies.
@@ -73,7 +73,7 @@ namespace PMCubeExplorer.Diff.Snapshot
 
                 // The node is marked and made obsolete but never removed, so it still shows up in
                 // the merged graph.
-                element.DiffStatus = TGraphNode.DiffStates.deleted;
+                element.DiffStatus = TGraphNode.DiffStates.Deleted;
                 graph.SetObsolete(element);
             }
         }
@@ -106,9 +106,9 @@ namespace PMCubeExplorer.Diff.Snapshot
                 var newNode = new TGraphNode(change.Item2) { OldNode = oldNode };
                 newNode.ClearIncoming();
                 newNode.ClearOutgoing();
-                newNode.DiffStatus = TGraphNode.DiffStates.changed;
+                newNode.DiffStatus = TGraphNode.DiffStates.Changed;
 
-                oldNode.DiffStatus = TGraphNode.DiffStates.deleted;
+                oldNode.DiffStatus = TGraphNode.DiffStates.Deleted;
                 graph.SetObsolete(oldNode);
 
                 // Keyed by the source node from the second graph, because LinkNewNodes walks that

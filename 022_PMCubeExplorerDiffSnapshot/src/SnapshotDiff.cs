@@ -26,9 +26,9 @@ namespace PMCubeExplorer.Diff.Snapshot
         /// <para>Compares two graph objects to each other.</para>
         /// <para>
         /// The resulting info is a list which
-        /// contains the new elements as duo <c>(element, DiffStates.added)</c>,
-        /// the changed elements as duo <c>(oldElement, DiffStates.changed)</c> and
-        /// the deleted elements as duo <c>(element, DiffStates.deleted)</c>.
+        /// contains the new elements as duo <c>(element, DiffStates.Added)</c>,
+        /// the changed elements as duo <c>(oldElement, DiffStates.Changed)</c> and
+        /// the deleted elements as duo <c>(element, DiffStates.Deleted)</c>.
         /// </para>
         /// </summary>
         /// <param name="graph1">The first graph.</param>
@@ -86,17 +86,17 @@ namespace PMCubeExplorer.Diff.Snapshot
             {
                 // States are swapped on purpose: nodes only in graph2 are added, nodes only in
                 // graph1 are deleted.
-                resultList.Add(item, TGraphNode.DiffStates.added);
+                resultList.Add(item, TGraphNode.DiffStates.Added);
             }
 
             foreach (var item in changed)
             {
-                resultList.Add(item, TGraphNode.DiffStates.changed);
+                resultList.Add(item, TGraphNode.DiffStates.Changed);
             }
 
             foreach (var item in added)
             {
-                resultList.Add(item, TGraphNode.DiffStates.deleted);
+                resultList.Add(item, TGraphNode.DiffStates.Deleted);
             }
 
             return resultList;
@@ -129,15 +129,15 @@ namespace PMCubeExplorer.Diff.Snapshot
             {
                 switch (item.Value)
                 {
-                    case TGraphNode.DiffStates.deleted:
+                    case TGraphNode.DiffStates.Deleted:
                         // Looked up in the copy, not graph1, so the copy's own node is marked and
                         // graph1 is left untouched.
                         deleted.Add(result.GetExistingElement(item.Key.Identifier));
                         break;
-                    case TGraphNode.DiffStates.added:
+                    case TGraphNode.DiffStates.Added:
                         added.Add(graph2.GetExistingElement(item.Key.Identifier));
                         break;
-                    case TGraphNode.DiffStates.changed:
+                    case TGraphNode.DiffStates.Changed:
                         changed.Add(new Tuple<TGraphNode, TGraphNode>(result.GetExistingElement(item.Key.Identifier), graph2.GetExistingElement(item.Key.Identifier)));
                         break;
                 }
