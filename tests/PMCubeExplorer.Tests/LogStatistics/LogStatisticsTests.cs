@@ -1,0 +1,24 @@
+using System;
+using PMCubeExplorer.LogStatistics;
+using PMCubeExplorer.Tests.EventLogAction;
+using Xunit;
+
+namespace PMCubeExplorer.Tests.LogStatistics
+{
+    public class LogStatisticsTests
+    {
+        /// <summary>
+        /// What a cell's Statistics document shows for the plug-in chosen in its list.
+        /// </summary>
+        [Fact]
+        public void EventsPerCaseOfACellsLog()
+        {
+            var plugin = new EventsPerCaseStatisticsPlugin();
+            var log = EventLogActionTests.CellLog("a b c", "a c", "a b c", "a b a c");
+
+            var statistics = plugin.CreateInstance().CreateStatistics(log);
+
+            Assert.Equal(new[] { Tuple.Create<object, int>(2, 1), Tuple.Create<object, int>(3, 2), Tuple.Create<object, int>(4, 1) }, statistics);
+        }
+    }
+}
