@@ -160,7 +160,7 @@ namespace PMCubeExplorer.Metadata.UI
                     // A cancelled choice leaves the tree unchanged.
                     if (dialog.SelectedItem != null)
                     {
-                        DimensionLevel parent = dialog.SelectedItem as DimensionLevel;
+                        AbstractDimensionLevel parent = dialog.SelectedItem as AbstractDimensionLevel;
                         parent.RemoveChild(levelToRemove);
                     }
                 }

@@ -207,10 +207,10 @@ namespace PMCubeExplorer.Metadata.UI
                 var dialog = new ListSelectionDialog(this.Metadata.Cube.EventTable.Attributes, null);
                 dialog.ShowDialog();
 
-                var attributeName = dialog.SelectedItem as String;
-                if (!string.IsNullOrEmpty(attributeName))
+                var attribute = dialog.SelectedItem as IAttribute;
+                if (attribute != null)
                 {
-                    this.Metadata.Cube.EventTable.OrderingAttribute = attributeName;
+                    this.Metadata.Cube.EventTable.OrderingAttribute = attribute;
                 }
             }
         }
@@ -218,8 +218,12 @@ namespace PMCubeExplorer.Metadata.UI
 
         private void ComboBoxOrderingAttribute_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            // A cleared or non-string selection sets OrderingAttribute to null.
-            this.Metadata.Cube.EventTable.OrderingAttribute = ComboBoxOrderingAttribute.SelectedItem as String;
+            // A cleared selection, as when another metadata container is bound, keeps the attribute.
+            var attribute = ComboBoxOrderingAttribute.SelectedItem as IAttribute;
+            if (attribute != null)
+            {
+                this.Metadata.Cube.EventTable.OrderingAttribute = attribute;
+            }
         }
 
 
