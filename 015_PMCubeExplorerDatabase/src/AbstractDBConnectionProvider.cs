@@ -174,17 +174,22 @@ namespace PMCubeExplorer.Database
                 sbCommand.Append(dc.ColumnName);
             }
 
+            // The values go in as parameters, so text, dates and empty cells need no quoting.
             sbCommand.Append(") VALUES (");
+            sbCommand.Append(string.Join(", ", data.Columns.Cast<DataColumn>().Select(dc => "@p" + dc.Ordinal)));
+            sbCommand.Append(");");
             string insertString = sbCommand.ToString();
 
             foreach (DataRow dataRow in data.Rows)
             {
-                sbCommand = new StringBuilder();
-                sbCommand.Append(insertString).Append(string.Join(", ", dataRow.ItemArray));
-                sbCommand.Append(");");
-
-                var query = sbCommand.ToString();
-                DbCommand cmd = GetCommand(query);
+                DbCommand cmd = GetCommand(insertString);
+                foreach (DataColumn dc in data.Columns)
+                {
+                    DbParameter parameter = cmd.CreateParameter();
+                    parameter.ParameterName = "@p" + dc.Ordinal;
+                    parameter.Value = dataRow[dc];
+                    cmd.Parameters.Add(parameter);
+                }
                 cmd.ExecuteNonQuery();
             }
         }
