@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using PMCubeExplorer.Metadata;
-using LinkAttribute = PMCubeExplorer.ETL.LinkAttribute;
 
 namespace PMCubeExplorer.ETL.UI {
 	/// <summary>

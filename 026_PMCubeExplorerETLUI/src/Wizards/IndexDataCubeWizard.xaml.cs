@@ -7,7 +7,6 @@ using PMCubeExplorer.Metadata;
 using Xceed.Wpf.Toolkit;
 using PMCubeExplorer.ETL.UI.Wizards.Metadata;
 using PMCubeExplorer.Database;
-using PMCubeExplorer.ETL.UI.Database;
 using System.Windows.Controls;
 using System.Windows.Markup;
 using System.Windows.Documents;

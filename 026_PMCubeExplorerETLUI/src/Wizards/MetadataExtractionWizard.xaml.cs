@@ -5,7 +5,7 @@ using PMCubeExplorer.Metadata;
 using Xceed.Wpf.Toolkit;
 using PMCubeExplorer.ETL.UI.Wizards.Metadata;
 using PMCubeExplorer.Database;
-using PMCubeExplorer.ETL.UI.Database;
+using PMCubeExplorer.ETL.Adapter;
 using System.Windows.Controls;
 using System.Windows.Markup;
 using PMCubeExplorer.Commons.Plugin;

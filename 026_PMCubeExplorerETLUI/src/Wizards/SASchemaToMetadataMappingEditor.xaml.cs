@@ -26,7 +26,7 @@ namespace PMCubeExplorer.ETL.UI.Wizards
         }
 
         public static readonly DependencyProperty SelectedDatabaseProperty =
-            DependencyProperty.Register("SelectedDatabase", typeof(IDatabaseSettings), typeof(TransformDataWizard), new PropertyMetadata(null));
+            DependencyProperty.Register("SelectedDatabase", typeof(IDatabaseSettings), typeof(SASchemaToMetadataMappingEditor), new PropertyMetadata(null));
 
         public string MetadataFilePath
         {
@@ -35,7 +35,7 @@ namespace PMCubeExplorer.ETL.UI.Wizards
         }
 
         public static readonly DependencyProperty MetadataFilePathProperty =
-            DependencyProperty.Register("MetadataFilePath", typeof(string), typeof(TransformDataWizard), new PropertyMetadata(string.Empty));
+            DependencyProperty.Register("MetadataFilePath", typeof(string), typeof(SASchemaToMetadataMappingEditor), new PropertyMetadata(string.Empty));
 
         private MetadataContainer Metadata { get; set; }
 

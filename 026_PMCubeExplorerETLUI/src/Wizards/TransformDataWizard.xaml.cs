@@ -1,5 +1,4 @@
 using PMCubeExplorer.Database;
-using PMCubeExplorer.Commons.Extensions;
 using PMCubeExplorer.Commons.Plugin;
 using PMCubeExplorer.Commons.UI.Dialogs;
 using PMCubeExplorer.Metadata;
@@ -26,6 +25,16 @@ namespace PMCubeExplorer.ETL.UI.Wizards
         #region Event handling
 
         /// <summary>
+        /// Next fires while CurrentPage is still the page being left: the mapping editor gets the
+        /// chosen metadata file and connection before its Enter reads them.
+        /// </summary>
+        private void Wizard_Next(object sender, Xceed.Wpf.Toolkit.Core.CancelRoutedEventArgs e)
+        {
+            this.MappingEditorPage.MetadataFilePath = this.SelectMetadataPage.FilePath;
+            this.MappingEditorPage.SelectedDatabase = this.SelectDatabasePage.SelectedDatabaseConnection;
+        }
+
+        /// <summary>
         /// Processing page entering event. Fill tables in database.
         /// </summary>
         /// <param name="sender">Event sender</param>
@@ -48,14 +57,15 @@ namespace PMCubeExplorer.ETL.UI.Wizards
             bool isUpdateEventTable = this.OptionsPage.IsUpdateEventTable;
 
             // Validation runs on the UI thread before processing starts, so the warning dialog
-            // appears before any SQL is executed.
-            this.ValidateMapping(mapping, isUpdateDimensions, isUpdateFactTable, isUpdateCaseTable, isUpdateEventTable);
+            // appears before any SQL is executed; cancelling it runs none.
+            if (!this.ValidateMapping(mapping, isUpdateDimensions, isUpdateFactTable, isUpdateCaseTable, isUpdateEventTable))
+                return;
 
             this.BusyIndicator.Execute(() =>
             {
                 try
                 {
-                    ISqlFormatter formatter = connection.Formatter;
+                    DatabaseFormatter formatter = connection.Formatter;
                     TransformationScriptGenerator generator = new TransformationScriptGenerator(formatter);
 
                     // Connect is inside the try, so Disconnect in the finally also runs when
@@ -110,8 +120,9 @@ namespace PMCubeExplorer.ETL.UI.Wizards
         /// <summary>
         /// Collects the warnings for every selected update. Each selected update adds exactly one
         /// header line and increments ok_counter by one, so the header count equals ok_counter.
+        /// False when the user cancels the warnings.
         /// </summary>
-        private void ValidateMapping(StagingAreaToMetadataMapping mapping, bool isUpdateDimensions, bool isUpdateFactTable, bool isUpdateCaseTable, bool isUpdateEventTable) 
+        private bool ValidateMapping(StagingAreaToMetadataMapping mapping, bool isUpdateDimensions, bool isUpdateFactTable, bool isUpdateCaseTable, bool isUpdateEventTable) 
         {
             var warnings = new List<string>();
             int ok_counter = 0;
@@ -163,8 +174,9 @@ namespace PMCubeExplorer.ETL.UI.Wizards
                 };
 
                 if (textListDialog.ShowDialog() != true)
-                    return;
+                    return false;
             }
+            return true;
         }
         /// <summary>
         /// Checks whether all case dimensions are mapped to at least on column
