@@ -17,6 +17,7 @@ namespace PMCubeExplorer.ETL.Adapter.BRAVOBEX
         public BravobexOptionsControl()
         {
             InitializeComponent();
+            DelimiterComboBox.ItemsSource = Enum.GetValues(typeof(Delimiter));
 
             // Gives the checkbox a BravobexOptions to bind to before any caller assigns one.
             Options = new BravobexOptions();

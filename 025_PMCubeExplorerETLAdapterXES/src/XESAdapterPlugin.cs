@@ -10,7 +10,6 @@ using System.Windows;
 using System.Windows.Threading;
 using PMCubeExplorer.ETL.Adapter.XES.Properties;
 using PMCubeExplorer.ETL;
-using PMCubeExplorer.ETL.Model;
 using PMCubeExplorer.Database;
 using System.ComponentModel.Composition;
 using PMCubeExplorer.Commons.Plugin;

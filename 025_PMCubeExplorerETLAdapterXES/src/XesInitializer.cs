@@ -5,7 +5,6 @@ using PMCubeExplorer.ETL.UI.Adapter;
 using PMCubeExplorer.Database;
 using PMCubeExplorer.ETL.Adapter.XES.Properties;
 using PMCubeExplorer.ETL;
-using PMCubeExplorer.ETL.Model;
 
 namespace PMCubeExplorer.ETL.Adapter.XES
 {

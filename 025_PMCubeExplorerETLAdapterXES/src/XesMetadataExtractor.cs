@@ -4,7 +4,6 @@ using System.Linq;
 using PMCubeExplorer.ETL.Adapter.XES.Properties;
 using PMCubeExplorer.Metadata;
 using PMCubeExplorer.ETL;
-using PMCubeExplorer.ETL.Model;
 using PMCubeExplorer.Metadata.Concept;
 using XesNet.Model;
 

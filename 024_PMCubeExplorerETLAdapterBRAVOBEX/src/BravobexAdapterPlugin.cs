@@ -1,0 +1,76 @@
+using System.ComponentModel.Composition;
+using System.Windows;
+using PMCubeExplorer.Commons.Plugin;
+using PMCubeExplorer.ETL.UI.Adapter;
+
+namespace PMCubeExplorer.ETL.Adapter.BRAVOBEX
+{
+    /// <summary>
+    /// The adapter for BRAVOBEX (delimited text) files, exported through MEF like the XES adapter.
+    /// </summary>
+    [Export(typeof(IPlugin))]
+    public class BravobexAdapterPlugin : IAdapterPlugin
+    {
+        private IDataSourceToStagingAreaMappingEditor _Editor;
+        private IDataSourceOptionsControl _OptionsControl;
+
+        public IDataSourceReader GetReader(string filePath, IDataSourceOptions options)
+        {
+            return new BRAVOBEXReader(filePath, options as BravobexOptions);
+        }
+
+        public string Name
+        {
+            get { return "BRAVOBEX Adapter Plugin"; }
+        }
+
+        public string Description
+        {
+            get { return "This adapter integrates delimited text (CSV) files to the data warehouse."; }
+        }
+
+        public string DataSourceFileFilter
+        {
+            get { return "CSV files (*.csv)|*.csv|All files (*.*)|*.*"; }
+        }
+
+        /// <summary>
+        /// The editor and the options control are WPF controls, created once on the UI dispatcher.
+        /// </summary>
+        public IDataSourceToStagingAreaMappingEditor DataSourceToStagingAreaMappingEditorControl
+        {
+            get
+            {
+                if (_Editor == null)
+                {
+                    Application.Current.Dispatcher.Invoke(() =>
+                    {
+                        _Editor = new SAMappingEditor();
+                        _Editor.Initializer = new BravobexMappingEditorInitializer();
+                    });
+                }
+                return _Editor;
+            }
+        }
+
+        public IDataSourceOptionsControl DataSourceOptionsControl
+        {
+            get
+            {
+                if (_OptionsControl == null)
+                {
+                    Application.Current.Dispatcher.Invoke(() =>
+                    {
+                        _OptionsControl = new BravobexOptionsControl();
+                    });
+                }
+                return _OptionsControl;
+            }
+        }
+
+        public IMetadataExtractor GetMetadataExtractor()
+        {
+            return new BravobexMetadataExtractor();
+        }
+    }
+}
