@@ -1,6 +1,6 @@
 using System;
 using System.Data;
-using System.Diagnostics;
+using Stopwatch = System.Diagnostics.Stopwatch;
 using System.Linq;
 using System.Threading.Tasks;
 using PMCubeExplorer.CubeStructure;

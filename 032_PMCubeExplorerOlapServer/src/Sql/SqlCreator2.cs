@@ -239,11 +239,11 @@ namespace PMCubeExplorer.OlapServer.Sql
                 else if (filter is EventAttributeCaseFilter)
                 {
                     EventAttributeCaseFilter f = (EventAttributeCaseFilter)filter;
-                    if (f.Kind == FilterKind.EXIST)
+                    if (f.Kind == FilterKind.Exists)
                     {
                         this.AppendExistSubquery(sb,f);
                     }
-                    else if (f.Kind == FilterKind.FORALL)
+                    else if (f.Kind == FilterKind.Forall)
                     {
                         this.AppendForallSubquery(sb,f);
                     }
@@ -255,7 +255,7 @@ namespace PMCubeExplorer.OlapServer.Sql
                 else if (filter is EventDimensionCaseFilter)
                 {
                     var f = (EventDimensionCaseFilter)filter;
-                    if (f.Kind == FilterKind.EXIST)
+                    if (f.Kind == FilterKind.Exists)
                     {
                         this.AppendExistSubquery(sb, f);
                     }
