@@ -109,7 +109,7 @@ namespace PMCubeExplorer.OlapServer.Sql
         private string CreateCountStatement(AbstractCell cell, string caseOrEventId)
         {
             StringBuilder sb = new StringBuilder();
-            sb.Append("SELECT COUNT ( DISTINCT " + Formatter.FormatCountTableName());
+            sb.Append("SELECT COUNT( DISTINCT " + Formatter.FormatCountTableName());
             if (Formatter.IsCountAliasRequired())
             {
                 sb.Append(".");
@@ -410,15 +410,15 @@ namespace PMCubeExplorer.OlapServer.Sql
 
             if (Metadata.Cube.EventTable.OrderingAttribute is SimpleAttribute)
             {
-                OrderByAttributeNames.Add(Formatter.FormatAlias(Metadata.Cube.EventTable.Name,
-                (((SimpleAttribute)Metadata.Cube.EventTable.OrderingAttribute).Name)));
+                AddOrderByColumnName(Metadata.Cube.EventTable.Name,
+                (((SimpleAttribute)Metadata.Cube.EventTable.OrderingAttribute).Name));
             }
             else
             {
                 Dimension orderingDimension = Metadata.Cube.EventTable.OrderingAttribute as Dimension;
                 DimensionLevel leafLevel = orderingDimension.Root.GetLeafLevel();
-                OrderByAttributeNames.Add(Formatter.FormatAlias(leafLevel.TableInfo.Name,
-                    leafLevel.TableInfo.Value));
+                AddOrderByColumnName(leafLevel.TableInfo.Name,
+                    leafLevel.TableInfo.Value);
             }
         }
 
@@ -759,8 +759,16 @@ namespace PMCubeExplorer.OlapServer.Sql
         private void AddSelectColumnNames(string tableName, string columnName, Dictionary<string, IAttribute> aliasMap,
             IAttribute originalAttribute)
         {
-            string selectColumnName = string.Empty;
+            string selectColumnName = FormatSelectColumn(tableName, columnName);
 
+            aliasMap.Add(Formatter.FormatAlias(tableName, columnName), originalAttribute);
+
+            selectColumnName += " AS " + Formatter.FormatAlias(tableName, columnName);
+            SelectColumnNames.Add(selectColumnName);
+        }
+
+        private string FormatSelectColumn(string tableName, string columnName)
+        {
             if (IsEventAggregation)
             {
             
@@ -771,18 +779,23 @@ namespace PMCubeExplorer.OlapServer.Sql
                     aggregationFunction = GetAggregationFunction(columnName);
                 }
 
-                selectColumnName =
+                return
                     Formatter.FormatAggregationFunction(tableName, columnName, aggregationFunction ?? DefaultAggregationFuntions.Default);
             }
             else
             {
-                selectColumnName = Formatter.FormatTableColumn(tableName, columnName);
+                return Formatter.FormatTableColumn(tableName, columnName);
             }
+        }
 
-            aliasMap.Add(Formatter.FormatAlias(tableName, columnName), originalAttribute);
-
-            selectColumnName += " AS " + Formatter.FormatAlias(tableName, columnName);
-            SelectColumnNames.Add(selectColumnName);
+        /// <summary>
+        /// Orders by the column's alias where it is selected, else by the column itself (the
+        /// ordering attribute may be left out of the projection).
+        /// </summary>
+        private void AddOrderByColumnName(string tableName, string columnName)
+        {
+            string alias = Formatter.FormatAlias(tableName, columnName);
+            OrderByAttributeNames.Add(CaseAttributeAliases.ContainsKey(alias) || EventAttributeAliases.ContainsKey(alias) ? alias : FormatSelectColumn(tableName, columnName));
         }
 
         private string GetAggregationFunction(string attribute)
