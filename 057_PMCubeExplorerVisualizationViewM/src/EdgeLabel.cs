@@ -48,6 +48,23 @@ namespace PMCubeExplorer.Visualization.ViewModel.ProcessMap
             SetCenter(center);
         }
 
+        /// <summary>
+        /// Straight arcs: the label sits in the middle of the source, the route points and the
+        /// target, i.e. on the middle point, or halfway between the two middle ones.
+        /// </summary>
+        private void CalculatePosition(EdgeControl edgeControl)
+        {
+            var points = new System.Collections.Generic.List<Point>();
+            points.Add(new Point(GraphCanvas.GetX(edgeControl.Source), GraphCanvas.GetY(edgeControl.Source)));
+            if (edgeControl.RoutePoints != null)
+            {
+                points.AddRange(edgeControl.RoutePoints);
+            }
+            points.Add(new Point(GraphCanvas.GetX(edgeControl.Target), GraphCanvas.GetY(edgeControl.Target)));
+            Point first = points[(points.Count - 1) / 2], second = points[points.Count / 2];
+            SetCenter(new Point((first.X + second.X) / 2, (first.Y + second.Y) / 2));
+        }
+
         private void SetCenter(Point p)
         {
             var size = this.DesiredSize;

@@ -1,5 +1,9 @@
+using System;
 using System.ComponentModel.Composition;
 using System.Windows.Controls;
+using GraphSharp.Algorithms.Layout;
+using GraphSharp.Algorithms.Layout.Simple.Hierarchical;
+using PMCubeExplorer.VisualizationV3.ViewModel;
 
 using PMCubeExplorer.Commons.Plugin;
 
@@ -24,6 +28,11 @@ namespace PMCubeExplorer.Visualization.ViewModel.ProcessMap
             get { return new settingsProcessMap(); }
         }
 
+        public Type ProcessModelType
+        {
+            get { return typeof(PMCubeExplorer.ProcessModel.ProcessMap.ProcessMap); }
+        }
+
         #endregion
 
         #region Methods
@@ -39,6 +48,23 @@ namespace PMCubeExplorer.Visualization.ViewModel.ProcessMap
         public void ReloadSettings()
         {
             Properties.ProcessMap.Default.Reload();
+        }
+
+        /// <summary>
+        /// Process maps are laid out in layers, spaced by the layout margins of the settings.
+        /// </summary>
+        public string GetAlgorithmType(int numberOfNodes)
+        {
+            return LayoutAlgorithmTypes.EfficientSugiyama;
+        }
+
+        public ILayoutParameters GetLayoutParameters(string algorithmType)
+        {
+            return new EfficientSugiyamaLayoutParameters
+            {
+                VertexDistance = Properties.ProcessMap.Default.LayoutMarginX,
+                LayerDistance = Properties.ProcessMap.Default.LayoutMarginY
+            };
         }
         #endregion
     }

@@ -17,7 +17,7 @@ namespace PMCubeExplorer.Visualization.ViewModel.ProcessMap
 
         private void ResetToDefaultClick(object sender, RoutedEventArgs e)
         {
-            Visualization.Properties.Settings.Default.Reset();
+            Properties.ProcessMap.Default.Reset();
         }
     }
     /// <summary>

@@ -1,7 +1,6 @@
 using GraphSharp.Algorithms.Layout;
-using GraphSharp.Algorithms.Layout.Simple.FDP;
 using PMCubeExplorer.GraphModel;
-using QuickGraph;
+using QuikGraph;
 using System.ComponentModel;
 using System.Windows.Controls;
 

@@ -1,8 +1,6 @@
 using GraphSharp.Algorithms.Layout;
-using GraphSharp.Algorithms.Layout.Simple.FDP;
 using GraphSharp.Algorithms.Layout.Simple.Hierarchical;
 using PMCubeExplorer.GraphModel;
-using PMCubeExplorer.GraphModel.TGFModel;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -10,6 +8,7 @@ using System.Windows;
 
 using Settings = PMCubeExplorer.Visualization.Properties.Settings;
 using PMCubeExplorer.Visualization.Properties;
+using PMCubeExplorer.VisualizationV3.ViewModel;
 
 namespace PMCubeExplorer.Visualization.ViewModel
 {

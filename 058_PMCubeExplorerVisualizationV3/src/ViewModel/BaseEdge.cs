@@ -3,7 +3,7 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using PMCubeExplorer.GraphModel;
 using PMCubeExplorer.VisualizationV3.Style;
-using QuickGraph;
+using QuikGraph;
 using System.ComponentModel;
 using System.Windows.Controls;
 

@@ -60,6 +60,22 @@ namespace PMCubeExplorer.VisualizationV3.ViewModel
             SetCenter(center);
         }
 
+        /// <summary>
+        /// Straight arcs: the label sits in the middle of the source, the route points and the
+        /// target, i.e. on the middle point, or halfway between the two middle ones.
+        /// </summary>
+        private void CalculatePosition(EdgeControl edgeControl)
+        {
+            var route = new List<Point>();
+            route.Add(new Point(GraphCanvas.GetX(edgeControl.Source), GraphCanvas.GetY(edgeControl.Source)));
+            if (edgeControl.RoutePoints != null)
+                route.AddRange(edgeControl.RoutePoints);
+            route.Add(new Point(GraphCanvas.GetX(edgeControl.Target), GraphCanvas.GetY(edgeControl.Target)));
+
+            Point first = route[(route.Count - 1) / 2], second = route[route.Count / 2];
+            SetCenter(new Point((first.X + second.X) / 2, (first.Y + second.Y) / 2));
+        }
+
         private void SetCenter(Point p)
         {
             var size = this.DesiredSize;

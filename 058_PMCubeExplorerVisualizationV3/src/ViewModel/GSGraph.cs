@@ -3,7 +3,7 @@ using System.Windows;
 using GraphSharp.Algorithms.Layout;
 using GraphSharp.Controls;
 using PMCubeExplorer.GraphModel;
-using QuickGraph;
+using QuikGraph;
 
 namespace PMCubeExplorer.VisualizationV3.ViewModel
 {

@@ -6,7 +6,7 @@ using System.Windows;
 using GraphSharp.Algorithms.Layout;
 using GraphSharp.Controls;
 using PMCubeExplorer.GraphModel;
-using QuickGraph;
+using QuikGraph;
 using System.ComponentModel;
 using PMCubeExplorer.VisualizationV3.Style;
 
@@ -127,7 +127,7 @@ namespace PMCubeExplorer.VisualizationV3.ViewModel
             {
                 if (!tGraphNode.IsEdge)
                 {
-                    if (tGraphNode.DiffStatus.Equals(TGraphNode.DiffStates.DELETED))
+                    if (tGraphNode.DiffStatus.Equals(TGraphNode.DiffStates.Deleted))
                     {
                         deletedNodes.Add(tGraphNode.OldNode);
                     }
@@ -162,9 +162,9 @@ namespace PMCubeExplorer.VisualizationV3.ViewModel
                 {
                     // Edges are stored as graph nodes; every source × target pair becomes its own
                     // visual edge, so 2 sources and 3 targets give 6 edges.
-                    foreach (TGraphNode targetNode in tGraphNode.FollowEdges(false))
+                    foreach (TGraphNode targetNode in tGraphNode.FollowEdges(true))
                     {
-                        foreach (TGraphNode sourceNode in tGraphNode.FollowEdges(true))
+                        foreach (TGraphNode sourceNode in tGraphNode.FollowEdges(false))
                         {
                             BaseNode target, source;
 
