@@ -10,6 +10,6 @@ namespace PMCubeExplorer.Commons.Enumerations
          /// </summary>
          Representative,
          PossiblyBiased,
-         Biased
+         NotRepresentative
      }
 }
