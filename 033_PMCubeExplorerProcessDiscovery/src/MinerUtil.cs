@@ -1,6 +1,5 @@
 using PMCubeExplorer.Commons.Types;
 using PMCubeExplorer.DataSelection;
-using PMCubeExplorer.DataSelection.Attribute;
 using PMCubeExplorer.DataSelection.Classifier;
 using PMCubeExplorer.ProcessDiscovery.Model;
 using System;

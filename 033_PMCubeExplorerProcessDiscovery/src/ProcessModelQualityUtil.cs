@@ -23,7 +23,7 @@ namespace PMCubeExplorer.ProcessDiscovery
         /// </summary>
         public static Representativity CheckQuality(IProcessModel model, ILogMetrics logMetrics, int caseCount)
         {
-            // Anything other than LogMetrics, or a null model, is rated NotRepresentative.
+            // Anything other than LogMetrics, or a null model, is rated Biased.
             if (model != null && logMetrics is LogMetrics)
             {
                 // Example: 8 activities in the model out of 10 distinct event labels gives 0.8. If
@@ -39,7 +39,7 @@ namespace PMCubeExplorer.ProcessDiscovery
                     return Representativity.PossiblyBiased;
                 }
             }
-            return Representativity.NotRepresentative;
+            return Representativity.Biased;
         }
 
     }
