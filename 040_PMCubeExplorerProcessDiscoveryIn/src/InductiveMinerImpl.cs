@@ -23,8 +23,13 @@ namespace PMCubeExplorer.ProcessDiscovery.InductiveMinerV3
                 SimpleEventLog log = ((LogMetrics)metrics).SimpleEventLog;
                 if (base.Settings.IsFilterEventLogBeforeMining)
                 {
-                    // This filters the log held by the metrics object itself, so the caller's log
-                    // changes as well.
+                    // A copy is filtered: the cell's log stays whole for its quality rating and
+                    // later operations.
+                    log = new SimpleEventLog(log.Semantics);
+                    foreach (var variant in ((LogMetrics)metrics).SimpleEventLog)
+                    {
+                        log.Add(variant.Key, variant.Value);
+                    }
                     log.FilterRareTraces(base.Settings.FilterMinRatio);
                 }
                 IProcessTreeNode root = this.CalculateProcessTreeRec(log, 0, false);
@@ -277,14 +282,13 @@ namespace PMCubeExplorer.ProcessDiscovery.InductiveMinerV3
                 foreach (DependencyGraphNode follower in endNode.Followers.Keys)
                 {
                     // Redo parts are collected from the followers of end activities, stopping at
-                    // start activities. The same partition object may be added to the cut once per
-                    // follower that adds nodes.
+                    // start activities.
                     this.CollectNodesOnPathRec(follower, endPartition, CollectNodesOnBackPathCondition);
-                    if (endPartition.Count > 0)
-                    {
-                        cut.Add(endPartition);
-                        remainingNodes.ExceptWith(endPartition);
-                    }
+                }
+                if (endPartition.Count > 0)
+                {
+                    cut.Add(endPartition);
+                    remainingNodes.ExceptWith(endPartition);
                 }
             }
 
@@ -512,11 +516,11 @@ namespace PMCubeExplorer.ProcessDiscovery.InductiveMinerV3
         {
             // The trace goes whole to the partition holding most of its events; on a tie, or when
             // no event matches, the lowest index wins, so index 0 is the fallback. Events outside
-            // that partition are dropped from the trace itself, and the same trace object is
-            // stored, not a copy.
+            // that partition are dropped from a copy: the trace is a key of the log being split.
             int partionIndex = this.FindPartitionIndexOfTrace(cut, trace);
-            trace.RemoveAll(node => !cut[partionIndex].ContainsEvent(node.Name));
-            splittedTraces[partionIndex] = trace;
+            SimpleTrace subTrace = trace.Copy();
+            subTrace.RemoveAll(node => !cut[partionIndex].ContainsEvent(node.Name));
+            splittedTraces[partionIndex] = subTrace;
         }
 
         /// <summary>

@@ -48,7 +48,11 @@ namespace PMCubeExplorer.ProcessDiscovery.ChangeTreeMiner
                 // SimpleEvent compares, since the suffix tree keys its edges by SimpleEvent.
                 STNode suffixsubtreeafterngram = suffixtree.getSubtreeAfterNgram(labels);
 
-                buildChangetreeFromSuffix(suffixsubtreeafterngram, model.root);
+                // No match leaves the tree with its root only.
+                if (suffixsubtreeafterngram != null)
+                {
+                    buildChangetreeFromSuffix(suffixsubtreeafterngram, model.root);
+                }
             }
 
             return model;

@@ -95,15 +95,14 @@ namespace PMCubeExplorer.ProcessDiscovery.ChangeTreeMiner
         }
 
         /// <summary>
-        /// NGramLabels is assigned by reference, so the clone and the original share one label list
-        /// and edits to either show in both.
+        /// The clone gets its own copy of the label list, so later edits leave it unchanged.
         /// </summary>
         public override AbstractMinerSettings Clone()
         {
             return new ChangeTreeMinerSettings()
             {
                 MaxTreeDepth = this.MaxTreeDepth,
-                NGramLabels = this.NGramLabels,
+                NGramLabels = new ObservableCollection<string>(this.NGramLabels),
                 UseMaxTreeDepth = this.UseMaxTreeDepth,
                 UseNGram = this.UseNGram
             };

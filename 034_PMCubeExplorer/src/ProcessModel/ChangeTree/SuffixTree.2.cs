@@ -349,16 +349,18 @@ namespace PMCubeExplorer.ProcessModel.ChangeTree
                             if (i >= ngram.Count) //Reached an inner position in the label of an edge
                             {
                                 returnvalue = new STNode();
-                                var newedge = new STEdge(g.label.Skip(i - start_i).ToList(), node);
+                                var newedge = new STEdge(g.label.Skip(i - start_i).ToList(), g.dest);
                                 returnvalue.addEdge(g.label[0], newedge);
                                 break;
                             }
-                            else if (g.label[i - start_i] != ngram[i])
+                            else if (g.label[i - start_i].Name != ngram[i].Name)
                             {
                                 found_match = false;
                                 break;
                             }
                         }
+                        // the outer loop's increment moves on to the event after this edge
+                        i = start_i + g.label.Count - 1;
                     }
                     node = g.dest;
                 }

@@ -1,0 +1,104 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.Composition;
+using System.ComponentModel.Composition.Hosting;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using PMCubeExplorer.Commons.Enumerations;
+using PMCubeExplorer.Commons.Plugin;
+using PMCubeExplorer.DataSelection;
+using PMCubeExplorer.DataSelection.Classifier;
+using PMCubeExplorer.Metadata;
+using PMCubeExplorer.Metadata.Concept;
+using PMCubeExplorer.ProcessDiscovery;
+using PMCubeExplorer.ProcessModel;
+using PMCubeExplorer.Tests.Commons;
+using PMCubeExplorer.Tests.DataSelection;
+
+namespace PMCubeExplorer.Tests.Discovery
+{
+    /// <summary>
+    /// The miner plug-ins as PluginManager finds them in the plug-in folder (./Plugins). MEF's
+    /// AssemblyCatalog cannot list a miner assembly without WPF (its configurator is a WPF control),
+    /// so this catalog takes the types of each assembly that load; PluginManager itself loads the
+    /// metric and converter plug-ins of the same folder.
+    /// </summary>
+    internal static class MinerPlugins
+    {
+        private static readonly SimpleAttribute Time = new SimpleAttribute("time_stamp") { Type = "System.DateTime" };
+
+        private static readonly List<IPlugin> Plugins = Load();
+
+        private static List<IPlugin> Load()
+        {
+            var catalog = new AggregateCatalog();
+            foreach (var file in Directory.GetFiles(PMCubeExplorer.Commons.Plugin.Properties.Settings.Default.PluginPath, "*.dll"))
+            {
+                Type[] types;
+                try
+                {
+                    types = Assembly.LoadFrom(file).GetTypes();
+                }
+                catch (ReflectionTypeLoadException e)
+                {
+                    types = e.Types.Where(type => type != null).ToArray();
+                }
+                catalog.Catalogs.Add(new TypeCatalog(types));
+            }
+            var host = new PluginHost();
+            new CompositionContainer(catalog).ComposeParts(host);
+            return host.Plugins;
+        }
+
+        internal static IEnumerable<IProcessDiscoveryPlugin> All
+        {
+            get { return Plugins.OfType<IProcessDiscoveryPlugin>(); }
+        }
+
+        internal static IProcessDiscoveryPlugin Get(string name)
+        {
+            return All.GetPluginByName(name);
+        }
+
+        /// <summary>
+        /// A cell's LogMetrics as the classifier operation makes them, from cases written as labels
+        /// ("a b c", one minute apart) with an optional count ("a b c*3").
+        /// </summary>
+        internal static LogMetrics Cell(params string[] cases)
+        {
+            var log = new EventLog { Cases = new List<Case>() };
+            log.Semantics.Add(new Timestamp(), Time);
+            foreach (var variant in cases.Select(item => item.Split('*')))
+            {
+                for (int i = 0; i < (variant.Length > 1 ? int.Parse(variant[1]) : 1); i++)
+                {
+                    var c = new Case { Id = "case" + log.Cases.Count };
+                    foreach (var label in variant[0].Split(' '))
+                    {
+                        var e = new Event();
+                        e.Attributes.Add(LogMetricsTests.Activity, label);
+                        e.Attributes.Add(Time, new DateTime(2024, 1, 1).AddMinutes(c.Events.Count));
+                        c.Events.Add(e);
+                    }
+                    log.Cases.Add(c);
+                }
+            }
+            var metrics = new LogMetrics();
+            metrics.Init(log, new SimpleAttributeClassifier(LogMetricsTests.Activity));
+            return metrics;
+        }
+
+        /// <summary>
+        /// Mines a cell as DefaultProcessDiscoveryOperation does: a fresh miner from the plug-in, the
+        /// model rated by ProcessModelQualityUtil with the cell's case count.
+        /// </summary>
+        internal static IProcessModel Mine(string pluginName, AbstractMinerSettings settings, LogMetrics cell, out Representativity quality)
+        {
+            IMiner miner = Get(pluginName).CreateInstance(settings);
+            IProcessModel model = miner.GenerateModel(cell);
+            quality = ProcessModelQualityUtil.CheckQuality(model, cell, cell.SimpleEventLog.TotalCaseCount());
+            return model;
+        }
+    }
+}
