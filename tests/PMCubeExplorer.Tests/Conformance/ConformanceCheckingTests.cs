@@ -1,4 +1,5 @@
 using System.Linq;
+using PMCubeExplorer.Commons.Plugin;
 using PMCubeExplorer.ConformanceChecking;
 using PMCubeExplorer.ConformanceChecking.PetriNet;
 using PMCubeExplorer.ConformanceChecking.ProcessMap;
@@ -36,7 +37,7 @@ namespace PMCubeExplorer.Tests.Conformance
         /// <summary>The operations' step per cell: the plug-in of the model's type checks the model against the cell's log.</summary>
         private static IConformanceCheckingResult Fitness(IProcessModel model, LogMetrics metrics)
         {
-            IConformanceCheckingPlugin plugin = TestPlugins.Manager.GetPlugins<IConformanceCheckingPlugin>().GetPluginByModel(model);
+            IConformanceCheckingPlugin plugin = PluginManager.Instance.GetPlugins<IConformanceCheckingPlugin>().GetPluginByModel(model);
             return plugin.CreateAlgorithm().CalculateFitness(metrics.SimpleEventLog, model);
         }
 

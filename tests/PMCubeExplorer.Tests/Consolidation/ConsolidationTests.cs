@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using PMCubeExplorer.Commons.Plugin;
 using PMCubeExplorer.Commons;
 using PMCubeExplorer.Consolidation.ClusteringConsolidation;
 using PMCubeExplorer.Consolidation.ClusteringConsolidation.Clustering;
@@ -24,7 +25,7 @@ namespace PMCubeExplorer.Tests.Consolidation
         /// </summary>
         private static ClusteringResult Cluster(IProcessModel[,] models, ClusteringConsolidationSettings settings)
         {
-            var metric = TestPlugins.Manager.GetPlugins<ICausalBehaviouralProfileMetricPlugin>().GetPlugin(models[0, 0].GetType()).CreateMetric();
+            var metric = PluginManager.Instance.GetPlugins<ICausalBehaviouralProfileMetricPlugin>().GetPlugin(models[0, 0].GetType()).CreateMetric();
             metric.Init(models);
             var list = MatrixUtil.ToList(models);
             var distances = new double[list.Count, list.Count];
