@@ -5,6 +5,7 @@ using PMCubeExplorer.GraphModel;
 using PMCubeExplorer.ProcessModel;
 using PMCubeExplorer.ViewModelConverter;
 using PMCubeExplorer.ViewModelConverter.ChangeTree;
+using PMCubeExplorer.ViewModelConverter.MergedATS;
 using PMCubeExplorer.ViewModelConverter.ProcessMap;
 using PMCubeExplorer.VisualizationV3.ViewModel;
 using Xunit;
@@ -16,7 +17,7 @@ namespace PMCubeExplorer.Tests.Visualization
     {
         private static readonly IViewModelConverterPlugin[] Plugins =
         {
-            new ChangeTreeViewModelConverterPlugin(), new ProcessMapViewModelConverterPlugin()
+            new ChangeTreeViewModelConverterPlugin(), new ProcessMapViewModelConverterPlugin(), new MergedATSViewModelConverterPlugin()
         };
 
         /// <summary>

@@ -1,19 +1,17 @@
 using System;
-using System.ComponentModel.Composition;
 using PMCubeExplorer.Commons.Plugin;
 
-namespace PMCubeExplorer.VisualizationV3.Style.ProcessMap
+namespace PMCubeExplorer.VisualizationV3.Style
 {
     /// <summary>
-    /// Colours a process map diff by the nodes' and edges' DiffStatus; the diff view switches it
-    /// on by its group.
+    /// The DiffStatus colouring of one model type's diffs, a toggle in its Differences group, which
+    /// the diff view switches on. A plug-in assembly exports it for its model type.
     /// </summary>
-    [Export(typeof(IPlugin))]
-    public class DiffStatusStyleOperationPlugin : IStyleOperationPlugin
+    public abstract class DiffStatusStyleOperationPlugin : IStyleOperationPlugin
     {
-        public string Name { get { return "Process map differences"; } }
+        public abstract Type ModelType { get; }
 
-        public Type ModelType { get { return typeof(PMCubeExplorer.ProcessModel.ProcessMap.ProcessMap); } }
+        public string Name { get { return "Differences (" + ModelType.Name + ")"; } }
 
         public string OperationKey { get { return "DiffStatus"; } }
 
