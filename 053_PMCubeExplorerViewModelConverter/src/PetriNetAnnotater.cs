@@ -14,8 +14,7 @@ namespace PMCubeExplorer.ViewModelConverter.PetriNet {
         public void Annotate(Graph graph, IConformanceCheckingResult ccResult, Dictionary<object, TGraphNode> mapping) {
             var result = ccResult as PetriNetConformanceCheckingResult;
             AnnotateNodes(mapping, result.MissingTokensTotal, "Missing tokens");
-            // Both calls read MissingTokensTotal, so the two entries carry the same counts.
-            AnnotateNodes(mapping, result.MissingTokensTotal, "Remaining tokens");
+            AnnotateNodes(mapping, result.RemainingTokensTotal, "Remaining tokens");
         }
 
         private void AnnotateNodes(Dictionary<object, TGraphNode> mapping, Marking marking, string dataDescription) {
