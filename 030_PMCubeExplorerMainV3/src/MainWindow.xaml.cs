@@ -110,7 +110,7 @@ namespace PMCubeExplorer.MainV3
             // This callback is registered after the window is loaded. Content that
             // VisualizationUtil pushes into the information view earlier than this has no target
             // to go to.
-            VisualizationUtil.Instance.RegisterOpenInViewCallback(ShowInInformationView);
+            VisualizationV3.VisualizationUtil.Instance.RegisterOpenInViewCallback(ShowInInformationView);
             // The information view starts hidden and appears only once ShowInInformationView
             // receives non-null content.
             InformationView.IsVisible = false;
@@ -194,14 +194,14 @@ namespace PMCubeExplorer.MainV3
                     // with its binding and handlers already attached. Recreating it each time
                     // would stack more Closed and IsActiveChanged handlers.
                     ApplicationState.Instance.MatrixView = new LayoutDocument();
-                    ProcessModelOverviewControl matrixControl = new ProcessModelOverviewControl();
+                    ResultCellOverviewControl matrixControl = new ResultCellOverviewControl();
                     Binding binding = new Binding();
                     binding.Source = ApplicationState.Instance;
                     // The binding path goes through ResultCube. When a new result cube is assigned
                     // on ApplicationState, the matrix follows it without this window re-wiring
                     // anything.
                     binding.Path = new PropertyPath( "ResultCube.Cells" );
-                    matrixControl.SetBinding( ProcessModelOverviewControl.CellsProperty, binding );
+                    matrixControl.SetBinding( ResultCellOverviewControl.CellsProperty, binding );
                     ApplicationState.Instance.MatrixView.Content = matrixControl;
                     ApplicationState.Instance.MatrixView.Title = "Model Overview";
                     // Closing the document from its tab resets the toggle. The next click then
@@ -427,12 +427,10 @@ namespace PMCubeExplorer.MainV3
         private void ClearConsolidationButton_Click( object sender, RoutedEventArgs e )
         {
             OperationManager.Instance.ConsolidationOperationLevel.AddOperation(new ClearConsolidationOperation());
-            // The progress maximum here is taken from the conformance-checking operation type,
-            // even though a consolidation operation is what runs.
             UiUtil.MainProgressIndicatorExec(() =>
             {
                 OperationManager.Instance.ExecuteConsolidationOperation();
-            }, OperationManager.Instance.GetMaxProgress(typeof(IConformanceCheckingOperation)));
+            }, OperationManager.Instance.GetMaxProgress(typeof(IConsolidationOperation)));
         }
 
         private Dictionary<Type, RibbonTabItem> ContextualTabs { get; set; }
@@ -557,11 +555,10 @@ namespace PMCubeExplorer.MainV3
         {
             if (StyleOpButtons.ContainsKey(modelType) && StyleOpButtons[modelType].ContainsKey(operationType))
             {
-                // Only the first button of the group is clicked. InvokeClick flips its check state
-                // and runs the handler above, so calling this on an already active operation
-                // deactivates it.
+                // Only the first button of the group is clicked, and only when it is off: InvokeClick
+                // flips its check state and runs the handler above.
                 ToggleButton button = StyleOpButtons[modelType][operationType].FirstOrDefault();
-                if( button != null)
+                if( button != null && button.IsChecked != true)
                     button.InvokeClick();
             }
         }

@@ -21,7 +21,7 @@ namespace PMCubeExplorer.MainV3.Commands {
 
       /// <summary>
       /// Rebuilds the cell grid from the values of the two axis levels. A dimension filter that has
-      /// at least one selected value limits its axis to those values.
+      /// at least one selected (ticked) value limits its axis to those values.
       /// </summary>
       public static void UpdateCells(PreviewCube cube, AbstractDimensionLevel axisX, AbstractDimensionLevel axisY) {
         
@@ -32,15 +32,15 @@ namespace PMCubeExplorer.MainV3.Commands {
 
         IEnumerable<DimensionLevelValue> valuesAxisX = null;
         IEnumerable<DimensionLevelValue> valuesAxisY = null;
-        if (filterX != null && filterX.SelectedValues.Any()) {
-          valuesAxisX = filterX.SelectedValues; 
+        if (filterX != null && filterX.DimensionLevel.Values.Any(value => value.IsSelected)) {
+          valuesAxisX = filterX.DimensionLevel.Values.Where(value => value.IsSelected); 
         }
         else {
           valuesAxisX = axisX.Values;  
         }
 
-        if (filterY != null && filterY.SelectedValues.Any()) {
-          valuesAxisY = filterY.SelectedValues; 
+        if (filterY != null && filterY.DimensionLevel.Values.Any(value => value.IsSelected)) {
+          valuesAxisY = filterY.DimensionLevel.Values.Where(value => value.IsSelected); 
         }
         else {
           valuesAxisY = axisY.Values;  
@@ -70,12 +70,13 @@ namespace PMCubeExplorer.MainV3.Commands {
       }
 
       /// <summary>
-      /// Only the axes are swapped; Cells keeps the old orientation until UpdateCells runs again.
+      /// Swaps the axes and lays the cells out again.
       /// </summary>
       public static void Pivot(PreviewCube cube) {
         var temp = cube.AxisX;
         cube.AxisX = cube.AxisY;
         cube.AxisY = temp;
+        UpdateCells(cube);
       }
 
       public static void PreviewCount(ProgressIndicator progress){
@@ -118,9 +119,9 @@ namespace PMCubeExplorer.MainV3.Commands {
 
       /// <summary>
       /// Expects exactly one row and reads its first column. The type comes from the formatter, and
-      /// a decimal is cast down to int.
+      /// a decimal or long is cast down to int.
       /// </summary>
-      private static int ReadCountFromDataTable(System.Data.DataTable data){
+      internal static int ReadCountFromDataTable(System.Data.DataTable data){
         if (data.Rows.Count == 1) {
           var countColumn = data.Columns[0];
           var type = ApplicationState.Instance.SelectedDatabaseConnection.Formatter.CountResultType();
@@ -130,8 +131,11 @@ namespace PMCubeExplorer.MainV3.Commands {
           else if (type == typeof(int)){
             return data.Rows[0].Field<int>(countColumn);
           }
+          else if (type == typeof(long)){
+            return (int)data.Rows[0].Field<long>(countColumn);
+          }
           else {
-            // Any count type other than decimal or int throws, as does a row count other than one.
+            // Any count type other than decimal, int or long throws, as does a row count other than one.
             throw new Exception("unexpected type: " + type);
           }
         }

@@ -17,9 +17,9 @@ namespace PMCubeExplorer.MainV3.Operation
         {
         }
 
-        private EventLog[,] _OlapOperationState;
+        private PMCubeExplorer.DataSelection.EventLog[,] _OlapOperationState;
 
-        public EventLog[,] OlapOperationState
+        public PMCubeExplorer.DataSelection.EventLog[,] OlapOperationState
         {
             get { return _OlapOperationState; }
             // Every setter raises the event without comparing values, so assigning the same array
@@ -33,9 +33,9 @@ namespace PMCubeExplorer.MainV3.Operation
         }
 
 
-        private EventLog[,] _EventLogOperationState;
+        private PMCubeExplorer.DataSelection.EventLog[,] _EventLogOperationState;
 
-        public EventLog[,] EventLogOperationState
+        public PMCubeExplorer.DataSelection.EventLog[,] EventLogOperationState
         {
             get { return _EventLogOperationState; }
             set

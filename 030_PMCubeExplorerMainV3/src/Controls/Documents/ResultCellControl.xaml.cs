@@ -16,7 +16,6 @@ using PMCubeExplorer.Visualization;
 using PMCubeExplorer.ProcessModel;
 using PMCubeExplorer.Diff;
 using Xceed.Wpf.Toolkit;
-using PMCubeExplorer.EventLogAction.ViewModel;
 using PMCubeExplorer.DataSelection;
 
 namespace PMCubeExplorer.MainV3.Controls.Documents
@@ -164,7 +163,7 @@ namespace PMCubeExplorer.MainV3.Controls.Documents
                         UiUtil.ExecUi(() =>
                         {
                             // When this setting is off, nothing is opened and no message is shown.
-                            if (Settings.Default.IsUseNewVisualization)
+                            if (Properties.Settings.Default.IsUseNewVisualization)
                             {
                                 // A new algorithm instance is created per comparison. Its
                                 // interface decides between a model diff and a log diff.
