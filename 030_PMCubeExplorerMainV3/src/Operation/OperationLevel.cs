@@ -219,7 +219,7 @@ namespace PMCubeExplorer.MainV3.Operation
             {
                 return default(TOut);
             }
-            return operations[index].Execute(input, OperationUtil.Instance.ProgressIndicator);
+            return Run<TIn, TOut>(operations[index], input);
         }
 
         /// <summary>
@@ -230,9 +230,17 @@ namespace PMCubeExplorer.MainV3.Operation
             TData data = input;
             for (int i = 0; i <= CurrentOpIndex; i++)
             {
-                data = operations[i].Execute(data, OperationUtil.Instance.ProgressIndicator);
+                data = Run<TData, TData>(operations[i], data);
             }
             return data;
+        }
+
+        /// <summary>
+        /// Runs an operation with the progress indicator that OperationUtil holds.
+        /// </summary>
+        private static TOut Run<TIn, TOut>(IOperation<TIn, TOut> operation, TIn input)
+        {
+            return operation.Execute(input, OperationUtil.Instance.ProgressIndicator);
         }
 
         public event PropertyChangedEventHandler PropertyChanged;
