@@ -10,7 +10,11 @@ namespace PMCubeExplorer.Metadata
         /// </summary>
         public static IEnumerable<string> SupportedTypes()
         {
-            return new[] { typeof(String).ToString(), typeof(Int32).ToString(), typeof(DateTime).ToString() };
+            return new[]
+            {
+                typeof(String).ToString(), typeof(Int32).ToString(), typeof(Int64).ToString(),
+                typeof(Double).ToString(), typeof(Boolean).ToString(), typeof(DateTime).ToString()
+            };
         }
     }
 }

@@ -91,8 +91,8 @@ namespace PMCubeExplorer.Tests.Database
                 var f = provider.Formatter;
                 string id = "id " + (f.IsAutoIdImplementedAsType ? f.AutoIdSqlCodeType() : f.TypeNumeric) + " NOT NULL PRIMARY KEY"
                     + (f.IsAutoIdImplementedAsConstraint ? " " + f.AutoIdSqlCodeConstraint() : "");
-                var types = new[] { typeof(string), typeof(int), typeof(long), typeof(double), typeof(bool), typeof(DateTime) }
-                    .Select(type => f.GetDatabaseType(type.ToString())).ToList();
+                // Every type the metadata editor offers (String, Int32, Int64, Double, Boolean, DateTime).
+                var types = PMCubeExplorer.Metadata.MetadataUtil.SupportedTypes().Select(f.GetDatabaseType).ToList();
                 var columns = types.Select((type, i) => "c" + i + " " + type);
                 // The ETL scripts CAST staged text to these types.
                 var values = new[] { "x", "1", "9000000000", "0.5" }.Select((v, i) => "CAST('" + v + "' AS " + types[i] + ")");
