@@ -50,8 +50,8 @@ namespace PMCubeExplorer.Consolidation.ClusteringConsolidation.Metric.ProcessMap
                     bool nodeRowIsCluster = nodeRow is Cluster;
                     bool nodeColIsCluster = nodeCol is Cluster;
 
-                    // Two identifiers on the same cluster node are marked Inconsistent without
-                    // consulting reachability.
+                    // Two identifiers on the same cluster node are marked
+                    // ObservationConcurrencyRelation without consulting reachability.
                     if (nodeRowIsCluster && nodeColIsCluster && nodeRow == nodeCol)
                     {
                         profile.OrderRelations.SetValue(identifierRow, identifierCol, OrderRelation.ObservationConcurrencyRelation);
@@ -61,8 +61,9 @@ namespace PMCubeExplorer.Consolidation.ClusteringConsolidation.Metric.ProcessMap
                     bool reachable = reach.GetValue(nodeRow, nodeCol);
                     bool reachableReversed = reach.GetValue(nodeCol, nodeRow);
 
-                    // Mutual reachability (a loop between the nodes) is Inconsistent; one-way
-                    // gives Causalitity or Reverse. If neither reaches the other, the cell keeps
+                    // Mutual reachability (a loop between the nodes) is
+                    // ObservationConcurrencyRelation; one-way gives StrictOrderRelation or
+                    // InverseStrictOrderRelation. If neither reaches the other, the cell keeps
                     // the profile's initial value.
                     if (reachable && reachableReversed)
                         profile.OrderRelations.SetValue(identifierRow, identifierCol, OrderRelation.ObservationConcurrencyRelation);

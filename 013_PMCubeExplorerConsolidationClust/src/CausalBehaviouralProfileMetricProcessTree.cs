@@ -66,8 +66,8 @@ namespace PMCubeExplorer.Consolidation.ClusteringConsolidation.Metric.ProcessTre
                 }
                 else if (node is LoopNode)
                 {
-                    // The loop is handled after its children, so the Parallel marking overrides
-                    // any sequence or choice order set inside the body.
+                    // The loop is handled after its children, so the ObservationConcurrencyRelation
+                    // marking overrides any sequence or choice order set inside the body.
                     UpdateProfileForLoop(profile, ChildrenTasks, allChildTasks);
                 }
                 else throw new NotSupportedException("type: " + node.GetType().ToString());
@@ -105,8 +105,8 @@ namespace PMCubeExplorer.Consolidation.ClusteringConsolidation.Metric.ProcessTre
             //all 
             foreach (string child1 in allChildTasks)
             {
-                // Every pair, including a task with itself, becomes Parallel, because a loop can
-                // repeat the tasks in any order.
+                // Every pair, including a task with itself, becomes ObservationConcurrencyRelation,
+                // because a loop can repeat the tasks in any order.
                 foreach (string child2 in allChildTasks)
                 {
                     profile.OrderRelations.SetValue(child1, child2, OrderRelation.ObservationConcurrencyRelation);

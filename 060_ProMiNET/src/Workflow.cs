@@ -16,7 +16,8 @@ namespace ProMiNET
     {
         #region Private
         /// <summary>
-        /// Only written through SelectedWorkflowStep, which accepts members of mImpl only.
+        /// Written through SelectedWorkflowStep, which accepts members of mImpl only, and set to
+        /// null by Clear.
         /// </summary>
         private WorkflowStep mSelectedWorkflowStep;
         /// <summary>
