@@ -9,6 +9,6 @@ namespace PMCubeExplorer.DataSelection
     /// </summary>
     public interface IClassifierOperation : IOperation<EventLog[,], Tuple<LogMetrics[,], IClassifier>>
     {
-        IClassifier Classifier { get; set; }
+        IClassifier Classifier { get; }
     }
 }

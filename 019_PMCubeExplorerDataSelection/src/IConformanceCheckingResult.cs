@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-
 namespace PMCubeExplorer.DataSelection
 {
     /// <summary>
@@ -8,10 +6,5 @@ namespace PMCubeExplorer.DataSelection
     public interface IConformanceCheckingResult
     {
         double Fitness { get; }
-
-        /// <summary>
-        /// Display label of each figure mapped to its value.
-        /// </summary>
-        Dictionary<string, string> ToDictionary();
     }
 }

@@ -1,5 +1,3 @@
-using PMCubeExplorer.DataSelection;
-
 namespace PMCubeExplorer.LogStatistics
 {
     /// <summary>
@@ -7,12 +5,5 @@ namespace PMCubeExplorer.LogStatistics
     /// </summary>
     public interface IStatisticsControl
     {
-        ILogStatistics LogStatistics { get; set; }
-
-        LogMetrics LogMetrics { get; set; }
-
-        void SetStatistics(object statistics);
-
-        void CreateStatistics();
     }
 }

@@ -5,6 +5,5 @@ namespace PMCubeExplorer.Diff
     /// </summary>
     public interface IDiffAlgorithm
     {
-        string Name { get; }
     }
 }
