@@ -17,7 +17,7 @@ namespace PMCubeExplorer.ETL.UI.Wizards.Metadata
         public static readonly DependencyProperty CaseIdCandidatesProperty =
             DependencyProperty.Register("CaseIdCandidates",typeof(List<IDataSourceAttribute>),typeof(SelectCaseIdPage),new PropertyMetadata(null));
         /// <summary>
-        /// The combo box binds its selected value here; the change callback below is what enables
+        /// The combo box binds its selected item here; the change callback below is what enables
         /// the Next button.
         /// </summary>
         public static readonly DependencyProperty SelectedCaseIdProperty =
