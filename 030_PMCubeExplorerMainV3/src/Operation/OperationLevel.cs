@@ -37,11 +37,8 @@ namespace PMCubeExplorer.MainV3.Operation
 
         protected OperationLevelBase(CellCountFunc cellCountFunc)
         {
-            CellCountFunc = cellCountFunc;
             Successors = new List<OperationLevelBase>();
         }
-
-        protected CellCountFunc CellCountFunc { get; private set; }
 
         public List<OperationLevelBase> Successors { get; private set; }
 
@@ -157,7 +154,6 @@ namespace PMCubeExplorer.MainV3.Operation
             {
                 _CurrentOpIndex = value;
                 OnPropertyChanged("CurrentOpIndex");
-                OnPropertyChanged("CurrentOp");
             }
         }
 
