@@ -61,19 +61,11 @@ namespace GraphSharp.Controls
     /// <summary>Shows one vertex: the vertex itself when it is an element, else its text.</summary>
     public class VertexControl : ContentControl
     {
-        public static readonly DependencyProperty VertexProperty = DependencyProperty.Register("Vertex", typeof(object), typeof(VertexControl));
-
-        public object Vertex
-        {
-            get { return GetValue(VertexProperty); }
-            set { SetValue(VertexProperty, value); }
-        }
     }
 
     /// <summary>Shows one edge between two vertex controls; without a template it draws a line.</summary>
     public class EdgeControl : Control
     {
-        public static readonly DependencyProperty EdgeProperty = DependencyProperty.Register("Edge", typeof(object), typeof(EdgeControl));
         public static readonly DependencyProperty SourceProperty = DependencyProperty.Register("Source", typeof(VertexControl), typeof(EdgeControl),
             new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.AffectsRender));
         public static readonly DependencyProperty TargetProperty = DependencyProperty.Register("Target", typeof(VertexControl), typeof(EdgeControl),
@@ -81,7 +73,6 @@ namespace GraphSharp.Controls
         public static readonly DependencyProperty RoutePointsProperty = DependencyProperty.Register("RoutePoints", typeof(Point[]), typeof(EdgeControl),
             new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.AffectsRender));
 
-        public object Edge { get { return GetValue(EdgeProperty); } set { SetValue(EdgeProperty, value); } }
         public VertexControl Source { get { return (VertexControl)GetValue(SourceProperty); } set { SetValue(SourceProperty, value); } }
         public VertexControl Target { get { return (VertexControl)GetValue(TargetProperty); } set { SetValue(TargetProperty, value); } }
         public Point[] RoutePoints { get { return (Point[])GetValue(RoutePointsProperty); } set { SetValue(RoutePointsProperty, value); } }
@@ -108,8 +99,8 @@ namespace GraphSharp.Controls
     }
 
     /// <summary>
-    /// Shows Graph: a VertexControl per vertex (its content the vertex) and an EdgeControl per edge
-    /// (Edge the edge), each with its vertex or edge as DataContext. Once the vertices are measured
+    /// Shows Graph: a VertexControl per vertex (its content the vertex) and an EdgeControl per edge,
+    /// each with its vertex or edge as DataContext. Once the vertices are measured
     /// it places them with GraphShape's algorithm of that name ("EfficientSugiyama" is GraphShape's
     /// "Sugiyama", also taken when no name is given) and sets the edges' route points where the
     /// algorithm routes them.
@@ -150,13 +141,13 @@ namespace GraphSharp.Controls
             {
                 foreach (var vertex in Graph.Vertices)
                 {
-                    var control = new VertexControl { Vertex = vertex, Content = vertex, DataContext = vertex };
+                    var control = new VertexControl { Content = vertex, DataContext = vertex };
                     _vertices.Add(vertex, control);
                     Children.Add(control);
                 }
                 foreach (var edge in Graph.Edges)
                 {
-                    var control = new EdgeControl { Edge = edge, DataContext = edge, Source = _vertices[edge.Source], Target = _vertices[edge.Target] };
+                    var control = new EdgeControl { DataContext = edge, Source = _vertices[edge.Source], Target = _vertices[edge.Target] };
                     _edges.Add(edge, control);
                     Children.Insert(0, control);
                 }

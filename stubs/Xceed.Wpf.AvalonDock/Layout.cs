@@ -148,14 +148,12 @@ namespace Xceed.Wpf.AvalonDock.Layout
     {
         internal readonly TabItem Tab = new TabItem();
         private readonly TextBlock _title = new TextBlock();
-        private readonly Image _icon = new Image { Width = 16, Height = 16, Visibility = Visibility.Collapsed };
         private readonly Button _close = new Button { Content = "\u00D7", Padding = new Thickness(3, 0, 3, 0), Margin = new Thickness(4, 0, 0, 0), BorderThickness = new Thickness(0), Background = Brushes.Transparent };
         private bool _isActive;
 
         protected LayoutContent()
         {
             var header = new StackPanel { Orientation = Orientation.Horizontal };
-            header.Children.Add(_icon);
             header.Children.Add(_title);
             header.Children.Add(_close);
             Tab.Header = header;
@@ -183,12 +181,6 @@ namespace Xceed.Wpf.AvalonDock.Layout
         }
 
         public string ContentId { get; set; }
-
-        public ImageSource IconSource
-        {
-            get { return _icon.Source; }
-            set { _icon.Source = value; _icon.Visibility = value != null ? Visibility.Visible : Visibility.Collapsed; }
-        }
 
         public bool CanClose
         {

@@ -109,7 +109,7 @@ namespace Xceed.Wpf.Toolkit
             RoutedEventHandler changed = (sender, e) =>
             {
                 if (!_isPreparing)
-                    RaiseEvent(new ItemSelectionChangedEventArgs(ItemSelectionChangedEvent, this, ItemContainerGenerator.ItemFromContainer(box), box.IsChecked == true));
+                    RaiseEvent(new ItemSelectionChangedEventArgs(ItemSelectionChangedEvent, this));
             };
             box.Checked += changed;
             box.Unchecked += changed;
@@ -147,14 +147,8 @@ namespace Xceed.Wpf.Toolkit.Primitives
 
     public class ItemSelectionChangedEventArgs : RoutedEventArgs
     {
-        public ItemSelectionChangedEventArgs(RoutedEvent routedEvent, object source, object item, bool isSelected) : base(routedEvent, source)
+        public ItemSelectionChangedEventArgs(RoutedEvent routedEvent, object source) : base(routedEvent, source)
         {
-            Item = item;
-            IsSelected = isSelected;
         }
-
-        public object Item { get; private set; }
-
-        public bool IsSelected { get; private set; }
     }
 }
