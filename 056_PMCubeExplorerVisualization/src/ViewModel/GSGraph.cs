@@ -7,8 +7,6 @@ namespace PMCubeExplorer.Visualization.ViewModel
     /// </summary>
     public class GSGraph : BidirectionalGraph<BaseNode, BaseEdge>
     {
-        public GSGraph() : base() { }
-
         public GSGraph(bool allowParallelEdges) : base(allowParallelEdges) { }
     }
 }
