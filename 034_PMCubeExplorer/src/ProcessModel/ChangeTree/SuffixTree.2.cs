@@ -326,8 +326,8 @@ namespace PMCubeExplorer.ProcessModel.ChangeTree
                 STEdge g = null;
                 foreach (var gg in node.edges)
                 {
-                    // Compares the edge key with the ngram event by Equals, unlike insertion,
-                    // which matches on Name.
+                    // Compares the edge key with the ngram event by Equals, which for a
+                    // SimpleEvent matches on Name, as insertion does.
                     if (gg.Key.Equals(ngram[i]))
                     {
                         Console.WriteLine("Found an edge!");
