@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using PMCubeExplorer.Commons;
 using PMCubeExplorer.Commons.Plugin;
@@ -10,37 +9,12 @@ using PMCubeExplorer.DataSelection.Classifier;
 using PMCubeExplorer.GraphModel;
 using PMCubeExplorer.ProcessModel.MergedATS;
 using PMCubeExplorer.Tests.DataSelection;
-using PMCubeExplorer.Tests.Commons;
 using Xunit;
 
 namespace PMCubeExplorer.Tests.Diff
 {
     public class DiffTests
     {
-        /// <summary>
-        /// The plug-ins that MEF finds in a folder holding the assemblies of these types, as
-        /// PluginManager finds them in the program's Plugins folder.
-        /// </summary>
-        internal static List<IPlugin> LoadPlugins(params Type[] types)
-        {
-            var folder = Path.Combine(Path.GetTempPath(), "pmc-plugins-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            try
-            {
-                foreach (var location in types.Select(type => type.Assembly.Location))
-                {
-                    File.Copy(location, Path.Combine(folder, Path.GetFileName(location)));
-                }
-                var host = new PluginHost();
-                new MefPluginLoader(folder).LoadPlugins(host);
-                return host.Plugins;
-            }
-            finally
-            {
-                Directory.Delete(folder, true);
-            }
-        }
-
         /// <summary>
         /// A graph as the process map converter makes it: a node per activity ("name:type" for
         /// another type) and an edge node "x->y" linked between its ends.
@@ -64,8 +38,8 @@ namespace PMCubeExplorer.Tests.Diff
         [Fact]
         public void EachModelDiffPluginGivesTheChangesAndTheMergedGraph()
         {
-            var plugins = LoadPlugins(typeof(PMCubeExplorer.Diff.BetterSnapshot.BetterSnapshotDiffPlugin),
-                typeof(PMCubeExplorer.Diff.Snapshot.SnapshotDiff), typeof(PMCubeExplorer.Diff.LogDiff.LogDiffPlugin)).OfType<IDiffPlugin>().ToList();
+            // the program's plug-ins (DiffCommands.InitPlugins picks the default one by the setting)
+            var plugins = PluginManager.Instance.GetPlugins<IDiffPlugin>().ToList();
             Assert.Equal(3, plugins.Count);
             Assert.Equal("Better Snapshot", plugins.GetPluginByName(PMCubeExplorer.Diff.Properties.Settings.Default.DefaultDiffPlugin).Name);
 
@@ -103,8 +77,7 @@ namespace PMCubeExplorer.Tests.Diff
         [Fact]
         public void LogDiffMergesTheTransitionSystemsOfTwoCellsWithPValuesAndEffectSizes()
         {
-            var plugin = LoadPlugins(typeof(PMCubeExplorer.Diff.LogDiff.LogDiffPlugin)).OfType<IDiffPlugin>().Single();
-            var diff = (ILogDiffAlgorithm)plugin.CreateInstance();
+            var diff = (ILogDiffAlgorithm)PluginManager.Instance.GetPluginByName<IDiffPlugin>("Log diff comparison").CreateInstance();
             var cell1 = new LogMetrics();
             cell1.Init(LogMetricsTests.Log("a@0 b@10 c@40", "a@0 b@30 c@40", "a@0 b@5 c@6", "a@0 c@9"), new SimpleAttributeClassifier(LogMetricsTests.Activity));
             var cell2 = new LogMetrics();

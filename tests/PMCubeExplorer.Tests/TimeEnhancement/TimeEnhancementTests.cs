@@ -1,10 +1,10 @@
 using System;
 using System.Linq;
+using PMCubeExplorer.Commons.Plugin;
 using PMCubeExplorer.DataSelection;
 using PMCubeExplorer.DataSelection.Classifier;
 using PMCubeExplorer.ProcessModel.ProcessMap;
 using PMCubeExplorer.Tests.DataSelection;
-using PMCubeExplorer.Tests.Diff;
 using PMCubeExplorer.TimeEnhancement;
 using Xunit;
 using Map = PMCubeExplorer.ProcessModel.ProcessMap.ProcessMap;
@@ -33,7 +33,7 @@ namespace PMCubeExplorer.Tests.TimeEnhancement
             var metrics = new LogMetrics();
             metrics.Init(LogMetricsTests.Log("a@0 b@10 c@40", "a@0 b@30 c@40", "a@5 b@8 c@9", "a@0 b@1 c@2"), classifier);
 
-            var plugins = DiffTests.LoadPlugins(typeof(PMCubeExplorer.TimeEnhancement.ProcessMap.TimeEnhancementProcessMapPlugin)).OfType<ITimeEnhancementPlugin>();
+            var plugins = PluginManager.Instance.GetPlugins<ITimeEnhancementPlugin>();
             var enhanced = (Map)map.Clone();
             plugins.GetPluginByType(enhanced.GetType()).BuildTimeEnhancement().AnnotateEdgeDuration(enhanced, metrics.SimpleEventLog, 25, 75, classifier);
 

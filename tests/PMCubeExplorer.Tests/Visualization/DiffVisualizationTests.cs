@@ -37,8 +37,7 @@ namespace PMCubeExplorer.Tests.Visualization
         [Fact]
         public void ModelDiffOfTwoProcessMapsMarksAddedAndDeletedNodes()
         {
-            var plugins = PMCubeExplorer.Tests.Diff.DiffTests.LoadPlugins(typeof(PMCubeExplorer.Diff.BetterSnapshot.BetterSnapshotDiffPlugin)).OfType<IDiffPlugin>();
-            var diff = (IModelDiffAlgorithm)plugins.GetPluginByName(PMCubeExplorer.Diff.Properties.Settings.Default.DefaultDiffPlugin).CreateInstance();
+            var diff = (IModelDiffAlgorithm)PluginManager.Instance.GetPluginByName<IDiffPlugin>(PMCubeExplorer.Diff.Properties.Settings.Default.DefaultDiffPlugin).CreateInstance();
             // C is gone and D is new; B is seen more often, which counts only when the graph model's
             // DiffAdditionalData setting (off, and shown nowhere) compares the nodes' data
             var graph1 = ToGraph(Map("A", "B", "C"));
@@ -51,7 +50,7 @@ namespace PMCubeExplorer.Tests.Visualization
         [Fact]
         public void LogDiffResultBecomesGraphOfStatesAndTransitions()
         {
-            var diff = (ILogDiffAlgorithm)new PMCubeExplorer.Diff.LogDiff.LogDiffPlugin().CreateInstance();
+            var diff = (ILogDiffAlgorithm)PluginManager.Instance.GetPluginByName<IDiffPlugin>("Log diff comparison").CreateInstance();
             var cell1 = new LogMetrics();
             cell1.Init(LogMetricsTests.Log("a@0 b@1 c@2", "a@0 c@1"), new SimpleAttributeClassifier(LogMetricsTests.Activity));
             var cell2 = new LogMetrics();
