@@ -5,7 +5,6 @@ using PMCubeExplorer.ConformanceChecking.PetriNet;
 using PMCubeExplorer.ConformanceChecking.ProcessMap;
 using PMCubeExplorer.ConformanceChecking.ProcessTree;
 using PMCubeExplorer.DataSelection;
-using PMCubeExplorer.DataSelection.Classifier;
 using PMCubeExplorer.ProcessModel;
 using PMCubeExplorer.ProcessModel.PetriNet;
 using PMCubeExplorer.ProcessModel.ProcessMap;
@@ -25,14 +24,6 @@ namespace PMCubeExplorer.Tests.Conformance
     public class ConformanceCheckingTests
     {
         private static readonly string[] Labels = { "start", "a", "b", "c", "end" };
-
-        /// <summary>A cell's log metrics as the classifier operation makes them (variants between start and end).</summary>
-        private static LogMetrics Metrics(params string[] cases)
-        {
-            var metrics = new LogMetrics();
-            metrics.Init(LogMetricsTests.Log(cases), new SimpleAttributeClassifier(LogMetricsTests.Activity));
-            return metrics;
-        }
 
         /// <summary>The operations' step per cell: the plug-in of the model's type checks the model against the cell's log.</summary>
         private static IConformanceCheckingResult Fitness(IProcessModel model, LogMetrics metrics)
@@ -64,7 +55,7 @@ namespace PMCubeExplorer.Tests.Conformance
         [Fact]
         public void EachCellsModelIsCheckedAgainstItsLogByThePluginOfItsModelType()
         {
-            var metrics = Metrics("a b c", "a b c", "a c", "b c");
+            var metrics = LogMetricsTests.Cell("a b c", "a b c", "a c", "b c");
 
             // Twice start a b c end: 5 tokens consumed and produced each; a c: the silent skip
             // fires, 5 each; b c: b misses the token that a should have left, and the token after
@@ -114,7 +105,7 @@ namespace PMCubeExplorer.Tests.Conformance
             // the cell is checked; the plug-in is the reference model's.
             var reference = SkippableNet();
             IProcessModel[,] models = { { new Map(), null, new Tree(new LeafNode("a")) } };
-            LogMetrics[,] logs = { { Metrics("a b c"), Metrics("a b c"), Metrics("b c") } };
+            LogMetrics[,] logs = { { LogMetricsTests.Cell("a b c"), LogMetricsTests.Cell("a b c"), LogMetricsTests.Cell("b c") } };
 
             var results = new IConformanceCheckingResult[1, 3];
             for (int y = 0; y < 3; y++)

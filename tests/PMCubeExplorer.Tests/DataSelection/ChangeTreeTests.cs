@@ -1,7 +1,5 @@
 using System.IO;
 using System.Linq;
-using PMCubeExplorer.DataSelection;
-using PMCubeExplorer.DataSelection.Classifier;
 using PMCubeExplorer.ProcessModel;
 using PMCubeExplorer.ProcessModel.ChangeTree;
 using Xunit;
@@ -13,9 +11,7 @@ namespace PMCubeExplorer.Tests.DataSelection
         [Fact]
         public void AChangeTreeOfACellsTracesIsSavedAndReadBackThroughItsPlugin()
         {
-            var metrics = new LogMetrics();
-            metrics.Init(LogMetricsTests.Log("a b", "a b", "a c"), new SimpleAttributeClassifier(LogMetricsTests.Activity));
-            var traces = metrics.SimpleEventLog.Keys.ToList();
+            var traces = LogMetricsTests.Cell("a b", "a b", "a c").SimpleEventLog.Keys.ToList();
 
             // the tree the change-tree miner lays out: shared prefixes share nodes, leaves count the cases
             var tree = new ChangeTree { Label = "Berlin, All" };

@@ -14,30 +14,41 @@ namespace PMCubeExplorer.Tests.DataSelection
         internal static readonly SimpleAttribute Activity = new SimpleAttribute("activity") { Type = "System.String" };
         private static readonly SimpleAttribute Time = new SimpleAttribute("time_stamp") { Type = "System.DateTime" };
         private static readonly Dimension Department = new Dimension { Name = "Department", Type = "System.String" };
-        private static readonly Dictionary<string, string> DepartmentOf = new Dictionary<string, string> { { "a", "Sales" }, { "b", "Stock" }, { "c", "Stock" } };
 
         /// <summary>
-        /// An event log as the OLAP query's parser gives it: events keyed by the cube's attributes,
-        /// one minute offset per label.
+        /// An event log as the OLAP query's parser gives it: events keyed by the cube's attributes
+        /// (a is Sales' work, every other activity Stock's). A case is written as its labels, one
+        /// minute apart ("a b c") or at the given minutes ("a@0 b@10"); "*n" makes n such cases.
         /// </summary>
         internal static EventLog Log(params string[] cases)
         {
             var log = new EventLog { Cases = new List<Case>() };
             log.Semantics.Add(new Timestamp(), Time);
-            foreach (var labels in cases)
+            foreach (var variant in cases.Select(item => item.Split('*')))
             {
-                var c = new Case { Id = "case" + (log.Cases.Count + 1) };
-                foreach (var entry in labels.Split(' ').Select(item => item.Split('@')))
+                for (int n = variant.Length > 1 ? int.Parse(variant[1]) : 1; n > 0; n--)
                 {
-                    var e = new Event { Id = c.Id + "." + c.Events.Count };
-                    e.Attributes.Add(Activity, entry[0]);
-                    e.Attributes.Add(Department, DepartmentOf[entry[0]]);
-                    e.Attributes.Add(Time, new DateTime(2024, 1, 1).AddMinutes(entry.Length > 1 ? int.Parse(entry[1]) : 0));
-                    c.Events.Add(e);
+                    var c = new Case { Id = "case" + (log.Cases.Count + 1) };
+                    foreach (var entry in variant[0].Split(' ').Select(item => item.Split('@')))
+                    {
+                        var e = new Event { Id = c.Id + "." + c.Events.Count };
+                        e.Attributes.Add(Activity, entry[0]);
+                        e.Attributes.Add(Department, entry[0] == "a" ? "Sales" : "Stock");
+                        e.Attributes.Add(Time, new DateTime(2024, 1, 1).AddMinutes(entry.Length > 1 ? int.Parse(entry[1]) : c.Events.Count));
+                        c.Events.Add(e);
+                    }
+                    log.Cases.Add(c);
                 }
-                log.Cases.Add(c);
             }
             return log;
+        }
+
+        /// <summary>A cell's log metrics as the classifier operation makes them (variants between start and end).</summary>
+        internal static LogMetrics Cell(params string[] cases)
+        {
+            var metrics = new LogMetrics();
+            metrics.Init(Log(cases), new SimpleAttributeClassifier(Activity));
+            return metrics;
         }
 
         private static string Names(SimpleTrace trace)
@@ -93,8 +104,7 @@ namespace PMCubeExplorer.Tests.DataSelection
         [Fact]
         public void MeanDurationPairsTheEventsOfEachCaseThroughTheTimestampConcept()
         {
-            var metrics = new LogMetrics();
-            metrics.Init(Log("a@0 b@10 c@40", "a@0 b@30 c@40", "a@5 c@6 b@8"), new SimpleAttributeClassifier(Activity));
+            var metrics = Cell("a@0 b@10 c@40", "a@0 b@30 c@40", "a@5 c@6 b@8");
 
             var durations = AdvancedLogMetrics.MeanRelationDuration(metrics.SimpleEventLog, metrics.Tasks);
 

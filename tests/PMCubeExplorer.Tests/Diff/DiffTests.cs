@@ -4,8 +4,6 @@ using System.Linq;
 using PMCubeExplorer.Commons;
 using PMCubeExplorer.Commons.Plugin;
 using PMCubeExplorer.Diff;
-using PMCubeExplorer.DataSelection;
-using PMCubeExplorer.DataSelection.Classifier;
 using PMCubeExplorer.GraphModel;
 using PMCubeExplorer.ProcessModel.MergedATS;
 using PMCubeExplorer.Tests.DataSelection;
@@ -78,10 +76,8 @@ namespace PMCubeExplorer.Tests.Diff
         public void LogDiffMergesTheTransitionSystemsOfTwoCellsWithPValuesAndEffectSizes()
         {
             var diff = (ILogDiffAlgorithm)PluginManager.Instance.GetPluginByName<IDiffPlugin>("Log diff comparison").CreateInstance();
-            var cell1 = new LogMetrics();
-            cell1.Init(LogMetricsTests.Log("a@0 b@10 c@40", "a@0 b@30 c@40", "a@0 b@5 c@6", "a@0 c@9"), new SimpleAttributeClassifier(LogMetricsTests.Activity));
-            var cell2 = new LogMetrics();
-            cell2.Init(LogMetricsTests.Log("a@0 c@50 b@60", "a@0 c@90"), new SimpleAttributeClassifier(LogMetricsTests.Activity));
+            var cell1 = LogMetricsTests.Cell("a@0 b@10 c@40", "a@0 b@30 c@40", "a@0 b@5 c@6", "a@0 c@9");
+            var cell2 = LogMetricsTests.Cell("a@0 c@50 b@60", "a@0 c@90");
 
             var merged = (MergedATS)diff.Compare(cell1.SimpleEventLog, cell2.SimpleEventLog);
 

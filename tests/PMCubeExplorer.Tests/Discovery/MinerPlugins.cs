@@ -8,13 +8,9 @@ using System.Reflection;
 using PMCubeExplorer.Commons.Enumerations;
 using PMCubeExplorer.Commons.Plugin;
 using PMCubeExplorer.DataSelection;
-using PMCubeExplorer.DataSelection.Classifier;
-using PMCubeExplorer.Metadata;
-using PMCubeExplorer.Metadata.Concept;
 using PMCubeExplorer.ProcessDiscovery;
 using PMCubeExplorer.ProcessModel;
 using PMCubeExplorer.Tests.Commons;
-using PMCubeExplorer.Tests.DataSelection;
 
 namespace PMCubeExplorer.Tests.Discovery
 {
@@ -26,8 +22,6 @@ namespace PMCubeExplorer.Tests.Discovery
     /// </summary>
     internal static class MinerPlugins
     {
-        private static readonly SimpleAttribute Time = new SimpleAttribute("time_stamp") { Type = "System.DateTime" };
-
         private static readonly List<IPlugin> Plugins = Load();
 
         private static List<IPlugin> Load()
@@ -59,34 +53,6 @@ namespace PMCubeExplorer.Tests.Discovery
         internal static IProcessDiscoveryPlugin Get(string name)
         {
             return All.GetPluginByName(name);
-        }
-
-        /// <summary>
-        /// A cell's LogMetrics as the classifier operation makes them, from cases written as labels
-        /// ("a b c", one minute apart) with an optional count ("a b c*3").
-        /// </summary>
-        internal static LogMetrics Cell(params string[] cases)
-        {
-            var log = new EventLog { Cases = new List<Case>() };
-            log.Semantics.Add(new Timestamp(), Time);
-            foreach (var variant in cases.Select(item => item.Split('*')))
-            {
-                for (int i = 0; i < (variant.Length > 1 ? int.Parse(variant[1]) : 1); i++)
-                {
-                    var c = new Case { Id = "case" + log.Cases.Count };
-                    foreach (var label in variant[0].Split(' '))
-                    {
-                        var e = new Event();
-                        e.Attributes.Add(LogMetricsTests.Activity, label);
-                        e.Attributes.Add(Time, new DateTime(2024, 1, 1).AddMinutes(c.Events.Count));
-                        c.Events.Add(e);
-                    }
-                    log.Cases.Add(c);
-                }
-            }
-            var metrics = new LogMetrics();
-            metrics.Init(log, new SimpleAttributeClassifier(LogMetricsTests.Activity));
-            return metrics;
         }
 
         /// <summary>

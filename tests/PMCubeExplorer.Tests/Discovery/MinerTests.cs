@@ -12,6 +12,7 @@ using PMCubeExplorer.ProcessModel.ChangeTree;
 using PMCubeExplorer.ProcessModel.PetriNet;
 using PMCubeExplorer.ProcessModel.ProcessMap;
 using PMCubeExplorer.ProcessModel.ProcessTree;
+using PMCubeExplorer.Tests.DataSelection;
 using Xunit;
 
 namespace PMCubeExplorer.Tests.Discovery
@@ -43,7 +44,7 @@ namespace PMCubeExplorer.Tests.Discovery
         [Fact]
         public void InductiveMinerFindsTheSequenceChoiceParallelPairAndLoop()
         {
-            var cell = MinerPlugins.Cell(Log);
+            var cell = LogMetricsTests.Cell(Log);
             Representativity quality;
             var tree = (ProcessTree)MinerPlugins.Mine("Inductive Miner", new InductiveMinerSettings(), cell, out quality);
 
@@ -59,7 +60,7 @@ namespace PMCubeExplorer.Tests.Discovery
         [Fact]
         public void InductiveMinerFiltersACopyOfTheCellsLog()
         {
-            var cell = MinerPlugins.Cell("a b*8", "a c*1", "a d*1");
+            var cell = LogMetricsTests.Cell("a b*8", "a c*1", "a d*1");
             var settings = new InductiveMinerSettings { IsFilterEventLogBeforeMining = true, FilterMinRatio = 0.15 };
             Representativity quality;
             var tree = (ProcessTree)MinerPlugins.Mine("Inductive Miner", settings, cell, out quality);
@@ -74,7 +75,7 @@ namespace PMCubeExplorer.Tests.Discovery
         public void InductiveMinerSplitsARareTraceThatCrossesAChoice()
         {
             // "b b d" crosses the choice between b and c d once its rare edges are filtered out
-            var cell = MinerPlugins.Cell("b*10", "c d*10", "b b d*1", "b r c d*5", "c d r b*5");
+            var cell = LogMetricsTests.Cell("b*10", "c d*10", "b b d*1", "b r c d*5", "c d r b*5");
             Representativity quality;
             var tree = (ProcessTree)MinerPlugins.Mine("Inductive Miner", new InductiveMinerSettings(), cell, out quality);
 
@@ -84,7 +85,7 @@ namespace PMCubeExplorer.Tests.Discovery
         [Fact]
         public void ChangeTreeMinerBuildsThePrefixTreeOrTheTreeAfterAnNGram()
         {
-            var cell = MinerPlugins.Cell(Log);
+            var cell = LogMetricsTests.Cell(Log);
             Representativity quality;
             var tree = (ChangeTree)MinerPlugins.Mine("Change Tree Miner", new ChangeTreeMinerSettings(), cell, out quality);
 
@@ -113,7 +114,7 @@ namespace PMCubeExplorer.Tests.Discovery
         public void FlexibleHeuristicsMinerFindsTheBindingsOfChoiceParallelPairAndLoop()
         {
             Representativity quality;
-            var net = (CausalNet)MinerPlugins.Mine("Flexible Heuristics Miner", new FlexibleHeuristicsMinerSettings(), MinerPlugins.Cell(Log), out quality);
+            var net = (CausalNet)MinerPlugins.Mine("Flexible Heuristics Miner", new FlexibleHeuristicsMinerSettings(), LogMetricsTests.Cell(Log), out quality);
 
             // b or c after a (d and e reached by long distance dependencies), d and e joined at f
             Assert.Equal("b,d,e:17 c,d,e:14", Bindings(net.OutBindings["a"]));
@@ -134,7 +135,7 @@ namespace PMCubeExplorer.Tests.Discovery
                 BinaryCorrelation = PluginManager.Instance.GetPlugins<IBinaryCorrelationPlugin>().First()
             };
             Representativity quality;
-            var map = (ProcessMap)MinerPlugins.Mine("Fuzzy Miner", settings, MinerPlugins.Cell(Log), out quality);
+            var map = (ProcessMap)MinerPlugins.Mine("Fuzzy Miner", settings, LogMetricsTests.Cell(Log), out quality);
 
             Assert.Equal("a>b a>c b>d c>e d>f e>f f>i g>f h>f i>end i>g i>h start>a", string.Join(" ", map.Edges.Select(edge => edge.From + ">" + edge.To).OrderBy(text => text)));
             Assert.True(map.HasLoops());

@@ -1,6 +1,5 @@
 using System.Linq;
 using PMCubeExplorer.DataSelection;
-using PMCubeExplorer.DataSelection.Classifier;
 using PMCubeExplorer.EventLogAction;
 using PMCubeExplorer.EventLogAction.Filter;
 using PMCubeExplorer.Tests.DataSelection;
@@ -10,13 +9,6 @@ namespace PMCubeExplorer.Tests.EventLogAction
 {
     public class EventLogActionTests
     {
-        internal static SimpleEventLog CellLog(params string[] cases)
-        {
-            var metrics = new LogMetrics();
-            metrics.Init(LogMetricsTests.Log(cases), new SimpleAttributeClassifier(LogMetricsTests.Activity));
-            return metrics.SimpleEventLog;
-        }
-
         /// <summary>
         /// The Filter menu lists the plug-in, and the dialog's DefaultSimpleEventLogOperation (its
         /// Execute names the WPF progress indicator) replaces each cell's log by the action's result.
@@ -29,7 +21,7 @@ namespace PMCubeExplorer.Tests.EventLogAction
             Assert.Empty(plugins.GetPluginsByType(ActionType.Aggregation));
             Assert.Equal(typeof(SimpleEventLog), plugin.DataType);
             var settings = new RareTracesFilterSettings { MinRatio = 0.3 }.Clone();
-            var cells = new[,] { { CellLog("a b c", "a b c", "a b c", "a c b"), CellLog("a b", "a c", "a c", "a c", "a c") } };
+            var cells = new[,] { { LogMetricsTests.Cell("a b c*3", "a c b").SimpleEventLog, LogMetricsTests.Cell("a b", "a c*4").SimpleEventLog } };
             var first = cells[0, 0];
 
             for (int y = 0; y < 2; y++)

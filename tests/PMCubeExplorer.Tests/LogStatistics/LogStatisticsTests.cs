@@ -1,6 +1,6 @@
 using System;
 using PMCubeExplorer.LogStatistics;
-using PMCubeExplorer.Tests.EventLogAction;
+using PMCubeExplorer.Tests.DataSelection;
 using Xunit;
 
 namespace PMCubeExplorer.Tests.LogStatistics
@@ -14,7 +14,7 @@ namespace PMCubeExplorer.Tests.LogStatistics
         public void EventsPerCaseOfACellsLog()
         {
             var plugin = new EventsPerCaseStatisticsPlugin();
-            var log = EventLogActionTests.CellLog("a b c", "a c", "a b c", "a b a c");
+            var log = LogMetricsTests.Cell("a b c", "a c", "a b c", "a b a c").SimpleEventLog;
 
             var statistics = plugin.CreateInstance().CreateStatistics(log);
 

@@ -30,8 +30,7 @@ namespace PMCubeExplorer.Tests.TimeEnhancement
             map.Edges.Add(new Edge(node("b"), node("c")));
             map.Edges.Add(new Edge(node("c"), node("a")));
             var classifier = new SimpleAttributeClassifier(LogMetricsTests.Activity);
-            var metrics = new LogMetrics();
-            metrics.Init(LogMetricsTests.Log("a@0 b@10 c@40", "a@0 b@30 c@40", "a@5 b@8 c@9", "a@0 b@1 c@2"), classifier);
+            var metrics = LogMetricsTests.Cell("a@0 b@10 c@40", "a@0 b@30 c@40", "a@5 b@8 c@9", "a b c");
 
             var plugins = PluginManager.Instance.GetPlugins<ITimeEnhancementPlugin>();
             var enhanced = (Map)map.Clone();

@@ -1,7 +1,5 @@
 using System.Linq;
 using PMCubeExplorer.Commons.Plugin;
-using PMCubeExplorer.DataSelection;
-using PMCubeExplorer.DataSelection.Classifier;
 using PMCubeExplorer.Diff;
 using PMCubeExplorer.GraphModel;
 using PMCubeExplorer.Tests.DataSelection;
@@ -51,10 +49,8 @@ namespace PMCubeExplorer.Tests.Visualization
         public void LogDiffResultBecomesGraphOfStatesAndTransitions()
         {
             var diff = (ILogDiffAlgorithm)PluginManager.Instance.GetPluginByName<IDiffPlugin>("Log diff comparison").CreateInstance();
-            var cell1 = new LogMetrics();
-            cell1.Init(LogMetricsTests.Log("a@0 b@1 c@2", "a@0 c@1"), new SimpleAttributeClassifier(LogMetricsTests.Activity));
-            var cell2 = new LogMetrics();
-            cell2.Init(LogMetricsTests.Log("a@0 b@1"), new SimpleAttributeClassifier(LogMetricsTests.Activity));
+            var cell1 = LogMetricsTests.Cell("a b c", "a c");
+            var cell2 = LogMetricsTests.Cell("a b");
 
             var graph = ToGraph(diff.Compare(cell1.SimpleEventLog, cell2.SimpleEventLog));
 

@@ -44,7 +44,7 @@ namespace PMCubeExplorer.Tests.Visualization
                 BinarySignificance = PluginManager.Instance.GetPlugins<IBinarySignificancePlugin>().First(),
                 BinaryCorrelation = PluginManager.Instance.GetPlugins<IBinaryCorrelationPlugin>().First()
             };
-            var cell = MinerPlugins.Cell("a b c d*6", "a c b d*3", "a b d*2", "a e d");
+            var cell = LogMetricsTests.Cell("a b c d*6", "a c b d*3", "a b d*2", "a e d");
             Representativity quality;
             var map = (Model.ProcessMap)MinerPlugins.Mine("Fuzzy Miner", settings, cell, out quality);
             PluginManager.Instance.GetPlugins<ITimeEnhancementPlugin>().GetPluginByType(map.GetType()).BuildTimeEnhancement()
