@@ -27,6 +27,7 @@ using PMCubeExplorer.Tests.Database;
 using PMCubeExplorer.Tests.DataSelection;
 using PMCubeExplorer.Tests.Discovery;
 using Xunit;
+using static PMCubeExplorer.Tests.DataSelection.CubeTests;
 
 namespace PMCubeExplorer.Tests.MainV3
 {
@@ -36,17 +37,6 @@ namespace PMCubeExplorer.Tests.MainV3
     /// </summary>
     public class MainV3Tests
     {
-        private static DimensionLevel Level(Dimension dimension, AbstractDimensionLevel parent, string name, params string[] values)
-        {
-            var level = new DimensionLevel(dimension) { Name = name };
-            parent.AddChild(level);
-            foreach (var value in values)
-            {
-                level.Values.Add(new DimensionLevelValue { ID = (level.Values.Count + 1).ToString(), Value = value });
-            }
-            return level;
-        }
-
         private static string[] Labels(PreviewCube cube)
         {
             return cube.Cells.Cast<PreviewCell>().Select(cell => cell.Label).ToArray();

@@ -11,6 +11,7 @@ using PMCubeExplorer.DataSelection;
 using PMCubeExplorer.DataSelection.Classifier;
 using PMCubeExplorer.DataSelection.Filter;
 using PMCubeExplorer.ETL;
+using PMCubeExplorer.MainV3.Commands;
 using PMCubeExplorer.Metadata;
 using PMCubeExplorer.Metadata.Concept;
 using PMCubeExplorer.OlapServer;
@@ -138,7 +139,7 @@ namespace PMCubeExplorer.Tests.Olap
             return metadata;
         }
 
-        /// <summary>A cube as the main program sets it up: every attribute projected, cells for the axes' values.</summary>
+        /// <summary>A cube as the main program sets it up: every attribute projected, the cells laid out for the axes.</summary>
         private static PreviewCube Cube(MetadataContainer metadata, AbstractDimensionLevel axisX, AbstractDimensionLevel axisY)
         {
             var cube = new PreviewCube { AxisX = axisX, AxisY = axisY };
@@ -147,10 +148,7 @@ namespace PMCubeExplorer.Tests.Olap
             {
                 cube.ProjectionMap.Add(new ProjectionPair(attribute, true));
             }
-            cube.Cells = new PreviewCell[axisX.Values.Count, axisY.Values.Count];
-            for (int x = 0; x < axisX.Values.Count; x++)
-                for (int y = 0; y < axisY.Values.Count; y++)
-                    cube.Cells[x, y] = new PreviewCell { ValueX = axisX.Values[x], ValueY = axisY.Values[y] };
+            DataSelectionCommands.UpdateCells(cube);
             return cube;
         }
 
