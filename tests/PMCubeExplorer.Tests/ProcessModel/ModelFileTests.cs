@@ -3,9 +3,11 @@ using System.IO;
 using System.Linq;
 using PMCubeExplorer.ProcessModel;
 using PMCubeExplorer.ProcessModel.CausalNet;
+using PMCubeExplorer.ProcessModel.ChangeTree;
 using PMCubeExplorer.ProcessModel.PetriNet;
 using PMCubeExplorer.ProcessModel.ProcessMap;
 using PMCubeExplorer.ProcessModel.ProcessTree;
+using PMCubeExplorer.Tests.DataSelection;
 using Xunit;
 using Net = PMCubeExplorer.ProcessModel.PetriNet.PetriNet;
 using Map = PMCubeExplorer.ProcessModel.ProcessMap.ProcessMap;
@@ -19,7 +21,7 @@ namespace PMCubeExplorer.Tests.ProcessModel
         private static readonly IProcessModelPlugin[] Plugins =
         {
             new PetriNetProcessModelPlugin(), new ProcessMapProcessModelPlugin(),
-            new ProcessTreeProcessModelPlugin(), new CausalNetProcessModelPlugin()
+            new ProcessTreeProcessModelPlugin(), new CausalNetProcessModelPlugin(), new ChangeTreePlugin()
         };
 
         /// <summary>Saves the model through the plug-in of the extension and reads it back.</summary>
@@ -84,6 +86,18 @@ namespace PMCubeExplorer.Tests.ProcessModel
             Assert.Equal(causal.ToString(), loadedCausal.ToString());
             Assert.Equal("e", loadedCausal.EndTask);
             Assert.Equal(2, loadedCausal.OutBindings["s"].Single().Value);
+
+            // the change tree miner's shared prefix "a" and the case counts of its leaves; the traces
+            // behind a node (next_instances) are not saved
+            var changeTree = new ChangeTree();
+            var prefix = new CTNode("a");
+            prefix.next_instances.AddRange(LogMetricsTests.Cell("a b", "a b", "a c").SimpleEventLog.Keys);
+            changeTree.root.children.Add(prefix);
+            prefix.children.Add(new CTNode("b") { count = 2 });
+            prefix.children.Add(new CTNode("c") { count = 1 });
+            var loadedPrefix = SaveAndLoad(changeTree, ".ct").root.children.Single();
+            Assert.Equal(new[] { "b:2", "c:1" }, loadedPrefix.children.Select(node => node.label + ":" + node.count));
+            Assert.Null(loadedPrefix.next_instances);
         }
     }
 }
