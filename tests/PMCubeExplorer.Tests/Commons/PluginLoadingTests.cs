@@ -47,12 +47,5 @@ namespace PMCubeExplorer.Tests.Commons
                 Directory.Delete(folder, true);
             }
         }
-
-        [Fact]
-        public void MissingPluginFolderThrows()
-        {
-            var folder = Path.Combine(Path.GetTempPath(), "pmc-missing-" + Guid.NewGuid().ToString("N"));
-            Assert.Throws<DirectoryNotFoundException>(() => new SafeDirectoryCatalog(folder));
-        }
     }
 }

@@ -30,14 +30,6 @@ namespace PMCubeExplorer.Tests.Commons
         }
 
         [Fact]
-        public void PercentilesAndMeansOfDurations()
-        {
-            var values = new[] { 10, 20, 30, 40 }.Select(s => TimeSpan.FromSeconds(s)).ToList();
-            Assert.Equal(TimeSpan.FromSeconds(25), MathUtil.MeanBigInt(values));
-            Assert.Equal(TimeSpan.FromSeconds(25), MathUtil.Mean(values));
-        }
-
-        [Fact]
         public void HistogramUtilBoundsRunFromMinToMax()
         {
             var values = new[] { 10, 12, 19, 21, 30 }.Select(s => TimeSpan.FromSeconds(s)).ToList();

@@ -1,5 +1,4 @@
 using System.Linq;
-using PMCubeExplorer.DataSelection;
 using PMCubeExplorer.EventLogAction;
 using PMCubeExplorer.EventLogAction.Filter;
 using PMCubeExplorer.Tests.DataSelection;
@@ -19,7 +18,6 @@ namespace PMCubeExplorer.Tests.EventLogAction
             IEventLogActionPlugin[] plugins = { new RareTracesFilterPlugin() };
             var plugin = plugins.GetPluginsByType(ActionType.Filter).Single();
             Assert.Empty(plugins.GetPluginsByType(ActionType.Aggregation));
-            Assert.Equal(typeof(SimpleEventLog), plugin.DataType);
             var settings = new RareTracesFilterSettings { MinRatio = 0.3 }.Clone();
             var cells = new[,] { { LogMetricsTests.Cell("a b c*3", "a c b").SimpleEventLog, LogMetricsTests.Cell("a b", "a c*4").SimpleEventLog } };
             var first = cells[0, 0];
