@@ -7,23 +7,12 @@ using PMCubeExplorer.Metadata;
 using PMCubeExplorer.ProcessModel;
 using PMCubeExplorer.ProcessModel.ChangeTree;
 using Xunit;
+using static PMCubeExplorer.Tests.Metadata.MetadataManagerTests;
 
 namespace PMCubeExplorer.Tests.DataSelection
 {
     public class CubeTests
     {
-        /// <summary>A level under parent with the given values (ids 1, 2, ...).</summary>
-        internal static DimensionLevel Level(Dimension dimension, AbstractDimensionLevel parent, string name, params string[] values)
-        {
-            var level = new DimensionLevel(dimension) { Name = name };
-            parent.AddChild(level);
-            foreach (var value in values)
-            {
-                level.Values.Add(new DimensionLevelValue { ID = (level.Values.Count + 1).ToString(), Value = value });
-            }
-            return level;
-        }
-
         [Fact]
         public void TheOlapQueryWorksOnASnapshotOfThePreviewCubeAndFillsAResultCellPerCell()
         {

@@ -11,6 +11,7 @@ using PMCubeExplorer.ETL.StagingArea;
 using PMCubeExplorer.Metadata;
 using PMCubeExplorer.Metadata.Concept;
 using PMCubeExplorer.Tests.Database;
+using PMCubeExplorer.Tests.Metadata;
 using Xunit;
 
 namespace PMCubeExplorer.Tests.Etl
@@ -71,15 +72,9 @@ namespace PMCubeExplorer.Tests.Etl
             var metadata = ExtractMetadata();
             // A coarser level above the resource: its table must come before the resource's.
             var resource = metadata.Cube.EventDimensions[1];
-            var team = new DimensionLevel(resource) { Name = "team" };
-            team.TableInfo.Name = "dim_team";
-            team.TableInfo.Id = "id";
-            team.TableInfo.Value = "value";
-            team.TableInfo.Description = "description";
             var resourceLevel = resource.Root.Children[0];
             resource.Root.RemoveChild(resourceLevel);
-            resource.Root.AddChild(team);
-            team.AddChild(resourceLevel);
+            MetadataManagerTests.Level(resource, resource.Root, "team").AddChild(resourceLevel);
             resourceLevel.TableInfo.ForeignKeyToParentTable = "team_id";
 
             using (var db = new TestDatabase(server))

@@ -27,7 +27,7 @@ using PMCubeExplorer.Tests.Database;
 using PMCubeExplorer.Tests.DataSelection;
 using PMCubeExplorer.Tests.Discovery;
 using Xunit;
-using static PMCubeExplorer.Tests.DataSelection.CubeTests;
+using static PMCubeExplorer.Tests.Metadata.MetadataManagerTests;
 
 namespace PMCubeExplorer.Tests.MainV3
 {

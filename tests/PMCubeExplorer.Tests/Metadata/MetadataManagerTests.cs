@@ -23,15 +23,23 @@ namespace PMCubeExplorer.Tests.Metadata
             }
         }
 
-        private static DimensionLevel Level(Dimension dimension, AbstractDimensionLevel parent, string name, string parentKey)
+        /// <summary>
+        /// A level under parent as a cube's metadata holds it: its table dim_name (id, value, description,
+        /// parent_id), with the given values (ids 1, 2, ...).
+        /// </summary>
+        internal static DimensionLevel Level(Dimension dimension, AbstractDimensionLevel parent, string name, params string[] values)
         {
             var level = new DimensionLevel(dimension) { Name = name };
             level.TableInfo.Name = "dim_" + name.ToLower();
             level.TableInfo.Id = "id";
             level.TableInfo.Value = "value";
             level.TableInfo.Description = "description";
-            level.TableInfo.ForeignKeyToParentTable = parentKey;
+            level.TableInfo.ForeignKeyToParentTable = "parent_id";
             parent.AddChild(level);
+            foreach (var value in values)
+            {
+                level.Values.Add(new DimensionLevelValue { ID = (level.Values.Count + 1).ToString(), Value = value });
+            }
             return level;
         }
 
@@ -41,11 +49,12 @@ namespace PMCubeExplorer.Tests.Metadata
             var metadata = new MetadataContainer();
             var cube = metadata.Cube;
             var region = new Dimension { Name = "Region", Type = "System.String" };
-            var country = Level(region, region.Root, "Country", null);
-            var city = Level(region, country, "City", "country_id");
+            var country = Level(region, region.Root, "Country");
+            var city = Level(region, country, "City");
             var activity = new Dimension { Name = "Activity", Type = "System.String" };
-            var group = Level(activity, activity.Root, "ActivityGroup", null);
-            var task = Level(activity, group, "Task", "group_id");
+            var group = Level(activity, activity.Root, "ActivityGroup");
+            var task = Level(activity, group, "Task");
+            task.TableInfo.ForeignKeyToParentTable = "group_id";
             activity.Root.AddChild(task); // a level under two parents
             cube.CaseDimensions.Add(region);
             cube.EventDimensions.Add(activity);
@@ -83,7 +92,6 @@ namespace PMCubeExplorer.Tests.Metadata
                 Assert.Same(loadedRegion, loadedRegion.Root.Dimension);
                 var loadedCity = loadedRegion.Root.GetLeafLevel();
                 Assert.Equal("City", loadedCity.Name);
-                Assert.Equal("country_id", loadedCity.TableInfo.ForeignKeyToParentTable);
                 Assert.Same(loadedRegion.Root.Children[0], loadedCity.Parents.Single());
                 Assert.Equal("dim_city", ((IDimensionAttributable)c.FactTable).GetColumnNameByDimensionLevel(loadedCity));
                 Assert.Equal("fact_id", c.CaseTable.FactId);
@@ -91,6 +99,7 @@ namespace PMCubeExplorer.Tests.Metadata
 
                 var loadedTask = c.EventDimensions.Single().Root.GetLeafLevel();
                 Assert.Equal(2, loadedTask.Parents.Count);
+                Assert.Equal("group_id", loadedTask.TableInfo.ForeignKeyToParentTable);
                 Assert.Same(loadedTask, c.EventDimensions.Single().Root.Children[1]);
                 var loadedTime = c.EventTable.Attributes.Single();
                 Assert.Same(loadedTime, c.EventTable.OrderingAttribute);

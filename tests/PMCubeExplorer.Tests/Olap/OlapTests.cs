@@ -18,6 +18,7 @@ using PMCubeExplorer.OlapServer;
 using PMCubeExplorer.OlapServer.Sql;
 using PMCubeExplorer.OlapServer.Visitors;
 using PMCubeExplorer.Tests.Database;
+using PMCubeExplorer.Tests.Metadata;
 using Xunit;
 
 namespace PMCubeExplorer.Tests.Olap
@@ -54,19 +55,8 @@ namespace PMCubeExplorer.Tests.Olap
         private static Dimension Dimension(string name, string coarse, string leaf, IDimensionAttributable table)
         {
             var dimension = new Dimension { Name = name, Type = typeof(string).FullName };
-            AbstractDimensionLevel parent = dimension.Root;
-            foreach (var levelName in new[] { coarse, leaf })
-            {
-                var level = new DimensionLevel(dimension) { Name = levelName };
-                level.TableInfo.Name = "dim_" + levelName;
-                level.TableInfo.Id = "id";
-                level.TableInfo.Value = "value";
-                level.TableInfo.Description = "description";
-                level.TableInfo.ForeignKeyToParentTable = "parent_id";
-                parent.AddChild(level);
-                parent = level;
-            }
-            table.DimensionAttributes.Add(new KeyValuePair<string, DimensionLevel>("dim_" + leaf, (DimensionLevel)parent));
+            var level = MetadataManagerTests.Level(dimension, MetadataManagerTests.Level(dimension, dimension.Root, coarse), leaf);
+            table.DimensionAttributes.Add(new KeyValuePair<string, DimensionLevel>("dim_" + leaf, level));
             return dimension;
         }
 
