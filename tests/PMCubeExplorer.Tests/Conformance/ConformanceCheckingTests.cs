@@ -11,6 +11,7 @@ using PMCubeExplorer.ProcessModel.ProcessMap;
 using PMCubeExplorer.ProcessModel.ProcessTree;
 using PMCubeExplorer.Tests.DataSelection;
 using Xunit;
+using static PMCubeExplorer.Tests.ProcessModel.ProcessTreeToPetriNetConverterTests;
 using Net = PMCubeExplorer.ProcessModel.PetriNet.PetriNet;
 using Map = PMCubeExplorer.ProcessModel.ProcessMap.ProcessMap;
 using Tree = PMCubeExplorer.ProcessModel.ProcessTree.ProcessTree;
@@ -86,10 +87,8 @@ namespace PMCubeExplorer.Tests.Conformance
 
             // start; a; (silent x b); c; end: b c misses a (1 of 3 expected besides start and end),
             // the other traces fit: (1 + 1 + 1 + 5/6) / 4.
-            var choice = new ExclusiveChoiceNode();
-            choice.Children.AddRange(new IProcessTreeNode[] { new LeafNode(string.Empty), new LeafNode("b") });
-            var sequence = new SequenceNode();
-            sequence.Children.AddRange(new IProcessTreeNode[] { new LeafNode("start"), new LeafNode("a"), choice, new LeafNode("c"), new LeafNode("end") });
+            var sequence = Node<SequenceNode>(new LeafNode("start"), new LeafNode("a"),
+                Node<ExclusiveChoiceNode>(new LeafNode(string.Empty), new LeafNode("b")), new LeafNode("c"), new LeafNode("end"));
             var tree = (ProcessTreeConformanceCheckingResult)Fitness(new Tree(sequence), metrics);
             Assert.Equal(20, tree.TotalConformance.ExpectedEventCount);
             Assert.Equal(1, tree.TotalConformance.MissingEvents[sequence.Children[1]]["a"]);

@@ -11,6 +11,7 @@ using PMCubeExplorer.ProcessModel.ProcessMap;
 using PMCubeExplorer.ProcessModel.ProcessTree;
 using PMCubeExplorer.Tests.Conformance;
 using Xunit;
+using static PMCubeExplorer.Tests.ProcessModel.ProcessTreeToPetriNetConverterTests;
 using Map = PMCubeExplorer.ProcessModel.ProcessMap.ProcessMap;
 using Tree = PMCubeExplorer.ProcessModel.ProcessTree.ProcessTree;
 
@@ -41,13 +42,6 @@ namespace PMCubeExplorer.Tests.Consolidation
             result.AllModels = list;
             result.Representatives.AddRange(new MinAverageDistanceSelection(distances, list).SelectRepresentatives(result));
             return result;
-        }
-
-        private static T Node<T>(params IProcessTreeNode[] children) where T : AbstractProcessTreeNode, new()
-        {
-            var node = new T();
-            node.Children.AddRange(children);
-            return node;
         }
 
         private static Map Map(string label, params string[] edges)

@@ -9,6 +9,8 @@ using PMCubeExplorer.Commons.Enumerations;
 using PMCubeExplorer.Commons.Plugin;
 using PMCubeExplorer.DataSelection;
 using PMCubeExplorer.ProcessDiscovery;
+using PMCubeExplorer.ProcessDiscovery.FuzzyMiner;
+using PMCubeExplorer.ProcessDiscovery.FuzzyMiner.Metric;
 using PMCubeExplorer.ProcessModel;
 using PMCubeExplorer.Tests.Commons;
 
@@ -53,6 +55,16 @@ namespace PMCubeExplorer.Tests.Discovery
         internal static IProcessDiscoveryPlugin Get(string name)
         {
             return All.GetPluginByName(name);
+        }
+
+        /// <summary>The fuzzy miner's settings with its configurator's choice: the first metric plug-in of each kind.</summary>
+        internal static FuzzyMinerSettings FuzzySettings()
+        {
+            var settings = new FuzzyMinerSettings();
+            settings.UnarySignificance = PluginManager.Instance.GetPlugins<IUnarySignificancePlugin>().First();
+            settings.BinarySignificance = PluginManager.Instance.GetPlugins<IBinarySignificancePlugin>().First();
+            settings.BinaryCorrelation = PluginManager.Instance.GetPlugins<IBinaryCorrelationPlugin>().First();
+            return settings;
         }
 
         /// <summary>

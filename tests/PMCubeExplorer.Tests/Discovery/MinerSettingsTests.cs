@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Runtime.Serialization;
-using PMCubeExplorer.Commons.Plugin;
 using PMCubeExplorer.ProcessDiscovery;
 using PMCubeExplorer.ProcessDiscovery.FuzzyMiner;
 using PMCubeExplorer.ProcessDiscovery.FuzzyMiner.Metric;
@@ -16,10 +15,7 @@ namespace PMCubeExplorer.Tests.Discovery
         public void MinerSettingsAreSavedAndLoadedWithThePluginsSettingsType()
         {
             var plugin = MinerPlugins.Get("Fuzzy Miner");
-            var settings = (FuzzyMinerSettings)Activator.CreateInstance(plugin.SettingsType);
-            settings.UnarySignificance = PluginManager.Instance.GetPlugins<IUnarySignificancePlugin>().First();
-            settings.BinarySignificance = PluginManager.Instance.GetPlugins<IBinarySignificancePlugin>().First();
-            settings.BinaryCorrelation = PluginManager.Instance.GetPlugins<IBinaryCorrelationPlugin>().First();
+            var settings = MinerPlugins.FuzzySettings();
             settings.EdgeCutoff = 0.35;
             // as the program's Serializer: the known types are every discovery plug-in's serialization types
             var knownTypes = MinerPlugins.All.SelectMany(item => item.SerializationTypes).ToList();

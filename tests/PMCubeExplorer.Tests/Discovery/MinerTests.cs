@@ -1,11 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
 using PMCubeExplorer.Commons.Enumerations;
-using PMCubeExplorer.Commons.Plugin;
 using PMCubeExplorer.ProcessDiscovery.ChangeTreeMiner;
 using PMCubeExplorer.ProcessDiscovery.FlexibleHeuristicsMiner;
 using PMCubeExplorer.ProcessDiscovery.FuzzyMiner;
-using PMCubeExplorer.ProcessDiscovery.FuzzyMiner.Metric;
 using PMCubeExplorer.ProcessDiscovery.InductiveMinerV3;
 using PMCubeExplorer.ProcessModel.CausalNet;
 using PMCubeExplorer.ProcessModel.ChangeTree;
@@ -127,13 +125,7 @@ namespace PMCubeExplorer.Tests.Discovery
         [Fact]
         public void FuzzyMinerKeepsTheSignificantEdgesAndDropsTheParallelPairs()
         {
-            // the configurator's choice: the first metric plug-in of each kind
-            var settings = new FuzzyMinerSettings
-            {
-                UnarySignificance = PluginManager.Instance.GetPlugins<IUnarySignificancePlugin>().First(),
-                BinarySignificance = PluginManager.Instance.GetPlugins<IBinarySignificancePlugin>().First(),
-                BinaryCorrelation = PluginManager.Instance.GetPlugins<IBinaryCorrelationPlugin>().First()
-            };
+            var settings = MinerPlugins.FuzzySettings();
             Representativity quality;
             var map = (ProcessMap)MinerPlugins.Mine("Fuzzy Miner", settings, LogMetricsTests.Cell(Log), out quality);
 

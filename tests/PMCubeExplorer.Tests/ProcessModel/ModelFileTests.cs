@@ -72,11 +72,8 @@ namespace PMCubeExplorer.Tests.ProcessModel
             Assert.Equal(3, edge.From.Frequency);
             Assert.Equal("y", ((Activity)edge.To).Name);
 
-            var sequence = new SequenceNode();
-            var loop = new LoopNode();
-            loop.Children.AddRange(new IProcessTreeNode[] { new LeafNode("b"), new LeafNode("c") });
-            sequence.Children.AddRange(new IProcessTreeNode[] { new LeafNode("a"), loop });
-            var tree = new Tree(sequence);
+            var tree = new Tree(ProcessTreeToPetriNetConverterTests.Node<SequenceNode>(new LeafNode("a"),
+                ProcessTreeToPetriNetConverterTests.Node<LoopNode>(new LeafNode("b"), new LeafNode("c"))));
             Assert.Equal(tree.RootNode.ToString(0), SaveAndLoad(tree, ".pt").RootNode.ToString(0));
 
             var causal = new Causal(new[] { "s", "e" }, "s", "e");

@@ -11,7 +11,8 @@ namespace PMCubeExplorer.Tests.ProcessModel
 {
     public class ProcessTreeToPetriNetConverterTests
     {
-        private static T Node<T>(params IProcessTreeNode[] children) where T : AbstractProcessTreeNode, new()
+        /// <summary>A process tree node of type T over the children.</summary>
+        internal static T Node<T>(params IProcessTreeNode[] children) where T : AbstractProcessTreeNode, new()
         {
             var node = new T();
             node.Children.AddRange(children);

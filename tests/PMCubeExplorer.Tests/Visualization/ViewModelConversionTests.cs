@@ -8,7 +8,6 @@ using PMCubeExplorer.Commons.Enumerations;
 using PMCubeExplorer.Commons.Plugin;
 using PMCubeExplorer.DataSelection.Classifier;
 using PMCubeExplorer.ProcessDiscovery.FuzzyMiner;
-using PMCubeExplorer.ProcessDiscovery.FuzzyMiner.Metric;
 using PMCubeExplorer.Tests.DataSelection;
 using PMCubeExplorer.Tests.Discovery;
 using PMCubeExplorer.TimeEnhancement;
@@ -38,12 +37,7 @@ namespace PMCubeExplorer.Tests.Visualization
         /// </summary>
         private static Model.ProcessMap MinedMap()
         {
-            var settings = new FuzzyMinerSettings
-            {
-                UnarySignificance = PluginManager.Instance.GetPlugins<IUnarySignificancePlugin>().First(),
-                BinarySignificance = PluginManager.Instance.GetPlugins<IBinarySignificancePlugin>().First(),
-                BinaryCorrelation = PluginManager.Instance.GetPlugins<IBinaryCorrelationPlugin>().First()
-            };
+            var settings = MinerPlugins.FuzzySettings();
             var cell = LogMetricsTests.Cell("a b c d*6", "a c b d*3", "a b d*2", "a e d");
             Representativity quality;
             var map = (Model.ProcessMap)MinerPlugins.Mine("Fuzzy Miner", settings, cell, out quality);
