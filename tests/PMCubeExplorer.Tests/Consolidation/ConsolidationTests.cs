@@ -9,7 +9,6 @@ using PMCubeExplorer.Consolidation.ClusteringConsolidation.Metric;
 using PMCubeExplorer.ProcessModel;
 using PMCubeExplorer.ProcessModel.ProcessMap;
 using PMCubeExplorer.ProcessModel.ProcessTree;
-using PMCubeExplorer.Tests.Conformance;
 using Xunit;
 using static PMCubeExplorer.Tests.ProcessModel.ProcessTreeToPetriNetConverterTests;
 using Map = PMCubeExplorer.ProcessModel.ProcessMap.ProcessMap;
