@@ -5,13 +5,13 @@ using PMCubeExplorer.ConformanceChecking.PetriNet;
 using PMCubeExplorer.ConformanceChecking.ProcessMap;
 using PMCubeExplorer.ConformanceChecking.ProcessTree;
 using PMCubeExplorer.DataSelection;
-using PMCubeExplorer.DataSelection.Classifier;
 using PMCubeExplorer.ProcessModel;
 using PMCubeExplorer.ProcessModel.PetriNet;
 using PMCubeExplorer.ProcessModel.ProcessMap;
 using PMCubeExplorer.ProcessModel.ProcessTree;
 using PMCubeExplorer.Tests.DataSelection;
 using Xunit;
+using static PMCubeExplorer.Tests.ProcessModel.ProcessTreeToPetriNetConverterTests;
 using Net = PMCubeExplorer.ProcessModel.PetriNet.PetriNet;
 using Map = PMCubeExplorer.ProcessModel.ProcessMap.ProcessMap;
 using Tree = PMCubeExplorer.ProcessModel.ProcessTree.ProcessTree;
@@ -25,14 +25,6 @@ namespace PMCubeExplorer.Tests.Conformance
     public class ConformanceCheckingTests
     {
         private static readonly string[] Labels = { "start", "a", "b", "c", "end" };
-
-        /// <summary>A cell's log metrics as the classifier operation makes them (variants between start and end).</summary>
-        private static LogMetrics Metrics(params string[] cases)
-        {
-            var metrics = new LogMetrics();
-            metrics.Init(LogMetricsTests.Log(cases), new SimpleAttributeClassifier(LogMetricsTests.Activity));
-            return metrics;
-        }
 
         /// <summary>The operations' step per cell: the plug-in of the model's type checks the model against the cell's log.</summary>
         private static IConformanceCheckingResult Fitness(IProcessModel model, LogMetrics metrics)
@@ -64,7 +56,7 @@ namespace PMCubeExplorer.Tests.Conformance
         [Fact]
         public void EachCellsModelIsCheckedAgainstItsLogByThePluginOfItsModelType()
         {
-            var metrics = Metrics("a b c", "a b c", "a c", "b c");
+            var metrics = LogMetricsTests.Cell("a b c", "a b c", "a c", "b c");
 
             // Twice start a b c end: 5 tokens consumed and produced each; a c: the silent skip
             // fires, 5 each; b c: b misses the token that a should have left, and the token after
@@ -95,10 +87,8 @@ namespace PMCubeExplorer.Tests.Conformance
 
             // start; a; (silent x b); c; end: b c misses a (1 of 3 expected besides start and end),
             // the other traces fit: (1 + 1 + 1 + 5/6) / 4.
-            var choice = new ExclusiveChoiceNode();
-            choice.Children.AddRange(new IProcessTreeNode[] { new LeafNode(string.Empty), new LeafNode("b") });
-            var sequence = new SequenceNode();
-            sequence.Children.AddRange(new IProcessTreeNode[] { new LeafNode("start"), new LeafNode("a"), choice, new LeafNode("c"), new LeafNode("end") });
+            var sequence = Node<SequenceNode>(new LeafNode("start"), new LeafNode("a"),
+                Node<ExclusiveChoiceNode>(new LeafNode(string.Empty), new LeafNode("b")), new LeafNode("c"), new LeafNode("end"));
             var tree = (ProcessTreeConformanceCheckingResult)Fitness(new Tree(sequence), metrics);
             Assert.Equal(20, tree.TotalConformance.ExpectedEventCount);
             Assert.Equal(1, tree.TotalConformance.MissingEvents[sequence.Children[1]]["a"]);
@@ -114,7 +104,7 @@ namespace PMCubeExplorer.Tests.Conformance
             // the cell is checked; the plug-in is the reference model's.
             var reference = SkippableNet();
             IProcessModel[,] models = { { new Map(), null, new Tree(new LeafNode("a")) } };
-            LogMetrics[,] logs = { { Metrics("a b c"), Metrics("a b c"), Metrics("b c") } };
+            LogMetrics[,] logs = { { LogMetricsTests.Cell("a b c"), LogMetricsTests.Cell("a b c"), LogMetricsTests.Cell("b c") } };
 
             var results = new IConformanceCheckingResult[1, 3];
             for (int y = 0; y < 3; y++)

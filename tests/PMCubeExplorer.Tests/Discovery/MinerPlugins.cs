@@ -8,13 +8,11 @@ using System.Reflection;
 using PMCubeExplorer.Commons.Enumerations;
 using PMCubeExplorer.Commons.Plugin;
 using PMCubeExplorer.DataSelection;
-using PMCubeExplorer.DataSelection.Classifier;
-using PMCubeExplorer.Metadata;
-using PMCubeExplorer.Metadata.Concept;
 using PMCubeExplorer.ProcessDiscovery;
+using PMCubeExplorer.ProcessDiscovery.FuzzyMiner;
+using PMCubeExplorer.ProcessDiscovery.FuzzyMiner.Metric;
 using PMCubeExplorer.ProcessModel;
 using PMCubeExplorer.Tests.Commons;
-using PMCubeExplorer.Tests.DataSelection;
 
 namespace PMCubeExplorer.Tests.Discovery
 {
@@ -26,8 +24,6 @@ namespace PMCubeExplorer.Tests.Discovery
     /// </summary>
     internal static class MinerPlugins
     {
-        private static readonly SimpleAttribute Time = new SimpleAttribute("time_stamp") { Type = "System.DateTime" };
-
         private static readonly List<IPlugin> Plugins = Load();
 
         private static List<IPlugin> Load()
@@ -61,32 +57,14 @@ namespace PMCubeExplorer.Tests.Discovery
             return All.GetPluginByName(name);
         }
 
-        /// <summary>
-        /// A cell's LogMetrics as the classifier operation makes them, from cases written as labels
-        /// ("a b c", one minute apart) with an optional count ("a b c*3").
-        /// </summary>
-        internal static LogMetrics Cell(params string[] cases)
+        /// <summary>The fuzzy miner's settings with its configurator's choice: the first metric plug-in of each kind.</summary>
+        internal static FuzzyMinerSettings FuzzySettings()
         {
-            var log = new EventLog { Cases = new List<Case>() };
-            log.Semantics.Add(new Timestamp(), Time);
-            foreach (var variant in cases.Select(item => item.Split('*')))
-            {
-                for (int i = 0; i < (variant.Length > 1 ? int.Parse(variant[1]) : 1); i++)
-                {
-                    var c = new Case { Id = "case" + log.Cases.Count };
-                    foreach (var label in variant[0].Split(' '))
-                    {
-                        var e = new Event();
-                        e.Attributes.Add(LogMetricsTests.Activity, label);
-                        e.Attributes.Add(Time, new DateTime(2024, 1, 1).AddMinutes(c.Events.Count));
-                        c.Events.Add(e);
-                    }
-                    log.Cases.Add(c);
-                }
-            }
-            var metrics = new LogMetrics();
-            metrics.Init(log, new SimpleAttributeClassifier(LogMetricsTests.Activity));
-            return metrics;
+            var settings = new FuzzyMinerSettings();
+            settings.UnarySignificance = PluginManager.Instance.GetPlugins<IUnarySignificancePlugin>().First();
+            settings.BinarySignificance = PluginManager.Instance.GetPlugins<IBinarySignificancePlugin>().First();
+            settings.BinaryCorrelation = PluginManager.Instance.GetPlugins<IBinaryCorrelationPlugin>().First();
+            return settings;
         }
 
         /// <summary>

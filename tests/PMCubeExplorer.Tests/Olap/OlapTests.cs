@@ -11,12 +11,14 @@ using PMCubeExplorer.DataSelection;
 using PMCubeExplorer.DataSelection.Classifier;
 using PMCubeExplorer.DataSelection.Filter;
 using PMCubeExplorer.ETL;
+using PMCubeExplorer.MainV3.Commands;
 using PMCubeExplorer.Metadata;
 using PMCubeExplorer.Metadata.Concept;
 using PMCubeExplorer.OlapServer;
 using PMCubeExplorer.OlapServer.Sql;
 using PMCubeExplorer.OlapServer.Visitors;
 using PMCubeExplorer.Tests.Database;
+using PMCubeExplorer.Tests.Metadata;
 using Xunit;
 
 namespace PMCubeExplorer.Tests.Olap
@@ -53,19 +55,8 @@ namespace PMCubeExplorer.Tests.Olap
         private static Dimension Dimension(string name, string coarse, string leaf, IDimensionAttributable table)
         {
             var dimension = new Dimension { Name = name, Type = typeof(string).FullName };
-            AbstractDimensionLevel parent = dimension.Root;
-            foreach (var levelName in new[] { coarse, leaf })
-            {
-                var level = new DimensionLevel(dimension) { Name = levelName };
-                level.TableInfo.Name = "dim_" + levelName;
-                level.TableInfo.Id = "id";
-                level.TableInfo.Value = "value";
-                level.TableInfo.Description = "description";
-                level.TableInfo.ForeignKeyToParentTable = "parent_id";
-                parent.AddChild(level);
-                parent = level;
-            }
-            table.DimensionAttributes.Add(new KeyValuePair<string, DimensionLevel>("dim_" + leaf, (DimensionLevel)parent));
+            var level = MetadataManagerTests.Level(dimension, MetadataManagerTests.Level(dimension, dimension.Root, coarse), leaf);
+            table.DimensionAttributes.Add(new KeyValuePair<string, DimensionLevel>("dim_" + leaf, level));
             return dimension;
         }
 
@@ -138,7 +129,7 @@ namespace PMCubeExplorer.Tests.Olap
             return metadata;
         }
 
-        /// <summary>A cube as the main program sets it up: every attribute projected, cells for the axes' values.</summary>
+        /// <summary>A cube as the main program sets it up: every attribute projected, the cells laid out for the axes.</summary>
         private static PreviewCube Cube(MetadataContainer metadata, AbstractDimensionLevel axisX, AbstractDimensionLevel axisY)
         {
             var cube = new PreviewCube { AxisX = axisX, AxisY = axisY };
@@ -147,10 +138,7 @@ namespace PMCubeExplorer.Tests.Olap
             {
                 cube.ProjectionMap.Add(new ProjectionPair(attribute, true));
             }
-            cube.Cells = new PreviewCell[axisX.Values.Count, axisY.Values.Count];
-            for (int x = 0; x < axisX.Values.Count; x++)
-                for (int y = 0; y < axisY.Values.Count; y++)
-                    cube.Cells[x, y] = new PreviewCell { ValueX = axisX.Values[x], ValueY = axisY.Values[y] };
+            DataSelectionCommands.UpdateCells(cube);
             return cube;
         }
 

@@ -1,7 +1,5 @@
 using System.Linq;
 using PMCubeExplorer.Commons.Plugin;
-using PMCubeExplorer.DataSelection;
-using PMCubeExplorer.DataSelection.Classifier;
 using PMCubeExplorer.Diff;
 using PMCubeExplorer.GraphModel;
 using PMCubeExplorer.Tests.DataSelection;
@@ -37,8 +35,7 @@ namespace PMCubeExplorer.Tests.Visualization
         [Fact]
         public void ModelDiffOfTwoProcessMapsMarksAddedAndDeletedNodes()
         {
-            var plugins = PMCubeExplorer.Tests.Diff.DiffTests.LoadPlugins(typeof(PMCubeExplorer.Diff.BetterSnapshot.BetterSnapshotDiffPlugin)).OfType<IDiffPlugin>();
-            var diff = (IModelDiffAlgorithm)plugins.GetPluginByName(PMCubeExplorer.Diff.Properties.Settings.Default.DefaultDiffPlugin).CreateInstance();
+            var diff = (IModelDiffAlgorithm)PluginManager.Instance.GetPluginByName<IDiffPlugin>(PMCubeExplorer.Diff.Properties.Settings.Default.DefaultDiffPlugin).CreateInstance();
             // C is gone and D is new; B is seen more often, which counts only when the graph model's
             // DiffAdditionalData setting (off, and shown nowhere) compares the nodes' data
             var graph1 = ToGraph(Map("A", "B", "C"));
@@ -51,11 +48,9 @@ namespace PMCubeExplorer.Tests.Visualization
         [Fact]
         public void LogDiffResultBecomesGraphOfStatesAndTransitions()
         {
-            var diff = (ILogDiffAlgorithm)new PMCubeExplorer.Diff.LogDiff.LogDiffPlugin().CreateInstance();
-            var cell1 = new LogMetrics();
-            cell1.Init(LogMetricsTests.Log("a@0 b@1 c@2", "a@0 c@1"), new SimpleAttributeClassifier(LogMetricsTests.Activity));
-            var cell2 = new LogMetrics();
-            cell2.Init(LogMetricsTests.Log("a@0 b@1"), new SimpleAttributeClassifier(LogMetricsTests.Activity));
+            var diff = (ILogDiffAlgorithm)PluginManager.Instance.GetPluginByName<IDiffPlugin>("Log diff comparison").CreateInstance();
+            var cell1 = LogMetricsTests.Cell("a b c", "a c");
+            var cell2 = LogMetricsTests.Cell("a b");
 
             var graph = ToGraph(diff.Compare(cell1.SimpleEventLog, cell2.SimpleEventLog));
 
