@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel.Composition.Hosting;
 using System.IO;
@@ -6,6 +7,10 @@ using System.Linq;
 using System.Reflection;
 using System.Reflection.Metadata;
 using System.Reflection.PortableExecutable;
+using System.Resources;
+using System.Runtime.Loader;
+using System.Text;
+using System.Text.RegularExpressions;
 using PMCubeExplorer.Commons;
 using PMCubeExplorer.ConformanceChecking;
 using PMCubeExplorer.Consolidation;
@@ -111,6 +116,53 @@ namespace PMCubeExplorer.Tests.MainV3
             var framework = Path.GetDirectoryName(typeof(object).Assembly.Location);
             Assert.All(references.Where(name => !WindowsDesktop.Contains(name) && !new[] { Folder, program, framework }.Any(folder => File.Exists(Path.Combine(folder, name + ".dll")))),
                 name => Assert.StartsWith("Oracle.ManagedDataAccess.", name));
+        }
+
+        [Fact]
+        public void TheProgramsAssembliesHoldEveryResourceTheCodeLoadsByName()
+        {
+            var program = Path.GetDirectoryName(Folder);
+            var expected = new Dictionary<string, string[]>
+            {
+                // the themes that give ProgressIndicator and the stand-ins' controls their templates
+                ["PMCubeExplorer.Commons.UI.dll"] = new[] { "themes/generic.baml" },
+                ["Fluent.dll"] = new[] { "themes/generic.baml" },
+                ["Xceed.Wpf.Toolkit.dll"] = new[] { "themes/generic.baml" },
+                // GSViewModel's edge template, the process map nodes' templates and the edge panel that DefaultEdge merges
+                ["PMCubeExplorer.VisualizationV3.dll"] = new[] { "viewmodel/defaultedge.baml", "viewmodel/processmap/resources/nodes.baml", "viewmodel/processmap/resources/perspectivespanel.baml" },
+                // 057's edge templates ("Resources/" + DictName)
+                ["Plugins/PMCubeExplorer.Visualization.ViewModel.ProcessMap.dll"] = new[] { "resources/edge.baml" },
+                // App.xaml's StartupUri
+                ["PMCubeExplorer.MainV3.dll"] = new[] { "mainwindow.baml" },
+            };
+            var resources = expected.Keys.ToDictionary(file => file, file => Resources(Path.Combine(program, file)));
+            Assert.All(expected, entry => Assert.Subset(resources[entry.Key], entry.Value.ToHashSet()));
+
+            // every icon path that the built main window names, relative to the window
+            var window = new AssemblyLoadContext(null, true).LoadFromAssemblyPath(Path.Combine(program, "PMCubeExplorer.MainV3.dll"));
+            var baml = new MemoryStream();
+            using (var reader = new ResourceReader(window.GetManifestResourceStream("PMCubeExplorer.MainV3.g.resources")))
+            {
+                reader.GetResourceData("mainwindow.baml", out _, out var data);
+                baml.Write(data);
+            }
+            var icons = Regex.Matches(Encoding.UTF8.GetString(baml.ToArray()), @"(Images|Resources)/[\w,]+\.ico").Select(match => match.Value.ToLowerInvariant()).ToList();
+            Assert.Equal(21, icons.Count);
+            Assert.Subset(resources["PMCubeExplorer.MainV3.dll"], icons.ToHashSet());
+
+            // the log configuration that the start reads beside the program, and the About dialog's link time (not deterministic)
+            Assert.True(File.Exists(Path.Combine(program, "Log4Net.config")));
+            using var pe = new PEReader(File.OpenRead(Path.Combine(program, "PMCubeExplorer.MainV3.dll")));
+            var linked = DateTimeOffset.FromUnixTimeSeconds((uint)pe.PEHeaders.CoffHeader.TimeDateStamp);
+            Assert.InRange(linked, DateTimeOffset.UtcNow.AddDays(-30), DateTimeOffset.UtcNow.AddMinutes(1));
+        }
+
+        /// <summary>The names in the assembly's WPF resources (.g.resources).</summary>
+        private static HashSet<string> Resources(string file)
+        {
+            var assembly = new AssemblyLoadContext(null, true).LoadFromAssemblyPath(file);
+            using var reader = new ResourceReader(assembly.GetManifestResourceStream(assembly.GetName().Name + ".g.resources"));
+            return reader.Cast<DictionaryEntry>().Select(entry => (string)entry.Key).ToHashSet();
         }
 
         private static Type Type(string file, string name)
