@@ -29,10 +29,11 @@ namespace PMCubeExplorer.Database.Ui
             set { SetValue(DatabasePluginsProperty, value); }
         }
 
-        public IDatabaseSettings SelectedSettings
-        {
-            get { return ConnectionComboBox.SelectedItem as IDatabaseSettings; }
-        }
+        /// <summary>
+        /// The chosen connection, kept with the combo box's selection as a plain value: callers read it
+        /// from their progress indicator's worker thread.
+        /// </summary>
+        public IDatabaseSettings SelectedSettings { get; private set; }
 
         public event RoutedEventHandler LastUsedConnectionButtonClick;
 
@@ -74,6 +75,7 @@ namespace PMCubeExplorer.Database.Ui
 
         private void ConnectionComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            SelectedSettings = ConnectionComboBox.SelectedItem as IDatabaseSettings;
             IDatabaseSettings settings = SelectedSettings;
             IDatabasePlugin plugin = settings == null ? null : DatabasePlugins.GetPluginByType(settings.PluginType);
             if (plugin != null)

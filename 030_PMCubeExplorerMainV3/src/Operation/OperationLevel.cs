@@ -169,16 +169,20 @@ namespace PMCubeExplorer.MainV3.Operation
 
         /// <summary>
         /// Makes the operation the current one, dropping the undone operations after the current
-        /// one. It does not run it: callers execute the level afterwards.
+        /// one. It does not run it: callers execute the level afterwards. Operations is bound by the
+        /// History pane, so it changes on the UI thread (callers run on a worker thread).
         /// </summary>
         public void AddOperation(T operation)
         {
-            while (Operations.Count > CurrentOpIndex + 1)
+            RunOnUiThread(() =>
             {
-                Operations.RemoveAt(Operations.Count - 1);
-            }
-            Operations.Add(operation);
-            CurrentOpIndex = Operations.Count - 1;
+                while (Operations.Count > CurrentOpIndex + 1)
+                {
+                    Operations.RemoveAt(Operations.Count - 1);
+                }
+                Operations.Add(operation);
+                CurrentOpIndex = Operations.Count - 1;
+            });
         }
 
         /// <summary>

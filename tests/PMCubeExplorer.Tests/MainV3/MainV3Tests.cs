@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using PMCubeExplorer.Commons.UI.Controls;
 using PMCubeExplorer.Consolidation;
 using PMCubeExplorer.CubeStructure;
@@ -98,7 +99,9 @@ namespace PMCubeExplorer.Tests.MainV3
         [Fact]
         public void AStageRunsItsSuccessorsAndUndoRedoMoveItsCurrentOperation()
         {
-            OperationLevelBase.RunOnUiThread = action => action();
+            // the UI-thread runner, which the History pane's bound Operations collection needs
+            var onUiThread = false;
+            OperationLevelBase.RunOnUiThread = action => { onUiThread = true; action(); onUiThread = false; };
             var result = new ResultCube(new PreviewCube { Cells = new PreviewCell[2, 1] });
             result.Cells[0, 0] = new ResultCell();
             result.Cells[1, 0] = new ResultCell();
@@ -122,7 +125,9 @@ namespace PMCubeExplorer.Tests.MainV3
                 Assert.Same(state.EnhancementState, state.ProcessModelState);
                 Assert.Same(state.EnhancementState[0, 0], result.Cells[0, 0].ProcessModel);
 
-                models.AddOperation(new QueuedModelOperation("first"));
+                // an operation added on a worker thread, as the OLAP button and the connect do, reaches Operations on the UI thread
+                models.Operations.CollectionChanged += (sender, e) => Assert.True(onUiThread);
+                Task.Run(() => models.AddOperation(new QueuedModelOperation("first"))).Wait();
                 Assert.Equal(0, models.CurrentOpIndex);
                 Assert.Equal(2 * 1, models.GetMaxProgress(2));
                 consolidation.AddOperation(new ClearConsolidationOperation());
