@@ -64,6 +64,16 @@ namespace PMCubeExplorer.ETL.UI.Wizards
             MappingPage.SetBinding(WizardPage.CanSelectNextPageProperty, new Binding("IsInputValid") { Source = Editor });
         }
 
+        /// <summary>
+        /// The adapter plug-in keeps one mapping editor and one options control for every wizard:
+        /// this window's pages let go of them, so that the next wizard can show them.
+        /// </summary>
+        private void Window_Closed(object sender, System.EventArgs e)
+        {
+            MappingPage.Content = null;
+            dataSourceSelectionControl.AdapterPlugin = null;
+        }
+
         private void ProcessingPage_Enter(object sender, RoutedEventArgs e)
         {
             // Every input is read here, on the UI thread; the import runs off it.
