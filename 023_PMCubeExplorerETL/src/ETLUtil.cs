@@ -86,12 +86,11 @@ namespace PMCubeExplorer.ETL
         }
 
         /// <summary>
-        /// First throws InvalidOperationException when no selected column maps to a
-        /// CaseIdTargetItem.
+        /// Null when no selected column maps to a CaseIdTargetItem.
         /// </summary>
         public static StagingAreaToMetadataMappingColumnItem GetCaseIdColumn(StagingAreaToMetadataMappingTableItem table)
         {
-            return table.ColumnMappings.First(item => item.IsSelected &&
+            return table.ColumnMappings.FirstOrDefault(item => item.IsSelected &&
                 item.TargetMetadataAttribute != null &&
                 item.TargetMetadataAttribute is CaseIdTargetItem);
         }

@@ -23,16 +23,18 @@ namespace PMCubeExplorer.ETL
         private static String DEFAULT_TABLE_NAME_EVENT = "event_table";
 
         private static String XES_EXTENSION_TIMESTAMP = "time:timestamp";
+        private static String XES_EXTENSION_CONCEPT_NAME = "concept:name";
 
         /// <summary>
-        /// Global trace attributes become case dimensions and global event attributes become event
-        /// dimensions, except the timestamp, which becomes the ordering attribute instead.
+        /// Global trace attributes become case dimensions, except the trace's concept:name, which
+        /// names the case (its case id), and global event attributes become event dimensions,
+        /// except the timestamp, which becomes the ordering attribute instead.
         /// </summary>
         public MetadataContainer ExtractMetadata(IXLog xLog)
         {
             var metadata = new MetadataContainer();
 
-            foreach (var attr in xLog.GlobalTraceAttributes)
+            foreach (var attr in xLog.GlobalTraceAttributes.Where(attr => attr.Key != XES_EXTENSION_CONCEPT_NAME))
             {
                 metadata.Cube.CaseDimensions.Add(AttributeToDimension(attr, "c_"));
             }

@@ -22,7 +22,8 @@ namespace XesNet.Model.Impl
 
     /// <summary>
     /// Base of the typed attributes: equal when kind, key and value are equal; ToString gives the
-    /// value as XES writes it (invariant culture, xs:dateTime, lower-case booleans).
+    /// value as XES writes it (invariant culture, xs:dateTime without its offset, a form that
+    /// PostgreSQL and MariaDB both cast to a timestamp, lower-case booleans).
     /// </summary>
     public abstract class XAttributeImpl : IXAttribute
     {
@@ -61,7 +62,7 @@ namespace XesNet.Model.Impl
         {
             if (mValue is DateTime)
             {
-                return ((DateTime)mValue).ToString("yyyy-MM-ddTHH:mm:ss.fffK", CultureInfo.InvariantCulture);
+                return ((DateTime)mValue).ToString("yyyy-MM-ddTHH:mm:ss.fff", CultureInfo.InvariantCulture);
             }
             if (mValue is bool)
             {

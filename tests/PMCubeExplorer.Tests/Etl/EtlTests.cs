@@ -8,31 +8,56 @@ using FileEventLogImporter.Utils;
 using PMCubeExplorer.Database;
 using PMCubeExplorer.ETL;
 using PMCubeExplorer.ETL.StagingArea;
+using PMCubeExplorer.ETL.UI.Adapter;
 using PMCubeExplorer.Metadata;
 using PMCubeExplorer.Metadata.Concept;
 using PMCubeExplorer.Tests.Database;
+using PMCubeExplorer.Tests.EtlUi;
 using PMCubeExplorer.Tests.Metadata;
+using PMCubeExplorer.Tests.Olap;
+using XesNet.Model;
 using Xunit;
 
 namespace PMCubeExplorer.Tests.Etl
 {
     /// <summary>
     /// The ETL jobs below their windows: metadata from a XES log (MetadataFromXesWindow), the cube's
-    /// DDL (GenerateScriptWindow), staging area to cube (TransformDataWizard) and indexes
+    /// DDL (GenerateScriptWindow), the XES file into the staging area (ImportDataToStagingAreaWizard)
+    /// and on to the cube (TransformDataWizard) and its preview count, and indexes
     /// (IndexDataCubeWizard), on PostgreSQL and MariaDB.
     /// </summary>
     public class EtlTests
     {
-        // Global attributes of each XES kind; trace and event level share concept:name.
-        private const string Xes = "<log xmlns=\"http://www.xes-standard.org/\">" +
+        // Global attributes of each XES kind; trace and event level share concept:name, the trace's
+        // being its case id. Three orders of two amounts, timestamps with an offset; order 3 is paid
+        // before it is registered in the file, not in time. No event has the global "urgent".
+        private static readonly string Xes = "<log xmlns=\"http://www.xes-standard.org/\">" +
             "<global scope=\"trace\"><string key=\"concept:name\" value=\"?\"/><int key=\"amount\" value=\"0\"/></global>" +
             "<global scope=\"event\"><string key=\"concept:name\" value=\"?\"/><string key=\"org:resource\" value=\"?\"/>" +
             "<date key=\"time:timestamp\" value=\"1970-01-01T00:00:00.000+00:00\"/><float key=\"cost\" value=\"0\"/>" +
-            "<boolean key=\"urgent\" value=\"false\"/></global><classifier name=\"Activity\" keys=\"concept:name\"/></log>";
+            "<boolean key=\"urgent\" value=\"false\"/></global><classifier name=\"Activity\" keys=\"concept:name\"/>" +
+            Trace(1, 5, Event("register", "ann", "1T10", "1.5"), Event("pay", "bob", "1T12", "0.5")) + Trace(2, 5, Event("register", "ann", "2T10", "1.5")) +
+            Trace(3, 7, Event("pay", "ann", "3T12", "0.5"), Event("register", "carl", "3T10", "1.5")) + "</log>";
+
+        private static string Trace(int name, int amount, params string[] events)
+        {
+            return "<trace><string key=\"concept:name\" value=\"" + name + "\"/><int key=\"amount\" value=\"" + amount + "\"/>" + string.Concat(events) + "</trace>";
+        }
+
+        private static string Event(string activity, string resource, string dayAndHour, string cost)
+        {
+            return "<event><string key=\"concept:name\" value=\"" + activity + "\"/><string key=\"org:resource\" value=\"" + resource +
+                "\"/><date key=\"time:timestamp\" value=\"2020-01-0" + dayAndHour + ":00:00.000+01:00\"/><float key=\"cost\" value=\"" + cost + "\"/></event>";
+        }
+
+        private static IXLog Log()
+        {
+            return EventLogParser.GetCompleteLog(new MemoryStream(Encoding.UTF8.GetBytes(Xes)));
+        }
 
         private static MetadataContainer ExtractMetadata()
         {
-            return new XesMetadataExtractor().ExtractMetadata(EventLogParser.GetCompleteLog(new MemoryStream(Encoding.UTF8.GetBytes(Xes))));
+            return new XesMetadataExtractor().ExtractMetadata(Log());
         }
 
         private static IDBConnectionProvider CreateCube(TestDatabase db, MetadataContainer metadata)
@@ -48,10 +73,10 @@ namespace PMCubeExplorer.Tests.Etl
             var cube = ExtractMetadata();
 
             Func<IEnumerable<Dimension>, IEnumerable<string>> describe = dims => dims.Select(d => d.Name + " " + d.Type + " " + d.Root.GetLeafLevel().TableInfo.Name);
-            Assert.Equal(new[] { "concept:name System.String dim_c_concept_name", "amount System.Int64 dim_c_amount" }, describe(cube.Cube.CaseDimensions));
+            Assert.Equal(new[] { "amount System.Int64 dim_c_amount" }, describe(cube.Cube.CaseDimensions));
             Assert.Equal(new[] { "concept:name System.String dim_e_concept_name", "org:resource System.String dim_e_org_resource",
                 "cost System.Double dim_e_cost", "urgent System.Boolean dim_e_urgent" }, describe(cube.Cube.EventDimensions));
-            Assert.Equal(new[] { "dim_c_concept_name", "dim_c_amount" }, cube.Cube.FactTable.DimensionAttributes.Select(kvp => kvp.Key));
+            Assert.Equal(new[] { "dim_c_amount" }, cube.Cube.FactTable.DimensionAttributes.Select(kvp => kvp.Key));
             Assert.Equal(cube.Cube.EventDimensions.Select(d => d.Root.GetLeafLevel()), cube.Cube.EventTable.DimensionAttributes.Select(kvp => kvp.Value));
             Assert.Equal("fact_table fact_id case_table case_id fact_id event_table event_id case_id", string.Join(" ", cube.Cube.FactTable.Name, cube.Cube.FactTable.Id,
                 cube.Cube.CaseTable.Name, cube.Cube.CaseTable.Id, cube.Cube.CaseTable.FactId, cube.Cube.EventTable.Name, cube.Cube.EventTable.Id, cube.Cube.EventTable.CaseId));
@@ -83,7 +108,7 @@ namespace PMCubeExplorer.Tests.Etl
 
                 Func<string, string> columns = table => string.Join(" ", provider.GetDataTable("SELECT * FROM " + table).Columns.Cast<DataColumn>().Select(c => c.ColumnName));
                 Assert.Equal("id value description team_id", columns("dim_e_org_resource"));
-                Assert.Equal("fact_id dim_c_concept_name dim_c_amount", columns("fact_table"));
+                Assert.Equal("fact_id dim_c_amount", columns("fact_table"));
                 Assert.Equal("case_id fact_id", columns("case_table"));
                 Assert.Equal("event_id case_id timetimestamp dim_e_concept_name dim_e_org_resource dim_e_cost dim_e_urgent", columns("event_table"));
                 provider.ExecuteSQL("INSERT INTO dim_e_cost (value, description) VALUES (2.5, 'x')");
@@ -96,51 +121,62 @@ namespace PMCubeExplorer.Tests.Etl
         [Theory]
         [InlineData("PG")]
         [InlineData("MYSQL")]
-        public void TransformationScriptMovesStagedRowsIntoTheCube(string server)
+        public void XesFileGoesThroughTheStagingAreaIntoTheCube(string server)
         {
             var metadata = ExtractMetadata();
+            var cube = metadata.Cube;
             using (var db = new TestDatabase(server))
             {
                 var provider = CreateCube(db, metadata);
-                var staging = new SATable { Name = "staging" };
-                var targets = new Dictionary<string, IAttribute> { { "case_nr", null }, { "trace_name", metadata.Cube.CaseDimensions[0] },
-                    { "amount", metadata.Cube.CaseDimensions[1] }, { "activity", metadata.Cube.EventDimensions[0] }, { "resource", metadata.Cube.EventDimensions[1] },
-                    { "cost", metadata.Cube.EventDimensions[2] }, { "ts", metadata.Cube.EventTable.Attributes[0] } };
-                staging.AddRange(targets.Keys.Select(name => new DatabaseAttribute(name, provider.Formatter.TypeVarchar, false)));
-                provider.ExecuteSQL(new SchemaGenerator(provider.Formatter).GenerateSqlStatgingArea(new SASchema { staging }));
-                provider.ExecuteSQL("INSERT INTO staging VALUES " +
-                    "('1', 'a', '5', 'register', 'ann', '1.5', '2020-01-01T10:00:00.000'), ('1', 'a', '5', 'pay', 'bob', '0.5', '2020-01-01T12:00:00.000'), " +
-                    "('2', 'a', '5', 'register', 'ann', '1.5', '2020-01-02T10:00:00.000'), " +
-                    "('3', 'b', '7', 'pay', 'ann', '0.5', '2020-01-03T12:00:00.000'), ('3', 'b', '7', 'register', 'carl', '1.5', '2020-01-03T10:00:00.000')");
+                // The XES adapter's import (ImportDataToStagingAreaWizard) with the mapping its initializer proposes.
+                var staging = EtlUiTests.XesMapping(Log(), provider.Formatter);
+                staging.TableName = "staging";
+                StagingAreaImporter.Import(EtlUiTests.XesReaderOf(Log()), staging, provider, 2);
+                var targets = new Dictionary<string, IAttribute> { { "case_conceptname", null }, { "case_amount", cube.CaseDimensions[0] },
+                    { "event_conceptname", cube.EventDimensions[0] }, { "event_orgresource", cube.EventDimensions[1] }, { "event_cost", cube.EventDimensions[2] },
+                    { "event_timetimestamp", cube.EventTable.Attributes[0] } };
 
-                // The mapping editor reads the staging area and maps each column.
+                // The mapping editor reads the staging area and maps each column but "urgent".
                 var mapping = new StagingAreaToMetadataMapping(StagingAreaManager.Instance.ReadStagingAreaSchema(provider), metadata);
-                foreach (var column in mapping.Tables.Single(table => table.StagingAreaTable.Name == "staging").ColumnMappings)
+                var table = mapping.Tables.Single(item => item.StagingAreaTable.Name.ToLowerInvariant() == "staging");
+                foreach (var column in table.ColumnMappings.Where(item => targets.ContainsKey(item.StagingAreaColumn.Name.ToLowerInvariant())))
                 {
-                    var target = targets[column.StagingAreaColumn.Name];
+                    var target = targets[column.StagingAreaColumn.Name.ToLowerInvariant()];
                     column.TargetMetadataAttribute = target == null ? new CaseIdTargetItem() : new StagingAreaToMetadataMappingTargetItem { Attribute = target };
-                    column.IsSelected = true;
+                    column.IsSelected = target != null;
                 }
+                // While the case id column is not selected, TransformDataWizard.CheckForCaseId finds no
+                // case id column for the event table and warns (the wizard is a WPF window).
+                Assert.Null(ETLUtil.GetCaseIdColumn(ETLUtil.GetSelectedTableItemsForEvents(mapping).Single()));
+                table.ColumnMappings.Single(item => item.TargetMetadataAttribute is CaseIdTargetItem).IsSelected = true;
 
                 provider.Connect();
                 var generator = new TransformationScriptGenerator(provider.Formatter);
-                string[] tables = { "dim_c_concept_name", "dim_c_amount", "dim_e_concept_name", "dim_e_org_resource", "dim_e_cost", "fact_table", "case_table", "event_table" };
+                string[] tables = { "dim_c_amount", "dim_e_concept_name", "dim_e_org_resource", "dim_e_cost", "fact_table", "case_table", "event_table" };
                 Func<long[]> transform = () =>
                 {
                     provider.ExecuteSQL(generator.GenerateSqlFillDimensions(mapping));
                     provider.ExecuteSQL(generator.GenerateSqlUpdateFactTable(mapping));
                     provider.ExecuteSQL(generator.GenerateSqlUpdateCaseTable(mapping));
                     provider.ExecuteSQL(generator.GenerateSqlUpdateEventTable(mapping));
-                    return tables.Select(table => Convert.ToInt64(provider.GetDataTable("SELECT COUNT(*) FROM " + table).Rows[0][0])).ToArray();
+                    return tables.Select(name => Convert.ToInt64(provider.GetDataTable("SELECT COUNT(*) FROM " + name).Rows[0][0])).ToArray();
                 };
 
-                Assert.Equal(new long[] { 2, 2, 2, 3, 2, 2, 3, 5 }, transform());
+                Assert.Equal(new long[] { 2, 2, 3, 2, 2, 3, 5 }, transform());
                 var events = provider.GetDataTable("SELECT r.value, c.value FROM event_table e JOIN dim_e_org_resource r ON e.dim_e_org_resource = r.id " +
                     "JOIN dim_e_cost c ON e.dim_e_cost = c.id JOIN case_table k ON e.case_id = k.case_id JOIN fact_table f ON k.fact_id = f.fact_id " +
                     "JOIN dim_c_amount a ON f.dim_c_amount = a.id WHERE a.value = 7 ORDER BY e.timetimestamp");
                 Assert.Equal(new[] { "carl 1.5", "ann 0.5" }, events.AsEnumerable().Select(row => row[0] + " " + Convert.ToDouble(row[1])));
+
+                // Preview count of each amount, the cube loaded as the main program loads it ("urgent", filled by no column, not projected).
+                OlapTests.LoadLevels(provider, metadata);
+                var preview = OlapTests.Cube(metadata, cube.CaseDimensions[0].Root.GetLeafLevel(), cube.EventDimensions[0].Root);
+                preview.ProjectionMap.Single(pair => pair.Attribute == cube.EventDimensions[3]).IsSelected = false;
+                Assert.Equal(new[] { "5, All (cases: 2, events: 3)", "7, All (cases: 1, events: 2)" }, OlapTests.PreviewCount(provider, metadata, preview));
+
                 // A second run adds no dimension value, fact or case again.
-                Assert.Equal(new long[] { 2, 2, 2, 3, 2, 2, 3 }, transform().Take(7));
+                provider.Connect();
+                Assert.Equal(new long[] { 2, 2, 3, 2, 2, 3 }, transform().Take(6));
             }
         }
 
@@ -154,7 +190,7 @@ namespace PMCubeExplorer.Tests.Etl
             {
                 var statements = new IndexScriptGenerator().CreateSql(metadata);
                 CreateCube(db, metadata).ExecuteSQL(statements);
-                Assert.Equal(7, statements.Count);
+                Assert.Equal(6, statements.Count);
             }
         }
     }

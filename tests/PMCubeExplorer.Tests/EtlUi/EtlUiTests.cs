@@ -47,11 +47,18 @@ namespace PMCubeExplorer.Tests.EtlUi
             return EventLogParser.GetCompleteLog(new MemoryStream(Encoding.UTF8.GetBytes(Xes)));
         }
 
-        private static XesReader XesReaderOf(IXLog log)
+        internal static XesReader XesReaderOf(IXLog log)
         {
             var reader = (XesReader)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(XesReader));
             typeof(XesReader).GetProperty("Log", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(reader, log);
             return reader;
+        }
+
+        /// <summary>The mapping that XesInitializer proposes for the log's global attributes.</summary>
+        internal static DataSourceToStagingAreaMapping XesMapping(IXLog log, DatabaseFormatter formatter)
+        {
+            return (DataSourceToStagingAreaMapping)typeof(XesInitializer).GetMethod("InitViewModel", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(new XesInitializer(), new object[] { log.GlobalTraceAttributes, log.GlobalEventAttributes, formatter });
         }
 
         /// <summary>What ImportDataToStagingAreaWizard runs last; gives the staging table's rows.</summary>
@@ -97,8 +104,7 @@ namespace PMCubeExplorer.Tests.EtlUi
             IXLog log = XesLog();
             using (var db = new TestDatabase(server))
             {
-                var mapping = (DataSourceToStagingAreaMapping)typeof(XesInitializer).GetMethod("InitViewModel", BindingFlags.NonPublic | BindingFlags.Instance)
-                    .Invoke(new XesInitializer(), new object[] { log.GlobalTraceAttributes, log.GlobalEventAttributes, db.Plugin.Formatter });
+                var mapping = XesMapping(log, db.Plugin.Formatter);
                 // A staging table of that name from an earlier import is replaced.
                 db.Connect().ExecuteSQL("CREATE TABLE staging (old INTEGER)");
                 mapping.IsDropTableIfExists = true;

@@ -99,9 +99,7 @@ namespace PMCubeExplorer.Tests.Olap
 
         /// <summary>
         /// A throwaway database with the cube's tables (SchemaGenerator) and rows; the metadata file is
-        /// read and every level loaded as LoadMetadata does it. LoadDimensionLevelValuesVisitor names the WPF
-        /// progress indicator, so its steps run here: its own SQL (BuildSQL) read through
-        /// DimensionLevelValueLineProcessor over ProcessLinesOnRead.
+        /// read and every level loaded.
         /// </summary>
         private static MetadataContainer LoadCube(TestDatabase db, out IDBConnectionProvider provider)
         {
@@ -112,7 +110,17 @@ namespace PMCubeExplorer.Tests.Olap
             var connection = provider = db.Connect();
             connection.ExecuteSQL(new SchemaGenerator(connection.Formatter).GenerateSqlMel(metadata));
             connection.ExecuteSQL(Rows.Select(rows => "INSERT INTO " + rows));
+            LoadLevels(connection, metadata);
+            return metadata;
+        }
 
+        /// <summary>
+        /// Every level loaded as LoadMetadata does it. LoadDimensionLevelValuesVisitor names the WPF
+        /// progress indicator, so its steps run here: its own SQL (BuildSQL) read through
+        /// DimensionLevelValueLineProcessor over ProcessLinesOnRead.
+        /// </summary>
+        internal static void LoadLevels(IDBConnectionProvider connection, MetadataContainer metadata)
+        {
             var buildSql = typeof(LoadDimensionLevelValuesVisitor).GetMethod("BuildSQL", BindingFlags.NonPublic | BindingFlags.Instance);
             var loader = RuntimeHelpers.GetUninitializedObject(typeof(LoadDimensionLevelValuesVisitor));
             connection.Connect();
@@ -126,11 +134,10 @@ namespace PMCubeExplorer.Tests.Olap
                 }
             });
             connection.Disconnect();
-            return metadata;
         }
 
         /// <summary>A cube as the main program sets it up: every attribute projected, the cells laid out for the axes.</summary>
-        private static PreviewCube Cube(MetadataContainer metadata, AbstractDimensionLevel axisX, AbstractDimensionLevel axisY)
+        internal static PreviewCube Cube(MetadataContainer metadata, AbstractDimensionLevel axisX, AbstractDimensionLevel axisY)
         {
             var cube = new PreviewCube { AxisX = axisX, AxisY = axisY };
             foreach (IAttribute attribute in metadata.Cube.CaseDimensions.Concat(metadata.Cube.EventDimensions).Cast<IAttribute>()
@@ -208,21 +215,27 @@ namespace PMCubeExplorer.Tests.Olap
                 IDBConnectionProvider provider;
                 var metadata = LoadCube(db, out provider);
                 var cube = Cube(metadata, metadata.Cube.CaseDimensions[0].Root.Children[0], metadata.Cube.CaseDimensions[1].Root.Children[0]);
-                var classifier = new DimensionAttributeClassifier(metadata.Cube.EventDimensions[0]);
-                Func<string, int> count = sql =>
-                {
-                    var table = provider.GetDataTable(sql);
-                    Assert.Equal(provider.Formatter.CountResultType(), table.Columns[0].DataType);
-                    return Convert.ToInt32(table.Rows[0][0]);
-                };
-                foreach (PreviewCell cell in cube.Cells)
-                {
-                    cell.PreviewCaseCount = count(new SqlCreator3(metadata, cube, provider.Formatter, classifier).GetNumberOfCasesStatement(cell));
-                    cell.PreviewEventCount = count(new SqlCreator3(metadata, cube, provider.Formatter, classifier).GetNumberOfEventsStatement(cell));
-                }
                 Assert.Equal(new[] { "DE, Bikes (cases: 2, events: 6)", "DE, Parts (cases: 2, events: 5)", "FR, Bikes (cases: 1, events: 3)", "FR, Parts (cases: 0, events: 0)" },
-                    cube.Cells.Cast<PreviewCell>().Select(c => c.Label + " " + c.CountPreview));
+                    PreviewCount(provider, metadata, cube));
             }
+        }
+
+        /// <summary>What DataSelectionCommands.PreviewCount does per cell: each cell's label with its counts.</summary>
+        internal static IEnumerable<string> PreviewCount(IDBConnectionProvider provider, MetadataContainer metadata, PreviewCube cube)
+        {
+            var classifier = new DimensionAttributeClassifier(metadata.Cube.EventDimensions[0]);
+            Func<string, int> count = sql =>
+            {
+                var table = provider.GetDataTable(sql);
+                Assert.Equal(provider.Formatter.CountResultType(), table.Columns[0].DataType);
+                return Convert.ToInt32(table.Rows[0][0]);
+            };
+            foreach (PreviewCell cell in cube.Cells)
+            {
+                cell.PreviewCaseCount = count(new SqlCreator3(metadata, cube, provider.Formatter, classifier).GetNumberOfCasesStatement(cell));
+                cell.PreviewEventCount = count(new SqlCreator3(metadata, cube, provider.Formatter, classifier).GetNumberOfEventsStatement(cell));
+            }
+            return cube.Cells.Cast<PreviewCell>().Select(c => c.Label + " " + c.CountPreview);
         }
 
         [Theory]
