@@ -246,7 +246,9 @@ namespace FileEventLogImporter
                                ? pEventLogName
                                : pEventLogName + ".xes";
 
-            string filepath = Path.Combine(pConnString, eventLogName);
+            // A backslash is appended even if the connection string already ends with one; Windows
+            // tolerates the doubled separator.
+            string filepath = pConnString + "\\" + eventLogName;
 
             // Throws rather than returning null, so Import and ImportFiltered propagate the
             // exception to the caller after logging it.

@@ -21,7 +21,7 @@ namespace PMCubeExplorer.GraphModel
     /// </summary>
     public enum DiffStates
     {
-      Added, Deleted, Changed, Unchanged, WithIssues
+      Added, Deleted, Changed, Unchanged
     };
     /// <summary>
     /// Nodes in a subgraph can have a reference to their parent (in the complete graph)

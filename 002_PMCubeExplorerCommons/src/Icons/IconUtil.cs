@@ -8,20 +8,13 @@ namespace PMCubeExplorer.Commons.Icons
     {
         /// <summary>
         /// Loads the image a resource URI names (e.g. a pack URI into a plug-in's assembly); null
-        /// when no name is given or nothing can be loaded from it.
+        /// when no name is given.
         /// </summary>
         public static ImageSource GetIcon(string resourceName)
         {
             if (string.IsNullOrEmpty(resourceName))
                 return null;
-            try
-            {
-                return new BitmapImage(new Uri(resourceName, UriKind.RelativeOrAbsolute));
-            }
-            catch (Exception)
-            {
-                return null;
-            }
+            return new BitmapImage(new Uri(resourceName, UriKind.RelativeOrAbsolute));
         }
     }
 }

@@ -40,7 +40,6 @@ namespace PMCubeExplorer.VisualizationV3.Style
                 case TGraphNode.DiffStates.Added: return Brushes.LimeGreen;
                 case TGraphNode.DiffStates.Deleted: return Brushes.Red;
                 case TGraphNode.DiffStates.Changed: return Brushes.Orange;
-                case TGraphNode.DiffStates.WithIssues: return Brushes.MediumPurple;
                 default: return null;
             }
         }

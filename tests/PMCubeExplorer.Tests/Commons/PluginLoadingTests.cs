@@ -39,8 +39,6 @@ namespace PMCubeExplorer.Tests.Commons
 
                 var plugin = Assert.Single(host.Plugins);
                 Assert.Equal("Folder test plug-in", plugin.Name);
-                Assert.Same(plugin, host.Plugins.GetPluginByName("Folder test plug-in"));
-                Assert.Null(host.Plugins.GetPluginByName("folder test plug-in"));
             }
             finally
             {

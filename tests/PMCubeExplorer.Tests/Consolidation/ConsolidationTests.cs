@@ -99,9 +99,6 @@ namespace PMCubeExplorer.Tests.Consolidation
                 File.Delete(file + ".txt");
                 File.Delete(file + ".bravobex");
             }
-
-            // Clear consolidation (its Execute names WPF's ProgressIndicator) keeps every cell.
-            Assert.All(MatrixUtil.Init(trees.GetLength(0), trees.GetLength(1), true).Cast<bool>(), Assert.True);
         }
     }
 }

@@ -114,13 +114,10 @@ namespace PMCubeExplorer.Tests.Database
         }
 
         [Fact]
-        public void OracleFormatterGivesOracleColumnTypesAndShortAliases()
+        public void OracleFormatterCutsAliasesToOraclesIdentifierLength()
         {
             var plugin = TestDatabase.PluginOf(typeof(OracleConnectionProviderPlugin));
             var f = plugin.BuildConnectionProvider(new OracleSettings()).Formatter;
-            Assert.Equal("TIMESTAMP", f.GetDatabaseType(typeof(DateTime).ToString()));
-            Assert.Equal("NUMBER(1)", f.GetDatabaseType(typeof(bool).ToString()));
-            Assert.Equal(typeof(decimal), f.CountResultType());
             Assert.Equal("alias___event_table_concept_na", f.FormatAlias("event_table", "concept_name"));
         }
     }

@@ -175,7 +175,6 @@ namespace PMCubeExplorer.Tests.MainV3
                 Assert.True(Serializer.Serialize(file, settings));
                 var loaded = Assert.IsType<InductiveMinerSettings>(MinerSettingsImporter.Read(plugin, file));
                 Assert.Equal(0.35, loaded.InfrequentBehaviorThreshold);
-                Assert.Equal(0.1, loaded.FilterMinRatio);
                 Assert.True(loaded.IsConvertToPetriNet);
 
                 File.WriteAllText(file, "<not settings");

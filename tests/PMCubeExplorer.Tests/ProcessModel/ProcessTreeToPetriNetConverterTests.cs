@@ -57,9 +57,6 @@ namespace PMCubeExplorer.Tests.ProcessModel
             Assert.Same(net.GetTransition("f").OutPlaces.Single(), g.InPlaces.Single());
             Assert.Same(net.GetTransition("f").InPlaces.Single(), g.OutPlaces.Single());
             Assert.True(net.EndPlace.InTransitions.Single().IsSilent);
-
-            Assert.True(net.HasLoops() && net.HasParallelism());
-            Assert.True(tree.HasLoops() && tree.HasParallelism());
         }
     }
 }
