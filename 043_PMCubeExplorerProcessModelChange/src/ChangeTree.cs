@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using PMCubeExplorer.Commons.Plugin;
 using System.ComponentModel.Composition;
+using System.Runtime.Serialization;
 using PMCubeExplorer.DataSelection;
 
 namespace PMCubeExplorer.ProcessModel.ChangeTree
@@ -11,6 +12,7 @@ namespace PMCubeExplorer.ProcessModel.ChangeTree
     /// values rather than values computed from the tree.
     /// </summary>
     [Serializable]
+    [DataContract(IsReference = true)]
     public class ChangeTree : AbstractProcessModel
     {
         public override bool HasLoops()

@@ -44,6 +44,9 @@ namespace PMCubeExplorer.Tests.Discovery
             }
             var host = new PluginHost();
             new CompositionContainer(catalog).ComposeParts(host);
+            // PluginManager gets the miners too, as MEF lists them where WPF loads (the Serializer reads their known types)
+            var managed = typeof(PluginManager).GetProperty("Plugins", BindingFlags.NonPublic | BindingFlags.Instance);
+            managed.SetValue(PluginManager.Instance, ((List<IPlugin>)managed.GetValue(PluginManager.Instance)).Concat(host.Plugins.OfType<IProcessDiscoveryPlugin>()).ToList());
             return host.Plugins;
         }
 

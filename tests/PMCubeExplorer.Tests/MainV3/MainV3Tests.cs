@@ -20,7 +20,8 @@ using PMCubeExplorer.MainV3.Operation.EventLog;
 using PMCubeExplorer.MainV3.Operation.ProcessModel;
 using PMCubeExplorer.MainV3.Utils;
 using PMCubeExplorer.Metadata;
-using PMCubeExplorer.ProcessDiscovery.InductiveMinerV3;
+using PMCubeExplorer.ProcessDiscovery.FuzzyMiner;
+using PMCubeExplorer.ProcessDiscovery.FuzzyMiner.Metric;
 using PMCubeExplorer.ProcessModel;
 using PMCubeExplorer.ProcessModel.ChangeTree;
 using PMCubeExplorer.Tests.Database;
@@ -159,19 +160,20 @@ namespace PMCubeExplorer.Tests.MainV3
         [Fact]
         public void MinerSettingsFileIsReadAsThePluginsSettingsType()
         {
-            var plugin = MinerPlugins.Get("Inductive Miner");
-            var settings = (InductiveMinerSettings)Activator.CreateInstance(plugin.SettingsType);
-            settings.InfrequentBehaviorThreshold = 0.35;
-            settings.IsConvertToPetriNet = true;
+            // the fuzzy miner's settings hold metric plug-ins: the Serializer takes every plug-in's known types
+            var plugin = MinerPlugins.Get("Fuzzy Miner");
+            var settings = MinerPlugins.FuzzySettings();
+            settings.EdgeCutoff = 0.35;
             var file = Path.GetTempFileName();
             try
             {
                 // what the settings exporter writes
                 Assert.True(Serializer.Serialize(file, settings));
-                var loaded = Assert.IsType<InductiveMinerSettings>(MinerSettingsImporter.Read(plugin, file));
-                Assert.Equal(0.35, loaded.InfrequentBehaviorThreshold);
-                Assert.Equal(0.1, loaded.FilterMinRatio);
-                Assert.True(loaded.IsConvertToPetriNet);
+                var loaded = Assert.IsType<FuzzyMinerSettings>(MinerSettingsImporter.Read(plugin, file));
+                Assert.Equal(0.35, loaded.EdgeCutoff);
+                Assert.Equal(0.75, loaded.UtilityRatio);
+                Assert.Equal(new[] { "Frequency Significance", "Frequency Significance", "Proximity Correlation" },
+                    new IMetricPlugin[] { loaded.UnarySignificance, loaded.BinarySignificance, loaded.BinaryCorrelation }.Select(metric => metric.Name));
 
                 File.WriteAllText(file, "<not settings");
                 Assert.Null(MinerSettingsImporter.Read(plugin, file));
