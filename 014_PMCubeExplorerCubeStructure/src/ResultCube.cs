@@ -155,6 +155,11 @@ namespace PMCubeExplorer.CubeStructure
             // GetProcessModelType reads the first cell that has a non-null model, so all cells are
             // expected to hold models of the same type.
             cell.ProcessModel = model;
+            // The model is named after its cell (cluster export and dialog, fitness history).
+            if (model != null)
+            {
+                model.Label = cell.Label;
+            }
         }
 
         /// <summary>

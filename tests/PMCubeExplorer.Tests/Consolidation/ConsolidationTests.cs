@@ -6,10 +6,14 @@ using PMCubeExplorer.Commons;
 using PMCubeExplorer.Consolidation.ClusteringConsolidation;
 using PMCubeExplorer.Consolidation.ClusteringConsolidation.Clustering;
 using PMCubeExplorer.Consolidation.ClusteringConsolidation.Metric;
+using PMCubeExplorer.CubeStructure;
+using PMCubeExplorer.MainV3.Commands;
+using PMCubeExplorer.Metadata;
 using PMCubeExplorer.ProcessModel;
 using PMCubeExplorer.ProcessModel.ProcessMap;
 using PMCubeExplorer.ProcessModel.ProcessTree;
 using Xunit;
+using static PMCubeExplorer.Tests.Metadata.MetadataManagerTests;
 using static PMCubeExplorer.Tests.ProcessModel.ProcessTreeToPetriNetConverterTests;
 using Map = PMCubeExplorer.ProcessModel.ProcessMap.ProcessMap;
 using Tree = PMCubeExplorer.ProcessModel.ProcessTree.ProcessTree;
@@ -61,10 +65,10 @@ namespace PMCubeExplorer.Tests.Consolidation
             // a; b; c twice, a; (b x c) differs in the b/c pair (2 of 9 pairs), a; d shares only a.
             IProcessModel[,] trees =
             {
-                { new Tree(Node<SequenceNode>(new LeafNode("a"), new LeafNode("b"), new LeafNode("c"))) { Label = "t1" },
-                  new Tree(Node<SequenceNode>(new LeafNode("a"), new LeafNode("b"), new LeafNode("c"))) { Label = "t2" } },
-                { new Tree(Node<SequenceNode>(new LeafNode("a"), Node<ExclusiveChoiceNode>(new LeafNode("b"), new LeafNode("c")))) { Label = "t3" },
-                  new Tree(Node<SequenceNode>(new LeafNode("a"), new LeafNode("d"))) { Label = "t4" } }
+                { new Tree(Node<SequenceNode>(new LeafNode("a"), new LeafNode("b"), new LeafNode("c"))),
+                  new Tree(Node<SequenceNode>(new LeafNode("a"), new LeafNode("b"), new LeafNode("c"))) },
+                { new Tree(Node<SequenceNode>(new LeafNode("a"), Node<ExclusiveChoiceNode>(new LeafNode("b"), new LeafNode("c")))),
+                  new Tree(Node<SequenceNode>(new LeafNode("a"), new LeafNode("d"))) }
             };
             IProcessModel[,] maps = { { Map("m1", "ab", "bc"), Map("m2", "ab", "bc") }, { Map("m3", "ab", "ac"), Map("m4", "ad") } };
             var settings = new ClusteringConsolidationSettings { Eps = 0.25 };
@@ -79,15 +83,23 @@ namespace PMCubeExplorer.Tests.Consolidation
                 Assert.Equal(new[] { models[1, 1] }, result.Outliers);
             }
 
+            // a cell's model carries the cell's label (the discovery stage hands the models to the result cube)
+            var region = new Dimension { Name = "Region" };
+            var product = new Dimension { Name = "Product" };
+            var cube = new PreviewCube { AxisX = Level(region, region.Root, "Country", "DE", "FR"), AxisY = Level(product, product.Root, "Kind", "Book", "Game") };
+            DataSelectionCommands.UpdateCells(cube);
+            var cells = new ResultCube(cube);
+            MatrixUtil.IterateSimultanously(cells.Cells, cube.Cells, (target, source, x, y) => target[x, y] = new ResultCell(source[x, y]));
+            cells.SetProcessModels(trees);
             var treeResult = Cluster(trees, settings);
             var file = Path.Combine(Path.GetTempPath(), "pmc-clusters-" + Guid.NewGuid().ToString("N"));
             try
             {
                 ClusterExporter.ExportClusterInfo(file, treeResult);
-                Assert.Equal(new[] { "Cluster 0: (t1)", "\tt1", "\tt2", "\tt3", "", "Outliers", "\tt4" }, File.ReadAllLines(file + ".txt"));
+                Assert.Equal(new[] { "Cluster 0: (DE, Book)", "\tDE, Book", "\tDE, Game", "\tFR, Book", "", "Outliers", "\tFR, Game" }, File.ReadAllLines(file + ".txt"));
                 var matrix = File.ReadAllLines(file + ".bravobex");
-                Assert.Equal(";t1;t2;t3;t4", matrix[0]);
-                Assert.Equal("t2;" + 0.0 + ";" + 0.0 + ";" + 2.0 / 9 + ";" + (1 - 1.0 / 16), matrix[2]);
+                Assert.Equal(";DE, Book;DE, Game;FR, Book;FR, Game", matrix[0]);
+                Assert.Equal("DE, Game;" + 0.0 + ";" + 0.0 + ";" + 2.0 / 9 + ";" + (1 - 1.0 / 16), matrix[2]);
 
                 // Outliers-only mode selects no representatives: the cluster line names none.
                 treeResult.Representatives.Clear();
