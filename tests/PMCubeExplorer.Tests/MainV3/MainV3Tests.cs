@@ -3,6 +3,8 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using PMCubeExplorer.Commons.UI.Controls;
+using PMCubeExplorer.ConformanceChecking;
+using PMCubeExplorer.ConformanceChecking.ProcessMap;
 using PMCubeExplorer.Consolidation;
 using PMCubeExplorer.CubeStructure;
 using PMCubeExplorer.Database;
@@ -15,6 +17,7 @@ using PMCubeExplorer.MainV3.Commands;
 using PMCubeExplorer.MainV3.Import;
 using PMCubeExplorer.MainV3.Operation;
 using PMCubeExplorer.MainV3.Operation.Classifier;
+using PMCubeExplorer.MainV3.Operation.Conformance;
 using PMCubeExplorer.MainV3.Operation.Consolidation;
 using PMCubeExplorer.MainV3.Operation.EventLog;
 using PMCubeExplorer.MainV3.Operation.ProcessModel;
@@ -107,9 +110,11 @@ namespace PMCubeExplorer.Tests.MainV3
             try
             {
                 var logs = new EventLogOperationLevel(() => 2);
+                var conformance = new ConformanceCheckingOperationLevel(() => 2);
                 var models = new ProcessModelOperationLevel(() => 2);
                 var consolidation = new ConsolidationOperationLevel(() => 2);
-                logs.Successors.Add(models);
+                logs.Successors.Add(conformance);
+                conformance.Successors.Add(models);
                 models.Successors.Add(consolidation);
                 var state = new OperationState
                 {
@@ -128,16 +133,27 @@ namespace PMCubeExplorer.Tests.MainV3
                 Assert.Equal(2 * 1, models.GetMaxProgress(2));
                 consolidation.AddOperation(new ClearConsolidationOperation());
                 Assert.Equal(2 + 2, models.GetMaxProgress(2));
+                conformance.AddOperation(new CalculateFitnessOperation());
+                // as the fitness check and the consolidation leave the first cell
+                result.Cells[0, 0].ConformanceCheckingResult = new ProcessMapConformanceCheckingResult();
+                result.Cells[0, 0].IsVisible = false;
+
+                // undoing the only consolidation shows every cell again
+                consolidation.Undo(state);
+                Assert.True(result.Cells[0, 0].IsVisible);
 
                 // undo back to no operation runs the stage (models as enhanced) and its successors again
                 state.ProcessModelState = null;
-                consolidation.Undo(state);
                 models.Undo(state);
                 Assert.Equal(-1, models.CurrentOpIndex);
                 Assert.Same(state.EnhancementState, state.ProcessModelState);
                 Assert.Null(models.CurrentOp);
                 models.Undo(state);
                 Assert.Equal(-1, models.CurrentOpIndex);
+
+                // undoing the only fitness check leaves no fitness
+                conformance.Undo(state);
+                Assert.Null(result.Cells[0, 0].ConformanceCheckingResult);
 
                 // a new operation replaces the undone ones; redo stops at the last one
                 models.AddOperation(new QueuedModelOperation("second"));

@@ -19,7 +19,10 @@ namespace PMCubeExplorer.MainV3.Operation.Conformance
         {
             var input = new Tuple<IProcessModel[,], PMCubeExplorer.DataSelection.EventLog[,], LogMetrics[,]>(
                 opState.EnhancementState, opState.EventLogOperationState, opState.SimpleEventLogOperationState);
-            opState.Fitness = ExecuteSingleOperation<IConformanceCheckingOperation, Tuple<IProcessModel[,], PMCubeExplorer.DataSelection.EventLog[,], LogMetrics[,]>, IConformanceCheckingResult[,]>(
+            // Without a check no cell has a fitness.
+            opState.Fitness = CurrentOpIndex < 0 && input.Item1 != null
+                ? new IConformanceCheckingResult[input.Item1.GetLength(0), input.Item1.GetLength(1)]
+                : ExecuteSingleOperation<IConformanceCheckingOperation, Tuple<IProcessModel[,], PMCubeExplorer.DataSelection.EventLog[,], LogMetrics[,]>, IConformanceCheckingResult[,]>(
                 Operations, CurrentOpIndex, input);
             UpdateApplicationState(opState.Fitness);
         }

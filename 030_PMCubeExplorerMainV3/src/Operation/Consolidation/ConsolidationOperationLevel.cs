@@ -1,3 +1,4 @@
+using PMCubeExplorer.Commons;
 using PMCubeExplorer.Consolidation;
 using PMCubeExplorer.ProcessModel;
 
@@ -15,7 +16,10 @@ namespace PMCubeExplorer.MainV3.Operation.Consolidation
 
         protected override void ExecuteInternal(OperationState opState)
         {
-            opState.ConsolidationState = ExecuteSingleOperation<IConsolidationOperation, IProcessModel[,], bool[,]>(
+            // Without a consolidation every cell is visible, as Clear Consolidation leaves them.
+            opState.ConsolidationState = CurrentOpIndex < 0 && opState.ProcessModelState != null
+                ? MatrixUtil.Init(opState.ProcessModelState.GetLength(0), opState.ProcessModelState.GetLength(1), true)
+                : ExecuteSingleOperation<IConsolidationOperation, IProcessModel[,], bool[,]>(
                 Operations, CurrentOpIndex, opState.ProcessModelState);
             UpdateApplicationState(opState.ConsolidationState);
         }
