@@ -4,6 +4,8 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using PMCubeExplorer.Commons.UI.Controls;
+using PMCubeExplorer.ConformanceChecking;
+using PMCubeExplorer.ConformanceChecking.ProcessMap;
 using PMCubeExplorer.Consolidation;
 using PMCubeExplorer.CubeStructure;
 using PMCubeExplorer.Database;
@@ -16,12 +18,14 @@ using PMCubeExplorer.MainV3.Commands;
 using PMCubeExplorer.MainV3.Import;
 using PMCubeExplorer.MainV3.Operation;
 using PMCubeExplorer.MainV3.Operation.Classifier;
+using PMCubeExplorer.MainV3.Operation.Conformance;
 using PMCubeExplorer.MainV3.Operation.Consolidation;
 using PMCubeExplorer.MainV3.Operation.EventLog;
 using PMCubeExplorer.MainV3.Operation.ProcessModel;
 using PMCubeExplorer.MainV3.Utils;
 using PMCubeExplorer.Metadata;
-using PMCubeExplorer.ProcessDiscovery.InductiveMinerV3;
+using PMCubeExplorer.ProcessDiscovery.FuzzyMiner;
+using PMCubeExplorer.ProcessDiscovery.FuzzyMiner.Metric;
 using PMCubeExplorer.ProcessModel;
 using PMCubeExplorer.ProcessModel.ChangeTree;
 using PMCubeExplorer.Tests.Database;
@@ -109,9 +113,11 @@ namespace PMCubeExplorer.Tests.MainV3
             try
             {
                 var logs = new EventLogOperationLevel(() => 2);
+                var conformance = new ConformanceCheckingOperationLevel(() => 2);
                 var models = new ProcessModelOperationLevel(() => 2);
                 var consolidation = new ConsolidationOperationLevel(() => 2);
-                logs.Successors.Add(models);
+                logs.Successors.Add(conformance);
+                conformance.Successors.Add(models);
                 models.Successors.Add(consolidation);
                 var state = new OperationState
                 {
@@ -132,16 +138,27 @@ namespace PMCubeExplorer.Tests.MainV3
                 Assert.Equal(2 * 1, models.GetMaxProgress(2));
                 consolidation.AddOperation(new ClearConsolidationOperation());
                 Assert.Equal(2 + 2, models.GetMaxProgress(2));
+                conformance.AddOperation(new CalculateFitnessOperation());
+                // as the fitness check and the consolidation leave the first cell
+                result.Cells[0, 0].ConformanceCheckingResult = new ProcessMapConformanceCheckingResult();
+                result.Cells[0, 0].IsVisible = false;
+
+                // undoing the only consolidation shows every cell again
+                consolidation.Undo(state);
+                Assert.True(result.Cells[0, 0].IsVisible);
 
                 // undo back to no operation runs the stage (models as enhanced) and its successors again
                 state.ProcessModelState = null;
-                consolidation.Undo(state);
                 models.Undo(state);
                 Assert.Equal(-1, models.CurrentOpIndex);
                 Assert.Same(state.EnhancementState, state.ProcessModelState);
                 Assert.Null(models.CurrentOp);
                 models.Undo(state);
                 Assert.Equal(-1, models.CurrentOpIndex);
+
+                // undoing the only fitness check leaves no fitness
+                conformance.Undo(state);
+                Assert.Null(result.Cells[0, 0].ConformanceCheckingResult);
 
                 // a new operation replaces the undone ones; redo stops at the last one
                 models.AddOperation(new QueuedModelOperation("second"));
@@ -164,18 +181,19 @@ namespace PMCubeExplorer.Tests.MainV3
         [Fact]
         public void MinerSettingsFileIsReadAsThePluginsSettingsType()
         {
-            var plugin = MinerPlugins.Get("Inductive Miner");
-            var settings = (InductiveMinerSettings)Activator.CreateInstance(plugin.SettingsType);
-            settings.InfrequentBehaviorThreshold = 0.35;
-            settings.IsConvertToPetriNet = true;
+            // the fuzzy miner's settings hold metric plug-ins: the Serializer takes every plug-in's known types
+            var plugin = MinerPlugins.Get("Fuzzy Miner");
+            var settings = MinerPlugins.FuzzySettings();
+            settings.EdgeCutoff = 0.35;
             var file = Path.GetTempFileName();
             try
             {
                 // what the settings exporter writes
                 Assert.True(Serializer.Serialize(file, settings));
-                var loaded = Assert.IsType<InductiveMinerSettings>(MinerSettingsImporter.Read(plugin, file));
-                Assert.Equal(0.35, loaded.InfrequentBehaviorThreshold);
-                Assert.True(loaded.IsConvertToPetriNet);
+                var loaded = Assert.IsType<FuzzyMinerSettings>(MinerSettingsImporter.Read(plugin, file));
+                Assert.Equal(0.35, loaded.EdgeCutoff);
+                Assert.Equal(new[] { "Frequency Significance", "Frequency Significance", "Proximity Correlation" },
+                    new IMetricPlugin[] { loaded.UnarySignificance, loaded.BinarySignificance, loaded.BinaryCorrelation }.Select(metric => metric.Name));
 
                 File.WriteAllText(file, "<not settings");
                 Assert.Null(MinerSettingsImporter.Read(plugin, file));
