@@ -21,6 +21,14 @@ namespace PMCubeExplorer.Database.MySql
         }
 
         /// <summary>
+        /// CAST knows no BOOLEAN; the staged "true" and "false" are kept as text.
+        /// </summary>
+        public override string TypeBoolean
+        {
+            get { return TypeVarchar; }
+        }
+
+        /// <summary>
         /// COUNT returns BIGINT.
         /// </summary>
         public override Type CountResultType()

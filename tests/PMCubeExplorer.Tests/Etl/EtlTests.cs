@@ -30,24 +30,25 @@ namespace PMCubeExplorer.Tests.Etl
     {
         // Global attributes of each XES kind; trace and event level share concept:name, the trace's
         // being its case id. Three orders of two amounts, timestamps with an offset; order 3 is paid
-        // before it is registered in the file, not in time. No event has the global "urgent".
+        // before it is registered in the file, not in time; each payment is urgent.
         private static readonly string Xes = "<log xmlns=\"http://www.xes-standard.org/\">" +
             "<global scope=\"trace\"><string key=\"concept:name\" value=\"?\"/><int key=\"amount\" value=\"0\"/></global>" +
             "<global scope=\"event\"><string key=\"concept:name\" value=\"?\"/><string key=\"org:resource\" value=\"?\"/>" +
             "<date key=\"time:timestamp\" value=\"1970-01-01T00:00:00.000+00:00\"/><float key=\"cost\" value=\"0\"/>" +
             "<boolean key=\"urgent\" value=\"false\"/></global><classifier name=\"Activity\" keys=\"concept:name\"/>" +
-            Trace(1, 5, Event("register", "ann", "1T10", "1.5"), Event("pay", "bob", "1T12", "0.5")) + Trace(2, 5, Event("register", "ann", "2T10", "1.5")) +
-            Trace(3, 7, Event("pay", "ann", "3T12", "0.5"), Event("register", "carl", "3T10", "1.5")) + "</log>";
+            Trace(1, 5, Event("register", "ann", "1T10", "1.5", false), Event("pay", "bob", "1T12", "0.5", true)) + Trace(2, 5, Event("register", "ann", "2T10", "1.5", false)) +
+            Trace(3, 7, Event("pay", "ann", "3T12", "0.5", true), Event("register", "carl", "3T10", "1.5", false)) + "</log>";
 
         private static string Trace(int name, int amount, params string[] events)
         {
             return "<trace><string key=\"concept:name\" value=\"" + name + "\"/><int key=\"amount\" value=\"" + amount + "\"/>" + string.Concat(events) + "</trace>";
         }
 
-        private static string Event(string activity, string resource, string dayAndHour, string cost)
+        private static string Event(string activity, string resource, string dayAndHour, string cost, bool urgent)
         {
             return "<event><string key=\"concept:name\" value=\"" + activity + "\"/><string key=\"org:resource\" value=\"" + resource +
-                "\"/><date key=\"time:timestamp\" value=\"2020-01-0" + dayAndHour + ":00:00.000+01:00\"/><float key=\"cost\" value=\"" + cost + "\"/></event>";
+                "\"/><date key=\"time:timestamp\" value=\"2020-01-0" + dayAndHour + ":00:00.000+01:00\"/><float key=\"cost\" value=\"" + cost +
+                "\"/><boolean key=\"urgent\" value=\"" + (urgent ? "true" : "false") + "\"/></event>";
         }
 
         private static IXLog Log()
@@ -134,9 +135,10 @@ namespace PMCubeExplorer.Tests.Etl
                 StagingAreaImporter.Import(EtlUiTests.XesReaderOf(Log()), staging, provider, 2);
                 var targets = new Dictionary<string, IAttribute> { { "case_conceptname", null }, { "case_amount", cube.CaseDimensions[0] },
                     { "event_conceptname", cube.EventDimensions[0] }, { "event_orgresource", cube.EventDimensions[1] }, { "event_cost", cube.EventDimensions[2] },
+                    { "event_urgent", cube.EventDimensions[3] },
                     { "event_timetimestamp", cube.EventTable.Attributes[0] } };
 
-                // The mapping editor reads the staging area and maps each column but "urgent".
+                // The mapping editor reads the staging area and maps each column.
                 var mapping = new StagingAreaToMetadataMapping(StagingAreaManager.Instance.ReadStagingAreaSchema(provider), metadata);
                 var table = mapping.Tables.Single(item => item.StagingAreaTable.Name.ToLowerInvariant() == "staging");
                 foreach (var column in table.ColumnMappings.Where(item => targets.ContainsKey(item.StagingAreaColumn.Name.ToLowerInvariant())))
@@ -152,7 +154,7 @@ namespace PMCubeExplorer.Tests.Etl
 
                 provider.Connect();
                 var generator = new TransformationScriptGenerator(provider.Formatter);
-                string[] tables = { "dim_c_amount", "dim_e_concept_name", "dim_e_org_resource", "dim_e_cost", "fact_table", "case_table", "event_table" };
+                string[] tables = { "dim_c_amount", "dim_e_concept_name", "dim_e_org_resource", "dim_e_cost", "dim_e_urgent", "fact_table", "case_table", "event_table" };
                 Func<long[]> transform = () =>
                 {
                     provider.ExecuteSQL(generator.GenerateSqlFillDimensions(mapping));
@@ -162,21 +164,20 @@ namespace PMCubeExplorer.Tests.Etl
                     return tables.Select(name => Convert.ToInt64(provider.GetDataTable("SELECT COUNT(*) FROM " + name).Rows[0][0])).ToArray();
                 };
 
-                Assert.Equal(new long[] { 2, 2, 3, 2, 2, 3, 5 }, transform());
-                var events = provider.GetDataTable("SELECT r.value, c.value FROM event_table e JOIN dim_e_org_resource r ON e.dim_e_org_resource = r.id " +
-                    "JOIN dim_e_cost c ON e.dim_e_cost = c.id JOIN case_table k ON e.case_id = k.case_id JOIN fact_table f ON k.fact_id = f.fact_id " +
+                Assert.Equal(new long[] { 2, 2, 3, 2, 2, 2, 3, 5 }, transform());
+                var events = provider.GetDataTable("SELECT r.value, c.value, u.value FROM event_table e JOIN dim_e_org_resource r ON e.dim_e_org_resource = r.id " +
+                    "JOIN dim_e_cost c ON e.dim_e_cost = c.id JOIN dim_e_urgent u ON e.dim_e_urgent = u.id JOIN case_table k ON e.case_id = k.case_id JOIN fact_table f ON k.fact_id = f.fact_id " +
                     "JOIN dim_c_amount a ON f.dim_c_amount = a.id WHERE a.value = 7 ORDER BY e.timetimestamp");
-                Assert.Equal(new[] { "carl 1.5", "ann 0.5" }, events.AsEnumerable().Select(row => row[0] + " " + Convert.ToDouble(row[1])));
+                Assert.Equal(new[] { "carl 1.5 False", "ann 0.5 True" }, events.AsEnumerable().Select(row => row[0] + " " + Convert.ToDouble(row[1]) + " " + Convert.ToBoolean(row[2])));
 
-                // Preview count of each amount, the cube loaded as the main program loads it ("urgent", filled by no column, not projected).
+                // Preview count of each amount, the cube loaded as the main program loads it.
                 OlapTests.LoadLevels(provider, metadata);
                 var preview = OlapTests.Cube(metadata, cube.CaseDimensions[0].Root.GetLeafLevel(), cube.EventDimensions[0].Root);
-                preview.ProjectionMap.Single(pair => pair.Attribute == cube.EventDimensions[3]).IsSelected = false;
                 Assert.Equal(new[] { "5, All (cases: 2, events: 3)", "7, All (cases: 1, events: 2)" }, OlapTests.PreviewCount(provider, metadata, preview));
 
                 // A second run adds no dimension value, fact or case again.
                 provider.Connect();
-                Assert.Equal(new long[] { 2, 2, 3, 2, 2, 3 }, transform().Take(6));
+                Assert.Equal(new long[] { 2, 2, 3, 2, 2, 2, 3 }, transform().Take(7));
             }
         }
 
