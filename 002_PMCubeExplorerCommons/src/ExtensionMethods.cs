@@ -167,7 +167,7 @@ namespace PMCubeExplorer.Commons
                 object mailWriter = ReflectionUtil.CreateInstance(assembly, "System.Net.Mail.MailWriter",
                     BindingFlags.Instance | BindingFlags.NonPublic, new[] { typeof(Stream) }, new object[] { file });
                 ReflectionUtil.InvokeMethod(message, "Send", BindingFlags.Instance | BindingFlags.NonPublic,
-                    new[] { mailWriter.GetType(), typeof(bool) }, new object[] { mailWriter, true, true });
+                    new[] { mailWriter.GetType(), typeof(bool), typeof(bool) }, new object[] { mailWriter, true, true });
                 // The writer is closed while the file stream is still open, so its output is
                 // complete before the using block disposes the stream.
                 ReflectionUtil.InvokeMethod(mailWriter, "Close", BindingFlags.Instance | BindingFlags.NonPublic, new Type[] { }, new object[] { });
