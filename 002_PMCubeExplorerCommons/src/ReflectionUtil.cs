@@ -20,11 +20,12 @@ namespace PMCubeExplorer.Commons
         /// <param name="parameters">parameters that should be passed to the method</param>
         public static void InvokeMethod(object obj, string methodName, BindingFlags bindingFlags, Type[] paramTypes, object[] parameters)
         {
-            // Only methodName and bindingFlags select the method, and paramTypes is never
-            // consulted. An overloaded name therefore makes GetMethod throw
-            // AmbiguousMatchException, and an unknown name gives null, so the Invoke below throws
+            // methodName, bindingFlags and, when given, paramTypes select the method. An unknown
+            // name gives null, so the Invoke below throws
             // NullReferenceException.
-            var methodInfo = obj.GetType().GetMethod(methodName, bindingFlags);
+            var methodInfo = paramTypes == null
+                ? obj.GetType().GetMethod(methodName, bindingFlags)
+                : obj.GetType().GetMethod(methodName, bindingFlags, null, paramTypes, null);
             methodInfo.Invoke(obj, bindingFlags, null, parameters, null);
         }
 
