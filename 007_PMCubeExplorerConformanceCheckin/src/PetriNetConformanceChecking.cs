@@ -79,9 +79,10 @@ namespace PMCubeExplorer.ConformanceChecking.PetriNet {
                 MissingTokensTrace = new Marking();
 
                 var marking = new Marking();
-                // Replay starts with exactly one token on the start place; this token is not
+                // Replay starts with exactly one token on the start place; this token is
                 // counted as produced.
                 marking.Add(petriNet.StartPlace, 1);
+                ProducedTokensTrace++;
 
                 foreach (SimpleEvent @event in trace) {
                     Transition transition = petriNet.GetTransition(@event.Name);
@@ -119,8 +120,9 @@ namespace PMCubeExplorer.ConformanceChecking.PetriNet {
         /// <param name="marking">The remaining tokens after the trace.</param>
         private void CollectTraceResults(SimpleEventLog eventLog, PMCubeExplorer.ProcessModel.PetriNet.PetriNet petriNet, SimpleTrace trace,
             Marking marking) {
-            // The final token on the end place is taken as consumed correctly; it is not counted
-            // in ConsumedTokensTrace, only removed so it does not show up as remaining.
+            // The final token on the end place is consumed; it is counted in ConsumedTokensTrace
+            // whether present or missing, and removed so it does not show up as remaining.
+            ConsumedTokensTrace++;
             if (marking.HasToken(petriNet.EndPlace)) {
                 marking.RemoveToken(petriNet.EndPlace);
             } else {

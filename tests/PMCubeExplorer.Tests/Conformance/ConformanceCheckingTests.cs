@@ -58,18 +58,19 @@ namespace PMCubeExplorer.Tests.Conformance
         {
             var metrics = LogMetricsTests.Cell("a b c", "a b c", "a c", "b c");
 
-            // Twice start a b c end: 5 tokens consumed and produced each; a c: the silent skip
-            // fires, 5 each; b c: b misses the token that a should have left, and the token after
-            // start remains: 4 each. Fitness = (2 - 1/19 - 1/19) / 2.
+            // Each trace also produces the token on the start place and consumes the one on the end
+            // place. Twice start a b c end: 6 tokens consumed and produced each; a c: the silent
+            // skip fires, 6 each; b c: b misses the token that a should have left, and the token
+            // after start remains: 5 each. Fitness = (2 - 1/23 - 1/23) / 2.
             var net = SkippableNet();
             var replay = (PetriNetConformanceCheckingResult)Fitness(net, metrics);
-            Assert.Equal(19, replay.ProducedTokensTotal);
-            Assert.Equal(19, replay.ConsumedTokensTotal);
+            Assert.Equal(23, replay.ProducedTokensTotal);
+            Assert.Equal(23, replay.ConsumedTokensTotal);
             Assert.Equal(1, replay.MissingTokensTotal[net.GetTransition("b").InPlaces.Single()]);
             Assert.Equal(1, replay.MissingTokensTotal.CountTokens());
             Assert.Equal(1, replay.RemainingTokensTotal[net.GetTransition("a").InPlaces.Single()]);
             Assert.Equal(1, replay.RemainingTokensTotal.CountTokens());
-            Assert.Equal(1 - 1.0 / 19, replay.Fitness, 12);
+            Assert.Equal(1 - 1.0 / 23, replay.Fitness, 12);
 
             // start -> a -> b -> c -> end and a -> c: only b after start deviates; 18 events.
             var map = new Map();
@@ -117,7 +118,7 @@ namespace PMCubeExplorer.Tests.Conformance
 
             Assert.Equal(1.0, results[0, 0].Fitness);
             Assert.Null(results[0, 1]);
-            Assert.Equal(0.75, results[0, 2].Fitness);
+            Assert.Equal(0.8, results[0, 2].Fitness, 12);
             Assert.IsType<PetriNetConformanceCheckingResult>(results[0, 2]);
         }
     }
