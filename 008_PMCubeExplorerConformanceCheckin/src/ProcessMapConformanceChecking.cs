@@ -91,6 +91,10 @@ namespace PMCubeExplorer.ConformanceChecking.ProcessMap
                     traversedCluster = activityNode as Cluster;
                     requiredNodes.AddAll(this.GetSuccessors(activityNode, processMap));
                 }
+                else if (activityNode is Cluster && activityNode == traversedCluster)
+                {
+                    // still inside the cluster we are traversing, no deviation
+                }
                 else
                 {
                     // A deviating node still adds its successors, so flow checking resumes from

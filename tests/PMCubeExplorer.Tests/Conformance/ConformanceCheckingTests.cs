@@ -86,6 +86,19 @@ namespace PMCubeExplorer.Tests.Conformance
             Assert.Equal(1, deviations.TotalDeviationCount);
             Assert.Equal(18.0 / 19, deviations.Fitness, 12);
 
+            // start -> a -> (b, c) -> end with b and c in one cluster: events that stay in the cluster
+            // do not deviate, only b c entering it after start does.
+            var clustered = new Map();
+            var activities = new[] { new Activity { Name = "start" }, new Activity { Name = "a" }, new Activity { Name = "end" } };
+            var cluster = new Cluster();
+            cluster.Activities.UnionWith(new[] { new Activity { Name = "b" }, new Activity { Name = "c" } });
+            clustered.Activities.UnionWith(activities);
+            clustered.Clusters.Add(cluster);
+            clustered.Edges.Add(new Edge(activities[0], activities[1]));
+            clustered.Edges.Add(new Edge(activities[1], cluster));
+            clustered.Edges.Add(new Edge(cluster, activities[2]));
+            Assert.Equal(1, ((ProcessMapConformanceCheckingResult)Fitness(clustered, metrics)).TotalDeviationCount);
+
             // start; a; (silent x b); c; end: b c misses a (1 of 3 expected besides start and end),
             // the other traces fit: (1 + 1 + 1 + 5/6) / 4.
             var sequence = Node<SequenceNode>(new LeafNode("start"), new LeafNode("a"),
