@@ -125,9 +125,9 @@ namespace PMCubeExplorer.ConformanceChecking.ProcessTree
                 }
                 else
                 {
-                    // The other instance's inner dictionary is added by reference, so later
-                    // changes to either instance show up in both.
-                    MissingEvents.Add(node, otherConformance.MissingEvents[node]);
+                    // The other instance's inner dictionary is copied, so later changes to
+                    // either instance stay separate.
+                    MissingEvents.Add(node, new Dictionary<string, int>(otherConformance.MissingEvents[node]));
                 }
             }
             foreach (var node in otherConformance.UnexpectedEvents.Keys)
@@ -148,9 +148,9 @@ namespace PMCubeExplorer.ConformanceChecking.ProcessTree
                 }
                 else
                 {
-                    // Shared by reference as with missing events, so multiplying one instance also
-                    // scales the other.
-                    UnexpectedEvents.Add(node, otherConformance.UnexpectedEvents[node]);
+                    // Copied as with missing events, so multiplying one instance does not
+                    // scale the other.
+                    UnexpectedEvents.Add(node, new Dictionary<string, int>(otherConformance.UnexpectedEvents[node]));
                 }
             }
             // Expected counts add up so that merged results describe the combined traces.
