@@ -44,7 +44,9 @@ namespace PMCubeExplorer.Database
 
         public virtual string FormatString(string text)
         {
-            return StringMarker + text + StringMarker;
+            string marker = StringMarker;
+            string escaped = string.IsNullOrEmpty(text) || string.IsNullOrEmpty(marker) ? text : text.Replace(marker, marker + marker);
+            return marker + escaped + marker;
         }
 
         public virtual string FormatTableColumn(string tableName, string columnName)
