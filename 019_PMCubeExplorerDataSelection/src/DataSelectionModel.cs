@@ -86,6 +86,7 @@ namespace PMCubeExplorer.DataSelection
             DimensionEventAttributeProjection = new Dictionary<Dimension, bool>();
         }
 
+        [field: NonSerialized]
         public event PropertyChangedEventHandler PropertyChanged;
 
         protected void OnPropertyChanged(String name)
