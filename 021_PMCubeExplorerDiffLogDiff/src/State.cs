@@ -3,8 +3,7 @@ using System.Collections.Generic;
 namespace PMCubeExplorer.Diff.LogDiff
 {
     /// <summary>
-    /// Equality is by name only, but GetHashCode stays reference-based, so hash sets can hold two
-    /// equal-named states.
+    /// Equality is by name only, and GetHashCode is derived from the name as well.
     /// </summary>
     public class State
     {
@@ -30,7 +29,7 @@ namespace PMCubeExplorer.Diff.LogDiff
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Name == null ? 0 : Name.GetHashCode();
         }
 
         /// <summary>
