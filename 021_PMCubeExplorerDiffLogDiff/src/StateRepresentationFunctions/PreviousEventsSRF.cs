@@ -21,11 +21,10 @@ namespace PMCubeExplorer.Diff.LogDiff.StateRepresentationFunctions
 
         public State GetState(SimpleTrace tracePrefix)
         {
-            var eventSet = (from simpleEvent in tracePrefix select simpleEvent.Name).Distinct();
+            var eventSet = (from simpleEvent in tracePrefix select simpleEvent.Name).Distinct().ToList();
             if (eventSet.Any())
             {
-                // The key is a lazy LINQ sequence compared by reference, so each call builds a new
-                // key.
+                // The key is the materialised set of names, compared by content regardless of order.
                 if (!eventSetToStateMap.ContainsKey(eventSet))
                 {
                     eventSetToStateMap.Add(eventSet, new State(string.Join(", ", eventSet.OrderBy(item => item))));
@@ -39,7 +38,24 @@ namespace PMCubeExplorer.Diff.LogDiff.StateRepresentationFunctions
 
         public void Init()
         {
-            eventSetToStateMap = new Dictionary<IEnumerable<string>, State>();
+            eventSetToStateMap = new Dictionary<IEnumerable<string>, State>(new EventSetComparer());
+        }
+
+        private class EventSetComparer : IEqualityComparer<IEnumerable<string>>
+        {
+            public bool Equals(IEnumerable<string> x, IEnumerable<string> y)
+            {
+                if (ReferenceEquals(x, y)) return true;
+                if (x == null || y == null) return false;
+                return new HashSet<string>(x).SetEquals(y);
+            }
+
+            public int GetHashCode(IEnumerable<string> obj)
+            {
+                int hash = 0;
+                foreach (var item in obj) hash ^= item == null ? 0 : item.GetHashCode();
+                return hash;
+            }
         }
     }
 }
