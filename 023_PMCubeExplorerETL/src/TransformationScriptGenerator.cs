@@ -194,9 +194,9 @@ namespace PMCubeExplorer.ETL
             List<String> colNames = new List<String>();
             colNames.Add(metadata.Cube.CaseTable.Id);
             colNames.Add(metadata.Cube.CaseTable.FactId);                               
-            // All case-table attribute names are joined into one entry. An empty join is dropped
-            // below, so a case table without attributes still yields a valid column list.
-            colNames.Add(String.Join(", ", metadata.Cube.CaseTable.Attributes));
+            // The mapped case attribute names are joined into one entry. An empty join is dropped
+            // below, so a table without mapped attributes still yields a valid column list.
+            colNames.Add(String.Join(", ", simpleColumns.Select(item => ((Metadata.SimpleAttribute)item.TargetMetadataAttribute.Attribute).Name)));
                 
             // Removing empty entries avoids ", ," gaps in the SQL. A missing Id or FactId would
             // also vanish here and shift the columns.
@@ -209,9 +209,8 @@ namespace PMCubeExplorer.ETL
             List<String> columnSelect = new List<String>();
             columnSelect.Add(FormatCaseId(table, caseIdColumn));
             columnSelect.Add(String.Format("{0}.{1}", metadata.Cube.FactTable.Name,  metadata.Cube.FactTable.Id));
-            // Selected values follow simpleColumns, while the column list follows
-            // CaseTable.Attributes. The two must name the same attributes in the same order, or
-            // values land in the wrong columns.
+            // Selected values and the column list both follow simpleColumns, so they name the
+            // same attributes in the same order.
             columnSelect.Add(String.Join(", ", simpleColumns.Select((item) => String.Format("CAST({0}.{1} AS {2})", table.StagingAreaTable.Name, item.StagingAreaColumn.Name, Formatter.GetDatabaseType(((Metadata.SimpleAttribute)item.TargetMetadataAttribute.Attribute).Type)))));
 
             columnSelect.RemoveAll((item) => item == String.Empty);

@@ -126,6 +126,8 @@ namespace PMCubeExplorer.Tests.Etl
         {
             var metadata = ExtractMetadata();
             var cube = metadata.Cube;
+            // A case attribute that no staged column fills: the case rows leave it empty.
+            cube.CaseTable.Attributes.Add(new SimpleAttribute("note") { Type = typeof(string).FullName });
             using (var db = new TestDatabase(server))
             {
                 var provider = CreateCube(db, metadata);
