@@ -17,6 +17,9 @@ namespace PMCubeExplorer.ETL.UI.Windows {
         }
 
         private void OkayButton_Click(object sender, RoutedEventArgs e) {
+            if (string.IsNullOrWhiteSpace(XesFilePropertyControl.FileName)) {
+                return;
+            }
             FileInfo xesFile = new FileInfo(XesFilePropertyControl.FileName);
             // Both file names are read on the UI thread before Execute; reading the controls
             // inside the callback would need the dispatcher, as Close does.
