@@ -21,11 +21,11 @@ namespace PMCubeExplorer.MainV3.Commands {
             //initially select plugin and settings
             if (plugins.Count > 0) {
               if (String.IsNullOrEmpty(PMCubeExplorer.ProcessDiscovery.Properties.Settings.Default.DefaultProcessDiscoveryPlugin) == false) {
-                // No null check follows; an unknown default name makes the settings load throw, or
-                // leaves the selection null so the first plug-in is used instead.
+                // An unknown default name skips the settings load and leaves the selection null,
+                // so the first plug-in is used instead.
                 var defaultPlugin = PluginManager.Instance.GetPluginByName<IProcessDiscoveryPlugin>(PMCubeExplorer.ProcessDiscovery.Properties.Settings.Default.DefaultProcessDiscoveryPlugin);
                 var defaultSettingFile = PMCubeExplorer.ProcessDiscovery.Properties.Settings.Default.DefaultMinerSettingsFileName;
-                if (String.IsNullOrEmpty(defaultSettingFile) == false) {
+                if (defaultPlugin != null && String.IsNullOrEmpty(defaultSettingFile) == false) {
                   // Saved settings are applied only when the file name is set, the file
                   // deserializes, and the plug-in returns a configurator.
                   var defaultSettings = Utils.Serializer.Deserialize<AbstractMinerSettings>(defaultSettingFile, defaultPlugin.SettingsType);
