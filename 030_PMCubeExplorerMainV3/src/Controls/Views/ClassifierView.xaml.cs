@@ -63,7 +63,8 @@ namespace PMCubeExplorer.MainV3.Controls.Views
                     if (result == MessageBoxResult.No)
                     {
                         // However revert to the classifier that was active before
-                        this.ClassifierListBox.SelectedItem = OperationManager.Instance.ClassifierOperationLevel.CurrentOp.Classifier;
+                        IClassifierOperation previousClassifier = OperationManager.Instance.ClassifierOperationLevel.CurrentOp;
+                        this.ClassifierListBox.SelectedItem = previousClassifier != null ? previousClassifier.Classifier : null;
 
                         return;
                     }
