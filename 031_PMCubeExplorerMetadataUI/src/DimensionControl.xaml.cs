@@ -102,6 +102,23 @@ namespace PMCubeExplorer.Metadata.UI
             DimensionTabEditorPanel.Children.Add(dimEditor);
         }
 
+        private static bool IsSameOrAncestor(object candidate, DimensionLevel level)
+        {
+            if (ReferenceEquals(candidate, level))
+            {
+                return true;
+            }
+            foreach (object parent in level.Parents)
+            {
+                DimensionLevel parentLevel = parent as DimensionLevel;
+                if (parentLevel != null && IsSameOrAncestor(candidate, parentLevel))
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
         private void TreeViewDimensionsAddExistingDimensionLevelClick(object sender, RoutedEventArgs e)
         {
             
@@ -117,7 +134,11 @@ namespace PMCubeExplorer.Metadata.UI
                     if (TreeViewDimensions.SelectedItem is DimensionLevel)
                     {
                         DimensionLevel parentLevel = TreeViewDimensions.SelectedItem as DimensionLevel;
-                        if (parentLevel.Dimension == dialog.Selection.Dimension)
+                        if (parentLevel.Dimension == dialog.Selection.Dimension && IsSameOrAncestor(dialog.Selection, parentLevel))
+                        {
+                            MessageBox.Show("A dimension level cannot be placed under itself or one of its descendants.");
+                        }
+                        else if (parentLevel.Dimension == dialog.Selection.Dimension)
                         {
                             // The existing level object is added again, not copied, so one level
                             // can have several parents.
