@@ -441,7 +441,10 @@ namespace PMCubeExplorer.OlapServer.Sql
                     //Build join for projected, non filtered dimension leaf 
                     string joinColumn = dimensionAttributable.GetColumnNameByDimensionLevel(leafLevel);
                     string joinCondition = this.Formatter.FormatJoinCondition(leafLevel.TableInfo.Name, leafLevel.TableInfo.Id, (dimensionAttributable as AbstractTableInfo).Name, joinColumn);
-                    this.JoinTableToConditionMapping.Add(this.Formatter.FormatTableName(leafLevel.TableInfo.Name), joinCondition);
+                    if (!this.JoinTableToConditionMapping.ContainsKey(leafLevel.TableInfo.Name))
+                    {
+                        this.JoinTableToConditionMapping.Add(leafLevel.TableInfo.Name, joinCondition);
+                    }
                 }
 
                 if (projectionInfo.ContainsKey(adl.Dimension))
@@ -460,7 +463,10 @@ namespace PMCubeExplorer.OlapServer.Sql
             {
                 DimensionLevel child = level.Children.ElementAt(0);
                 CollectJoinsRecursively(child, dimensionAttributable, tableToConditionMapping);
-                tableToConditionMapping.Add(level.TableInfo.Name,this.Formatter.FormatJoinCondition(level.TableInfo.Name,level.TableInfo.Id,child.TableInfo.Name,child.TableInfo.ForeignKeyToParentTable));
+                if (!tableToConditionMapping.ContainsKey(level.TableInfo.Name))
+                {
+                    tableToConditionMapping.Add(level.TableInfo.Name,this.Formatter.FormatJoinCondition(level.TableInfo.Name,level.TableInfo.Id,child.TableInfo.Name,child.TableInfo.ForeignKeyToParentTable));
+                }
             }
             else
             {
@@ -573,6 +579,9 @@ namespace PMCubeExplorer.OlapServer.Sql
             this.GroupByAttributeNames.Clear();
             this.HavingConditions.Clear();
             this.OrderByAttributeNames.Clear();
+            this.JoinTableToConditionMapping.Clear();
+            this.CaseAttributeAliases.Clear();
+            this.EventAttributeAliases.Clear();
         }
 
         
