@@ -336,24 +336,23 @@ namespace PMCubeExplorer.ProcessDiscovery.FlexibleHeuristicsMiner
 
         private void CollectNonNecessaryFollowerConnections(DependencyMeasures measures)
         {
-            // Both loops run over the cause set, keyed on the sources Item1. The result is taken
-            // out of StrongestFollowerConnections, so only tuples that appear in both sets are
-            // actually removed.
-            foreach (Tuple<string, string> strongestCauseConnection1 in StrongestCauseConnections)
+            // Both loops run over the follower set, keyed on the sources Item1. The result is taken
+            // out of StrongestFollowerConnections.
+            foreach (Tuple<string, string> strongestFollowerConnection1 in StrongestFollowerConnections)
             {
-                foreach (Tuple<string, string> strongestCauseConnection2 in StrongestCauseConnections)
+                foreach (Tuple<string, string> strongestFollowerConnection2 in StrongestFollowerConnections)
                 {
-                    Tuple<string, string> loop = new Tuple<string, string>(strongestCauseConnection1.Item1, strongestCauseConnection2.Item1);
+                    Tuple<string, string> loop = new Tuple<string, string>(strongestFollowerConnection1.Item1, strongestFollowerConnection2.Item1);
                     if (LengthTwoLoopConnections.Contains(loop))
                     {
-                        double b = measures.DirectFollowerDependency.GetValue(strongestCauseConnection2.Item1, strongestCauseConnection2.Item2);
-                        double p = measures.DirectFollowerDependency.GetValue(strongestCauseConnection1.Item1, strongestCauseConnection1.Item2);
+                        double b = measures.DirectFollowerDependency.GetValue(strongestFollowerConnection2.Item1, strongestFollowerConnection2.Item2);
+                        double p = measures.DirectFollowerDependency.GetValue(strongestFollowerConnection1.Item1, strongestFollowerConnection1.Item2);
                         // With b = 0.9, p = 0.88 and a threshold of 0.05, b - p = 0.02 marks
                         // connection1 as non-necessary. When connection1 is compared with itself,
                         // b - p is 0 and is below any positive threshold.
                         if (b - p < Settings.RelativeToBestThreshold)
                         {
-                            NonNecessaryFollowerConnections.Add(strongestCauseConnection1);
+                            NonNecessaryFollowerConnections.Add(strongestFollowerConnection1);
                         }
                     }
                 }
@@ -432,7 +431,7 @@ namespace PMCubeExplorer.ProcessDiscovery.FlexibleHeuristicsMiner
                     {
                         foreach (Tuple<string, string> strongestCauseConnection in StrongestCauseConnections)
                         {
-                            if (strongestCauseConnection.Item1 == task2 && strongestCauseConnection.Item2 != task1)
+                            if (strongestCauseConnection.Item2 == task1 && strongestCauseConnection.Item1 != task2)
                             {
 
                                 var d = dependencyMeasures.DirectFollowerDependency.GetValue(strongestCauseConnection.Item1, strongestCauseConnection.Item2);

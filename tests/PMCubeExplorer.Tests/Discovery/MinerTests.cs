@@ -120,6 +120,12 @@ namespace PMCubeExplorer.Tests.Discovery
             Assert.Equal("f:8", Bindings(net.OutBindings["g"]));
             Assert.Equal("end,g:8 end,h:7 end:16", Bindings(net.OutBindings["i"]));
             Assert.Equal(Representativity.Representative, quality);
+
+            // x -> t is below the absolute threshold and far below x's strongest follower u, but close
+            // to t's strongest cause y: it stays as an extra cause.
+            var causes = (CausalNet)MinerPlugins.Mine("Flexible Heuristics Miner", new FlexibleHeuristicsMinerSettings(), LogMetricsTests.Cell("x u*8", "x t*4", "y t*5"), out quality);
+            Assert.Equal("t:4 u:8", Bindings(causes.OutBindings["x"]));
+            Assert.Equal("x:4 y:5", Bindings(causes.InBindings["t"]));
         }
 
         [Fact]
