@@ -140,9 +140,9 @@ namespace PMCubeExplorer.ProcessDiscovery.FlexibleHeuristicsMiner
                 throw new MinerSettingException<double>("Relative to best threshold", RelativeToBestThreshold);
             if (!CheckRange(LongDistanceThreshold, 0, 1))
                 throw new MinerSettingException<double>("Long distance dependency threshold", LongDistanceThreshold);
-            // Any positive value throws here, including the constructor default of 5, so default
-            // settings fail validation. Zero and negative values pass.
-            if (MinimumBindingFrequency > 0)
+            // The minimum binding frequency must be positive, so zero and negative values are
+            // rejected.
+            if (MinimumBindingFrequency <= 0)
                 throw new MinerSettingException<int>("Minimum binding frequency", MinimumBindingFrequency);
         }
 
