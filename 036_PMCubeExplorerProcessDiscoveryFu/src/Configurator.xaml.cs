@@ -55,8 +55,8 @@ namespace PMCubeExplorer.ProcessDiscovery.FuzzyMiner
             // FuzzyMinerSettings, so the defaults below are skipped in that case.
             if(this.FuzzyMinerSettings != null)
             {
-                // Each metric is reset to the first available plugin. This replaces any metric
-                // choice carried by settings passed to Settings. FirstOrDefault leaves the metric
+                // Each metric is reset to the first available plugin. The Settings setter puts back
+                // any metric the assigned settings already carried. FirstOrDefault leaves the metric
                 // null when no plugin of that kind is loaded.
                 this.FuzzyMinerSettings.UnarySignificance = PluginManager.Instance.GetPlugins<IUnarySignificancePlugin>().FirstOrDefault();
                 this.FuzzyMinerSettings.BinarySignificance = PluginManager.Instance.GetPlugins<IBinarySignificancePlugin>().FirstOrDefault();
@@ -74,14 +74,20 @@ namespace PMCubeExplorer.ProcessDiscovery.FuzzyMiner
             {
                 return this.FuzzyMinerSettings;
             }
-            // Assigning settings replaces the whole object, resets its three metrics to the first
-            // plugins and rebinds every control to the new instance.
+            // Assigning settings replaces the whole object, fills any unset metric with the first
+            // plugin and rebinds every control to the new instance.
             set
             {
                 // The "as" cast yields null for any other AbstractMinerSettings type, so the
                 // controls end up bound to nothing and the getter returns null.
                 this.FuzzyMinerSettings = value as FuzzyMinerSettings;
+                var unary = this.FuzzyMinerSettings != null ? this.FuzzyMinerSettings.UnarySignificance : null;
+                var binarySignificance = this.FuzzyMinerSettings != null ? this.FuzzyMinerSettings.BinarySignificance : null;
+                var binaryCorrelation = this.FuzzyMinerSettings != null ? this.FuzzyMinerSettings.BinaryCorrelation : null;
                 SetMetrics();
+                if (unary != null) this.FuzzyMinerSettings.UnarySignificance = unary;
+                if (binarySignificance != null) this.FuzzyMinerSettings.BinarySignificance = binarySignificance;
+                if (binaryCorrelation != null) this.FuzzyMinerSettings.BinaryCorrelation = binaryCorrelation;
                 SetDataContext();
 
             }
