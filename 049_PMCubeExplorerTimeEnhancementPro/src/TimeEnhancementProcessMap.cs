@@ -44,6 +44,7 @@ namespace PMCubeExplorer.TimeEnhancement.ProcessMap
                         {
                             list.Add(new Tuple<Node, DateTime>(edge.From, d1));
                         }
+                        if (edge.To != edge.From)
                         foreach (DateTime d2 in timestamps[edge.To])
                         {
                             list.Add(new Tuple<Node, DateTime>(edge.To, d2));

@@ -50,6 +50,12 @@ namespace PMCubeExplorer.Tests.TimeEnhancement
             // c never comes before a: the edge gets no durations
             Assert.Null(enhanced.Edges.Single(edge => edge.From == node("c")).Durations);
             Assert.Throws<NotSupportedException>(() => plugins.GetPluginByType(typeof(Activity)));
+
+            // A self-loop whose activity occurs twice in a case gets the one gap between the two.
+            var loop = new Edge(node("b"), node("b"));
+            map.Edges.Add(loop);
+            plugins.GetPluginByType(typeof(Map)).BuildTimeEnhancement().AnnotateEdgeDuration(map.Clone(), LogMetricsTests.Cell("a@0 b@10 b@25 c@40").SimpleEventLog, 25, 75, classifier);
+            Assert.Equal(new double[] { 15 }, loop.Durations.Select(duration => duration.TotalMinutes));
         }
     }
 }
