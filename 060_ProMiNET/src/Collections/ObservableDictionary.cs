@@ -68,7 +68,10 @@ namespace ProMiNET.Collections
             // enumeration, found by copying all keys (O(n)). It must be taken before removal.
             int index = this.mImpl.Keys.ToList().IndexOf(pItem.Key);
             bool result = this.mImpl.Remove(pItem.Key);
-            this.Notify(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, pItem, index));
+            if (result)
+            {
+                this.Notify(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, pItem, index));
+            }
             return result;
         }
         
@@ -108,9 +111,14 @@ namespace ProMiNET.Collections
         public bool Remove(K pKey)
         {
             // The key's enumeration position is captured before removal for the Remove event.
+            V removedValue;
+            if (!this.mImpl.TryGetValue(pKey, out removedValue))
+            {
+                return false;
+            }
             int index = this.mImpl.Keys.ToList().IndexOf(pKey);
             bool result = this.mImpl.Remove(pKey);
-            this.Notify(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, pKey, index));
+            this.Notify(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, new KeyValuePair<K, V>(pKey, removedValue), index));
             return result;
         }
         
@@ -243,7 +251,17 @@ namespace ProMiNET.Collections
             set
             {
                 // Assigning adds the key when absent or overwrites its value when present.
+                V oldValue;
+                bool existed = this.mImpl.TryGetValue(pKey, out oldValue);
                 this.mImpl[pKey] = value;   
+                if (existed)
+                {
+                    this.Notify(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Replace, new KeyValuePair<K, V>(pKey, value), new KeyValuePair<K, V>(pKey, oldValue)));
+                }
+                else
+                {
+                    this.Notify(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, new KeyValuePair<K, V>(pKey, value)));
+                }
             }
         }
 
