@@ -62,7 +62,8 @@ namespace ProMiNET.Collections
             var lIndex = mImpl.IndexOf(pItem);
             var lInvokeMethod = mImpl.Remove(pItem);
             
-            PublishCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, pItem, lIndex));
+            if (lInvokeMethod)
+                PublishCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, pItem, lIndex));
             return lInvokeMethod;
         }
 
