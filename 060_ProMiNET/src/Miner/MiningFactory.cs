@@ -70,7 +70,7 @@ namespace ProMiNET.Miner
             // fails, the exception escapes this constructor and no factory is created.
             foreach (var myClass in pAssembly.GetTypes())
             {
-                if (myClass.FullName != null && typeof(MiningAlgorithm).IsAssignableFrom(myClass))
+                if (myClass.FullName != null && !myClass.IsAbstract && typeof(MiningAlgorithm).IsAssignableFrom(myClass))
                 {
                     var instance = Activator.CreateInstance(myClass);
                     MiningAlgorithms.Add((MiningAlgorithm)instance);
