@@ -48,11 +48,10 @@ namespace ProMiNET.Visualizer
             ResultVisualizerSet = new List<AnalysisResultVisualizer>();
             // Every type in the assembly assignable to a visualizer base is created through its
             // public parameterless constructor. An abstract type or one without such a constructor
-            // makes the constructor throw, so the assembly may only hold concrete,
-            // default-constructible visualizers besides the bases.
+            // is skipped.
             foreach (Type type in pAssembly.GetTypes())
             {
-                if (type.FullName != null)
+                if (type.FullName != null && !type.IsAbstract && type.GetConstructor(Type.EmptyTypes) != null)
                 {
                     if (typeof(EventLogVisualizer).IsAssignableFrom(type))
                     {
