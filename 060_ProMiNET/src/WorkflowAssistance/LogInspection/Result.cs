@@ -359,8 +359,9 @@ namespace ProMiNET.WorkflowAssistance.LogInspection
 			{
 				foreach (ClassifierResult classifierResult in EventClassifierSet)
 				{
-					// First throws if the other result lacks a classifier with the same name.
-					var tCompareClassifier = pOther.EventClassifierSet.Where(classifier => classifier.EventClassifier.Name.Equals(classifierResult.EventClassifier.Name)).First();
+					// If the other result lacks a classifier with the same name, this result ranks higher.
+					var tCompareClassifier = pOther.EventClassifierSet.Where(classifier => classifier.EventClassifier.Name.Equals(classifierResult.EventClassifier.Name)).FirstOrDefault();
+					if (tCompareClassifier == null) { return 1; }
 					var tComparison = classifierResult.CompareTo(tCompareClassifier);
 					if (tComparison != 0)
 					{
