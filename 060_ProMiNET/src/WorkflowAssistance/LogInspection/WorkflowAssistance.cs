@@ -449,12 +449,18 @@ namespace ProMiNET.WorkflowAssistance.LogInspection
             // Compare not defined by log keys
             if (KeysNotDefinedByLog != null && pResultToCompare.KeysNotDefinedByLog != null)
             {
-                // This only tests that the other result's missing keys are a subset of this one's;
-                // it never returns a positive value, so the order may not be symmetric. If either
+                // This tests that the other result's missing keys are a subset of this one's;
+                // lists that differ both ways are ordered by their sorted keys. If either
                 // side has no missing keys the step is skipped.
                 foreach (string key in pResultToCompare.KeysNotDefinedByLog)
                 {
-                    if (!KeysNotDefinedByLog.Contains(key)) return -1;
+                    if (!KeysNotDefinedByLog.Contains(key))
+                    {
+                        if (KeysNotDefinedByLog.All(k => pResultToCompare.KeysNotDefinedByLog.Contains(k))) return -1;
+                        return string.CompareOrdinal(
+                            string.Join("\0", KeysNotDefinedByLog.Distinct().OrderBy(k => k, StringComparer.Ordinal)),
+                            string.Join("\0", pResultToCompare.KeysNotDefinedByLog.Distinct().OrderBy(k => k, StringComparer.Ordinal)));
+                    }
                 }
             }
 
