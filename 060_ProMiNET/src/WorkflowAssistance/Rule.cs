@@ -120,14 +120,12 @@ namespace ProMiNET.WorkflowAssistance
 
 			if (mUpperLimit == null) // There is only a lowerLimit so only check this
 			{
-				// With no upper limit, the lower limit must compare as equal, not merely be
-				// reached. A missing log result passes.
-				return mLowerLimit == null || pLogInspectionResult == null || mLowerLimit.IsSimilarTo(pLogInspectionResult);
+				// With no upper limit, the lower limit must be reached. A missing log result passes.
+				return mLowerLimit == null || pLogInspectionResult == null || mLowerLimit.CompareTo(pLogInspectionResult) <= 0;
 			}
 
-			// An upper limit without a lower limit would fail here, because the lower limit is
-			// dereferenced.
-			if (mLowerLimit.CompareTo(pLogInspectionResult) > 0) // Log below min Limit
+			// An upper limit without a lower limit only checks the upper limit.
+			if (mLowerLimit != null && mLowerLimit.CompareTo(pLogInspectionResult) > 0) // Log below min Limit
 			{
 				return false;
 			}
