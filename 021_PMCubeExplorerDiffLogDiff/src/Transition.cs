@@ -36,12 +36,11 @@ namespace PMCubeExplorer.Diff.LogDiff
         }
 
         /// <summary>
-        /// The hash is reference-based, unlike Equals, so HashSet membership and Except work per
-        /// instance.
+        /// The hash is derived from the activity, so transitions that are equal share it.
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Activity == null ? 0 : Activity.GetHashCode();
         }
 
         /// <summary>
