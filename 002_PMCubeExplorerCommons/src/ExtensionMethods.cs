@@ -63,7 +63,7 @@ namespace PMCubeExplorer.Commons
         /// Each row becomes one line, joined by "\n" with no trailing newline. Columns are joined
         /// by separator.
         /// </summary>
-        public static string ToBravobex<T>(this T[,] matrix, string separator)
+        public static string ToCsv<T>(this T[,] matrix, string separator)
         {
             var stringBuilder = new StringBuilder();
             for (int index = 0; index < matrix.GetLength(0); index++)

@@ -11,7 +11,7 @@ namespace PMCubeExplorer.Consolidation.ClusteringConsolidation
         public static void ExportClusterInfo(string fileName, ClusteringResult result)
         {
             // Two files are written: "<name>.txt" with cluster members and outliers, and
-            // "<name>.bravobex" with the distance matrix. File.Create overwrites existing files.
+            // "<name>.csv" with the distance matrix. File.Create overwrites existing files.
             string outliersAndClusterFile = fileName + ".txt";
             using (FileStream fs = File.Create(outliersAndClusterFile)) {
                 StreamWriter sw = new StreamWriter(fs);
@@ -30,7 +30,7 @@ namespace PMCubeExplorer.Consolidation.ClusteringConsolidation
                 }
                 sw.Flush();
             }
-            string distanceMatrixFile = fileName + ".bravobex";
+            string distanceMatrixFile = fileName + ".csv";
             using (FileStream fs = File.Create(distanceMatrixFile)) {
                 StreamWriter sw = new StreamWriter(fs);
                 StringBuilder sb = new StringBuilder();

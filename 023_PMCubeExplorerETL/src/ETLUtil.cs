@@ -109,16 +109,16 @@ namespace PMCubeExplorer.ETL
         /// Null or empty input gives an empty string, and so does input with no letters, digits,
         /// underscores or whitespace; "a-b c" gives "ab_c".
         /// </summary>
-        public static String ConvertToDbColumnName(String bravobexName)
+        public static String ConvertToDbColumnName(String csvName)
         {
-            if (String.IsNullOrEmpty(bravobexName))
+            if (String.IsNullOrEmpty(csvName))
                 return String.Empty;
 
             StringBuilder sb = new StringBuilder();
 
-            for (int i = 0; i < bravobexName.Length; i++)
+            for (int i = 0; i < csvName.Length; i++)
             {
-                var c = bravobexName[i];
+                var c = csvName[i];
                 // Char.IsLetterOrDigit accepts non-ASCII letters, so accented characters are kept.
                 if (Char.IsLetterOrDigit(c))
                     sb.Append(c);

@@ -86,6 +86,6 @@ namespace PMCubeExplorer.TimeEnhancement
             Dictionary<object, TimeSpan> mins, Dictionary<object, TimeSpan> maxes,
             int lowerQuantileThreshold, int upperQuantileThreshold, Dictionary<object, List<TimeSpan>> durations);
 
-        public abstract string TimeInformationToBravobex(List<IProcessModel> processModels, List<string> modelNames);
+        public abstract string TimeInformationToCsv(List<IProcessModel> processModels, List<string> modelNames);
     }
 }

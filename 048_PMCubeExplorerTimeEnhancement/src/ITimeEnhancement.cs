@@ -14,6 +14,6 @@ namespace PMCubeExplorer.TimeEnhancement
         /// <summary>
         /// modelNames is presumably paired with processModels by position.
         /// </summary>
-        string TimeInformationToBravobex(List<IProcessModel> processModels, List<string> modelNames);
+        string TimeInformationToCsv(List<IProcessModel> processModels, List<string> modelNames);
     }
 }

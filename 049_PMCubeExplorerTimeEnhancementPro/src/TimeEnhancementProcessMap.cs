@@ -156,11 +156,11 @@ namespace PMCubeExplorer.TimeEnhancement.ProcessMap
         /// Builds one row per distinct pair of activity names across all maps, with six statistic
         /// cells per map in modelNames order.
         /// </summary>
-        public override string TimeInformationToBravobex(List<IProcessModel> processModels, List<string> modelNames)
+        public override string TimeInformationToCsv(List<IProcessModel> processModels, List<string> modelNames)
         {
-            StringBuilder bravobex = new StringBuilder();
+            StringBuilder csv = new StringBuilder();
 
-            WriteBravobexHeader(modelNames, bravobex);
+            WriteCsvHeader(modelNames, csv);
 
             // Collect all pairs of activity names from the process models.
             HashSet<Tuple<string, string>> pairs = new HashSet<Tuple<string, string>>();
@@ -186,7 +186,7 @@ namespace PMCubeExplorer.TimeEnhancement.ProcessMap
 
             foreach(Tuple<string, string> pair in pairs)
             {
-                bravobex.Append(pair.Item1).Sep().Append(pair.Item2).Sep();
+                csv.Append(pair.Item1).Sep().Append(pair.Item2).Sep();
                 foreach(IProcessModel processModel in processModels)
                 {
                     PMCubeExplorer.ProcessModel.ProcessMap.ProcessMap pm = processModel as PMCubeExplorer.ProcessModel.ProcessMap.ProcessMap;
@@ -196,53 +196,53 @@ namespace PMCubeExplorer.TimeEnhancement.ProcessMap
 
                     if (edge != null)
                     {
-                        bravobex.Append(edge.MeanDuration).Sep();
-                        bravobex.Append(edge.MinDuration).Sep();
-                        bravobex.Append(edge.LowerQuantileDuration).Sep();
-                        bravobex.Append(edge.MedianDuration).Sep();
-                        bravobex.Append(edge.UpperQuantileDuration).Sep();
-                        bravobex.Append(edge.MaxDuration).Sep();
+                        csv.Append(edge.MeanDuration).Sep();
+                        csv.Append(edge.MinDuration).Sep();
+                        csv.Append(edge.LowerQuantileDuration).Sep();
+                        csv.Append(edge.MedianDuration).Sep();
+                        csv.Append(edge.UpperQuantileDuration).Sep();
+                        csv.Append(edge.MaxDuration).Sep();
                     }
                     else 
                     {
                         //Fill the cells of a model without this edge with empty values
-                        bravobex.Sep(6);
+                        csv.Sep(6);
                     }
                 }
-                bravobex.NewLine();
+                csv.NewLine();
             }
 
-            return bravobex.ToString();
+            return csv.ToString();
         }
 
         /// <summary>
         /// Writes two header rows: model names spanning six cells each, then the statistic names
         /// beneath them.
         /// </summary>
-        private static void WriteBravobexHeader(List<string> modelNames, StringBuilder bravobex)
+        private static void WriteCsvHeader(List<string> modelNames, StringBuilder csv)
         {
             //We need space for two more cells
-            bravobex.Sep().Sep();
+            csv.Sep().Sep();
             foreach (string modelName in modelNames)
             {
-                bravobex.Append(modelName);
+                csv.Append(modelName);
                 //We need space for six more cells under this modelName
-                bravobex.Sep(6);
+                csv.Sep(6);
             }
-            bravobex.NewLine();
+            csv.NewLine();
 
             //The property row starts with the same two empty cells
-            bravobex.Sep().Sep();
+            csv.Sep().Sep();
             for (int i = 0; i < modelNames.Count; i++ )
             {
-                bravobex.Append("Mean").Sep();
-                bravobex.Append("Min").Sep();
-                bravobex.Append("lower percentile").Sep();
-                bravobex.Append("Median").Sep();
-                bravobex.Append("upper percentile").Sep();
-                bravobex.Append("Max").Sep();
+                csv.Append("Mean").Sep();
+                csv.Append("Min").Sep();
+                csv.Append("lower percentile").Sep();
+                csv.Append("Median").Sep();
+                csv.Append("upper percentile").Sep();
+                csv.Append("Max").Sep();
             }
-            bravobex.NewLine();
+            csv.NewLine();
         }
     }
 }

@@ -36,7 +36,7 @@ namespace PMCubeExplorer.Commons.Types
         /// </summary>
         protected V[,] Matrix { get; set; }
         /// <summary>
-        /// This separator is used for both the header row and the data rows of ToBravobex.
+        /// This separator is used for both the header row and the data rows of ToCsv.
         /// </summary>
         private readonly string Separator = ";";
 
@@ -92,8 +92,8 @@ namespace PMCubeExplorer.Commons.Types
         /// <summary>
         /// Serialize matrix.
         /// </summary>
-        /// <returns>string in bravobex format</returns>
-        public string ToBravobex()
+        /// <returns>string in csv format</returns>
+        public string ToCsv()
         {
             var result = new StringBuilder();
 

@@ -1,7 +1,7 @@
 namespace PMCubeExplorer.ETL.Adapter
 {
     /// <summary>
-    /// The options of a data source, each adapter with its own (for example BravobexOptions).
+    /// The options of a data source, each adapter with its own (for example CsvOptions).
     /// </summary>
     public interface IDataSourceOptions
     {

@@ -54,7 +54,7 @@ namespace PMCubeExplorer.Tests.Commons
             Assert.Equal(3, direct.GetValue("a", "b"));
             Assert.Equal(0, direct.GetValue("b", "a"));
             Assert.Equal(5, direct.MaxValue());
-            Assert.Equal(";a;b;c\na;0;3;0\nb;0;0;5\nc;0;0;0", direct.ToBravobex());
+            Assert.Equal(";a;b;c\na;0;3;0\nb;0;0;5\nc;0;0;0", direct.ToCsv());
             Assert.Throws<KeyNotFoundException>(() => direct.GetValue("a", "x"));
         }
     }

@@ -97,7 +97,7 @@ namespace PMCubeExplorer.Tests.Consolidation
             {
                 ClusterExporter.ExportClusterInfo(file, treeResult);
                 Assert.Equal(new[] { "Cluster 0: (DE, Book)", "\tDE, Book", "\tDE, Game", "\tFR, Book", "", "Outliers", "\tFR, Game" }, File.ReadAllLines(file + ".txt"));
-                var matrix = File.ReadAllLines(file + ".bravobex");
+                var matrix = File.ReadAllLines(file + ".csv");
                 Assert.Equal(";DE, Book;DE, Game;FR, Book;FR, Game", matrix[0]);
                 Assert.Equal("DE, Game;" + 0.0 + ";" + 0.0 + ";" + 2.0 / 9 + ";" + (1 - 1.0 / 16), matrix[2]);
 
@@ -109,7 +109,7 @@ namespace PMCubeExplorer.Tests.Consolidation
             finally
             {
                 File.Delete(file + ".txt");
-                File.Delete(file + ".bravobex");
+                File.Delete(file + ".csv");
             }
         }
     }

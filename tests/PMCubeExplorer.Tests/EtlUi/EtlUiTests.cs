@@ -8,7 +8,7 @@ using System.Text;
 using FileEventLogImporter.Utils;
 using PMCubeExplorer.Database;
 using PMCubeExplorer.ETL.Adapter;
-using PMCubeExplorer.ETL.Adapter.BRAVOBEX;
+using PMCubeExplorer.ETL.Adapter.CSV;
 using PMCubeExplorer.ETL.Adapter.XES;
 using PMCubeExplorer.ETL.UI.Adapter;
 using PMCubeExplorer.Metadata;
@@ -81,9 +81,9 @@ namespace PMCubeExplorer.Tests.EtlUi
             {
                 using (var db = new TestDatabase(server))
                 {
-                    var plugin = new BravobexAdapterPlugin();
-                    var options = new BravobexOptions();
-                    var mapping = (DataSourceToStagingAreaMapping)new BravobexMappingEditorInitializer().InitMapping(path, options, db.Plugin.Formatter);
+                    var plugin = new CsvAdapterPlugin();
+                    var options = new CsvOptions();
+                    var mapping = (DataSourceToStagingAreaMapping)new CsvMappingEditorInitializer().InitMapping(path, options, db.Plugin.Formatter);
                     mapping.Items[3].IsSelected = false;
 
                     Assert.Equal(new[] { "case_nr activity resource note", "1 pay bob -", "1 register ann -", "2 register carl -" },
@@ -120,9 +120,9 @@ namespace PMCubeExplorer.Tests.EtlUi
             string path = WriteFile("1,register\n2,pay\n");
             try
             {
-                var options = new BravobexOptions { HasHeader = false, Delimiter = Delimiter.Comma };
-                var reader = new BRAVOBEXReader(path, options);
-                var mapping = new BravobexMappingEditorInitializer().InitMapping(path, options, new DatabaseFormatter());
+                var options = new CsvOptions { HasHeader = false, Delimiter = Delimiter.Comma };
+                var reader = new CSVReader(path, options);
+                var mapping = new CsvMappingEditorInitializer().InitMapping(path, options, new DatabaseFormatter());
 
                 Assert.Equal(new[] { "Column1", "Column2" }, reader.ReadHeader());
                 Assert.Equal(new[] { "1 register", "2 pay" }, reader.Read(5, mapping).AsEnumerable().Select(row => string.Join(" ", row.ItemArray)));
@@ -141,10 +141,10 @@ namespace PMCubeExplorer.Tests.EtlUi
             string file = Path.Combine(Path.GetTempPath(), "pmc-" + Guid.NewGuid().ToString("N") + ".xml");
             try
             {
-                var bravobex = new BravobexAdapterPlugin();
+                var csvAdapter = new CsvAdapterPlugin();
                 var sources = new Dictionary<IAdapterPlugin, IDataSourceReader>
                 {
-                    { bravobex, bravobex.GetReader(csv, null) },
+                    { csvAdapter, csvAdapter.GetReader(csv, null) },
                     { new XESAdapterPlugin(), XesReaderOf(XesLog()) }
                 };
                 var dimensions = new List<string>();

@@ -85,7 +85,7 @@ namespace PMCubeExplorer.Tests.MainV3
             Assert.Equal(new[] { "ClusteringConsolidationPlugin" }, kind(typeof(IConsolidationPlugin)));
             Assert.Equal(new[] { "BetterSnapshotDiffPlugin", "LogDiffPlugin", "SnapshotDiffPlugin" }, kind(typeof(IDiffPlugin)));
             Assert.Equal(new[] { "MySqlConnectionProviderPlugin", "OracleConnectionProviderPlugin", "PostgreSqlConnectionProviderPlugin" }, kind(typeof(IDatabasePlugin)));
-            Assert.Equal(new[] { "BravobexAdapterPlugin", "XESAdapterPlugin" }, kind(typeof(IAdapterPlugin)));
+            Assert.Equal(new[] { "CsvAdapterPlugin", "XESAdapterPlugin" }, kind(typeof(IAdapterPlugin)));
             Assert.Equal(new[] { "CausalNetViewModelConverterPlugin", "ChangeTreeViewModelConverterPlugin", "MergedATSViewModelConverterPlugin", "PetriNetViewModelConverterPlugin", "ProcessMapViewModelConverterPlugin" },
                 kind(typeof(IViewModelConverterPlugin)));
             Assert.Equal(new[] { "MergedATSDiffStatusStyleOperationPlugin", "ProcessMapDiffStatusStyleOperationPlugin", "TimeDistanceStyleOperationPlugin" }, kind(typeof(IStyleOperationPlugin)));

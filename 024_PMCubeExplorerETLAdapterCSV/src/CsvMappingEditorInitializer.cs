@@ -2,24 +2,24 @@ using PMCubeExplorer.Database;
 using PMCubeExplorer.ETL.UI.Adapter;
 using System.Collections.Generic;
 using System.Linq;
-namespace PMCubeExplorer.ETL.Adapter.BRAVOBEX
+namespace PMCubeExplorer.ETL.Adapter.CSV
 {
     /// <summary>
-    /// Initialisiert den MappingEditor für das BRAVOBEX-Adapter Plugin.
+    /// Initialisiert den MappingEditor für das CSV-Adapter Plugin.
     /// </summary>
-    public class BravobexMappingEditorInitializer : IMappingEditorInitializer
+    public class CsvMappingEditorInitializer : IMappingEditorInitializer
     {
         /// <summary>
         /// Initialisiert das Mapping anhand von bestimmten Datenquelleninformationen.
         /// </summary>
-        /// <param name="filePath">Pfad zur BRAVOBEX-Datei.</param>
+        /// <param name="filePath">Pfad zur CSV-Datei.</param>
         /// <param name="options">Optionen zum Einlesen der Datei.</param>
         /// <param name="formatter">Datenbank formatter der dafür sorgt das die Elemente korrekt formartiert sind.</param>
         public IDataSourceToStagingAreaMapping InitMapping(string filePath, IDataSourceOptions options, DatabaseFormatter formatter)
         {
-            // The "as" cast yields null when options is not BravobexOptions; BRAVOBEXReader then receives
+            // The "as" cast yields null when options is not CsvOptions; CSVReader then receives
             // null options.
-            var reader = new BRAVOBEXReader(filePath, options as BravobexOptions);
+            var reader = new CSVReader(filePath, options as CsvOptions);
 
             var header = reader.ReadHeader();
             // A missing or empty header row produces no mapping; callers get null instead of an
@@ -36,9 +36,9 @@ namespace PMCubeExplorer.ETL.Adapter.BRAVOBEX
         }
 
         /// <summary>
-        /// Collection of all <see cref="BravobexToStagingAreaMappingItem"/> . where the name of the StagingArea is the same as the bravobex.
+        /// Collection of all <see cref="CsvToStagingAreaMappingItem"/> . where the name of the StagingArea is the same as the csv.
         /// </summary>
-        /// <param name="columnNames">All bravobex names</param>
+        /// <param name="columnNames">All csv names</param>
         /// <param name="formatter">Datenbank formatter der dafür sorgt das die Elemente korrekt formartiert sind.</param>
         private DataSourceToStagingAreaMapping InitViewModel(IEnumerable<string> columnNames, DatabaseFormatter formatter)
         {
@@ -48,8 +48,8 @@ namespace PMCubeExplorer.ETL.Adapter.BRAVOBEX
             // Items keep header order; duplicate header names each get their own item.
             foreach (var col in columnNames)
             {
-                var item = new BravobexToStagingAreaMappingItem();
-                item.BravobexColumnName = col;
+                var item = new CsvToStagingAreaMappingItem();
+                item.CsvColumnName = col;
                 // All columns start selected so the whole file is staged unless the user deselects
                 // some.
                 item.IsSelected = true;

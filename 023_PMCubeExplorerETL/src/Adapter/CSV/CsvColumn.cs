@@ -1,18 +1,18 @@
 using System;
 using System.Collections.Generic;
 
-namespace PMCubeExplorer.ETL.Adapter.BRAVOBEX
+namespace PMCubeExplorer.ETL.Adapter.CSV
 {
     /// <summary>
     /// Describes one column of a delimited text source; every column starts as an unnamed string
     /// column with no values.
     /// </summary>
-    public class BravobexColumn
+    public class CsvColumn
     {
         public String Name { get; set; }
         public HashSet<String> Values { get; set; }
         public Type ValueType { get; set; }
-        public BravobexColumn()
+        public CsvColumn()
             : base()
         {
             Values = new HashSet<String>();

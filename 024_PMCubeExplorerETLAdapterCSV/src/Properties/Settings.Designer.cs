@@ -1,4 +1,4 @@
-namespace PMCubeExplorer.ETL.Adapter.BRAVOBEX.Properties {
+namespace PMCubeExplorer.ETL.Adapter.CSV.Properties {
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.VisualStudio.Editors.SettingsDesigner.SettingsSingleFileGenerator", "11.0.0.0")]
     internal sealed partial class Settings : global::System.Configuration.ApplicationSettingsBase {

@@ -4,26 +4,26 @@ using System.IO;
 using System.Linq;
 using PMCubeExplorer.ETL.UI.Adapter;
 
-namespace PMCubeExplorer.ETL.Adapter.BRAVOBEX
+namespace PMCubeExplorer.ETL.Adapter.CSV
 {
     /// <summary>
-    /// Reads a BRAVOBEX file: one row per line, the cells split at the options' delimiter.
+    /// Reads a CSV file: one row per line, the cells split at the options' delimiter.
     /// </summary>
-    public class BRAVOBEXReader : AbstractDataSourceReader
+    public class CSVReader : AbstractDataSourceReader
     {
         private static readonly char[] DELIMITERS = { ';', ',', '\t' };
 
         private readonly string _FilePath;
-        private readonly BravobexOptions _Options;
+        private readonly CsvOptions _Options;
         private StreamReader _Lines;
 
         /// <summary>
         /// Without options the file has a header line and semicolons.
         /// </summary>
-        public BRAVOBEXReader(string filePath, BravobexOptions options)
+        public CSVReader(string filePath, CsvOptions options)
         {
             _FilePath = filePath;
-            _Options = options ?? new BravobexOptions();
+            _Options = options ?? new CsvOptions();
         }
 
         /// <summary>
@@ -81,7 +81,7 @@ namespace PMCubeExplorer.ETL.Adapter.BRAVOBEX
 
         public override IDataSourceSchema ReadSchema()
         {
-            return new BravobexSchema(ReadHeader());
+            return new CsvSchema(ReadHeader());
         }
 
         private string[] Split(string line)

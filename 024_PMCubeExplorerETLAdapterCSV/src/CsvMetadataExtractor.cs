@@ -1,18 +1,18 @@
 using System.Collections.Generic;
 using PMCubeExplorer.Metadata;
 
-namespace PMCubeExplorer.ETL.Adapter.BRAVOBEX
+namespace PMCubeExplorer.ETL.Adapter.CSV
 {
     /// <summary>
-    /// Builds cube metadata from the columns of a BRAVOBEX file: the cells are text, so every column
+    /// Builds cube metadata from the columns of a CSV file: the cells are text, so every column
     /// but the case id becomes an event dimension of strings.
     /// </summary>
-    public class BravobexMetadataExtractor : AbstractMetadataExtractor
+    public class CsvMetadataExtractor : AbstractMetadataExtractor
     {
         public override MetadataContainer ExtractMetadata(IDataSourceSchema schema, IDataSourceAttribute caseId)
         {
             MetadataContainer result = new MetadataContainer();
-            foreach (var column in (BravobexSchema)schema)
+            foreach (var column in (CsvSchema)schema)
             {
                 if (column != caseId)
                 {

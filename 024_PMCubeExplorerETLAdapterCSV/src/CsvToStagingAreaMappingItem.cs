@@ -1,24 +1,24 @@
 using PMCubeExplorer.ETL.UI.Adapter;
 
-namespace PMCubeExplorer.ETL.Adapter.BRAVOBEX
+namespace PMCubeExplorer.ETL.Adapter.CSV
 {
     /// <summary>
     /// CSV文件列映射项对象
     /// </summary>
-    public class BravobexToStagingAreaMappingItem : DataSourceToStagingAreaMappingItem
+    public class CsvToStagingAreaMappingItem : DataSourceToStagingAreaMappingItem
     {
-        string _BravobexColumnName;
+        string _CsvColumnName;
 
         /// <summary>
         /// Header text as read from the file; the editor's list displays it.
         /// </summary>
-        public string BravobexColumnName
+        public string CsvColumnName
         {
-            get { return _BravobexColumnName; }
+            get { return _CsvColumnName; }
             set
             {
-                _BravobexColumnName = value;
-                OnPropertyChanged("BravobexColumnName");
+                _CsvColumnName = value;
+                OnPropertyChanged("CsvColumnName");
             }
         }
 
@@ -27,7 +27,7 @@ namespace PMCubeExplorer.ETL.Adapter.BRAVOBEX
         /// </summary>
         public override string DataSourceItemName
         {
-            get { return BravobexColumnName; }
+            get { return CsvColumnName; }
         }
     }
 }

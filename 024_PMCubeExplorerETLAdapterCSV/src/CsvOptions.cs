@@ -1,13 +1,13 @@
 using System;
 using System.ComponentModel;
 
-namespace PMCubeExplorer.ETL.Adapter.BRAVOBEX
+namespace PMCubeExplorer.ETL.Adapter.CSV
 {
     /// <summary>
-    /// Options edited through BravobexOptionsControl's "Has header" checkbox; each setter raises
+    /// Options edited through CsvOptionsControl's "Has header" checkbox; each setter raises
     /// PropertyChanged so that two-way binding stays in sync.
     /// </summary>
-    public class BravobexOptions : IDataSourceOptions, INotifyPropertyChanged
+    public class CsvOptions : IDataSourceOptions, INotifyPropertyChanged
     {
         bool _HasHeader;
         Delimiter _Delimiter;
@@ -37,7 +37,7 @@ namespace PMCubeExplorer.ETL.Adapter.BRAVOBEX
         }
 
         #endregion
-        public BravobexOptions()
+        public CsvOptions()
         {
             // Header row is assumed by default; Delimiter keeps its enum default until set.
             HasHeader = true;

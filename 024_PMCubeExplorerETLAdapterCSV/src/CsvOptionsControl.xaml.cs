@@ -3,37 +3,37 @@ using System.Windows;
 using System.Windows.Controls;
 using System.ComponentModel;
 
-namespace PMCubeExplorer.ETL.Adapter.BRAVOBEX
+namespace PMCubeExplorer.ETL.Adapter.CSV
 {
     /// <summary>
-    /// Interaction logic for BravobexOptionsControl.xaml
+    /// Interaction logic for CsvOptionsControl.xaml
     /// </summary>
-    public partial class BravobexOptionsControl : UserControl, IDataSourceOptionsControl, INotifyPropertyChanged
+    public partial class CsvOptionsControl : UserControl, IDataSourceOptionsControl, INotifyPropertyChanged
     {
-        BravobexOptions _BravobexOptions;
+        CsvOptions _CsvOptions;
 
         #region IDataSourceOptionsControl Members
 
-        public BravobexOptionsControl()
+        public CsvOptionsControl()
         {
             InitializeComponent();
             DelimiterComboBox.ItemsSource = Enum.GetValues(typeof(Delimiter));
 
-            // Gives the checkbox a BravobexOptions to bind to before any caller assigns one.
-            Options = new BravobexOptions();
+            // Gives the checkbox a CsvOptions to bind to before any caller assigns one.
+            Options = new CsvOptions();
         }
 
         public IDataSourceOptions Options
         {
             get
             {
-                return _BravobexOptions;
+                return _CsvOptions;
             }
             set
             {
-                // The "as" cast stores null for any options object that is not a BravobexOptions, so
+                // The "as" cast stores null for any options object that is not a CsvOptions, so
                 // the getter then returns null and the checkbox binding has no source.
-                _BravobexOptions = value as BravobexOptions;
+                _CsvOptions = value as CsvOptions;
                 // The XAML binds through ElementName=userControl, Path=Options.HasHeader, so this
                 // notification makes it re-read after a replacement.
                 OnPropertyChanged("Options");

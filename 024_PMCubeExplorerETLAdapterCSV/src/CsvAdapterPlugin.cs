@@ -3,25 +3,25 @@ using System.Windows;
 using PMCubeExplorer.Commons.Plugin;
 using PMCubeExplorer.ETL.UI.Adapter;
 
-namespace PMCubeExplorer.ETL.Adapter.BRAVOBEX
+namespace PMCubeExplorer.ETL.Adapter.CSV
 {
     /// <summary>
-    /// The adapter for BRAVOBEX (delimited text) files, exported through MEF like the XES adapter.
+    /// The adapter for CSV (delimited text) files, exported through MEF like the XES adapter.
     /// </summary>
     [Export(typeof(IPlugin))]
-    public class BravobexAdapterPlugin : IAdapterPlugin
+    public class CsvAdapterPlugin : IAdapterPlugin
     {
         private IDataSourceToStagingAreaMappingEditor _Editor;
         private IDataSourceOptionsControl _OptionsControl;
 
         public IDataSourceReader GetReader(string filePath, IDataSourceOptions options)
         {
-            return new BRAVOBEXReader(filePath, options as BravobexOptions);
+            return new CSVReader(filePath, options as CsvOptions);
         }
 
         public string Name
         {
-            get { return "BRAVOBEX Adapter Plugin"; }
+            get { return "CSV Adapter Plugin"; }
         }
 
         public string Description
@@ -46,7 +46,7 @@ namespace PMCubeExplorer.ETL.Adapter.BRAVOBEX
                     Application.Current.Dispatcher.Invoke(() =>
                     {
                         _Editor = new SAMappingEditor();
-                        _Editor.Initializer = new BravobexMappingEditorInitializer();
+                        _Editor.Initializer = new CsvMappingEditorInitializer();
                     });
                 }
                 return _Editor;
@@ -61,7 +61,7 @@ namespace PMCubeExplorer.ETL.Adapter.BRAVOBEX
                 {
                     Application.Current.Dispatcher.Invoke(() =>
                     {
-                        _OptionsControl = new BravobexOptionsControl();
+                        _OptionsControl = new CsvOptionsControl();
                     });
                 }
                 return _OptionsControl;
@@ -70,7 +70,7 @@ namespace PMCubeExplorer.ETL.Adapter.BRAVOBEX
 
         public IMetadataExtractor GetMetadataExtractor()
         {
-            return new BravobexMetadataExtractor();
+            return new CsvMetadataExtractor();
         }
     }
 }

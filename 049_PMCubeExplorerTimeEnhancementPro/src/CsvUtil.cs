@@ -7,7 +7,7 @@ namespace PMCubeExplorer.TimeEnhancement.ProcessMap
     /// Helpers that write the semicolon cell separator, so every row of the exported table uses the
     /// same delimiter.
     /// </summary>
-    public static class BravobexUtil
+    public static class CsvUtil
     {
         public static StringBuilder Sep(this StringBuilder sb)
         {

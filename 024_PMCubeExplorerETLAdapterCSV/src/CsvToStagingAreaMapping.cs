@@ -3,16 +3,16 @@ using System.ComponentModel;
 using System.Collections.ObjectModel;
 using PMCubeExplorer.ETL.StagingArea;
 
-namespace PMCubeExplorer.ETL.Adapter.BRAVOBEX
+namespace PMCubeExplorer.ETL.Adapter.CSV
 {
     /// <summary>
-    /// Maps BRAVOBEX file to Staging Area table schema
+    /// Maps CSV file to Staging Area table schema
     /// </summary>
-    public class BravobexToStagingAreaMapping : IDataSourceToStagingAreaMapping, INotifyPropertyChanged
+    public class CsvToStagingAreaMapping : IDataSourceToStagingAreaMapping, INotifyPropertyChanged
     {
         string _TableName;
         bool _IsDropTableIfExists;
-        ObservableCollection<BravobexToStagingAreaMappingItem> _Items;
+        ObservableCollection<CsvToStagingAreaMappingItem> _Items;
 
         /// <summary>
         /// Not validated here; an empty name passes straight into the schema's table name.
@@ -41,9 +41,9 @@ namespace PMCubeExplorer.ETL.Adapter.BRAVOBEX
         }
 
         /// <summary>
-        /// BRAVOBEX 文件列映射对象列表
+        /// CSV 文件列映射对象列表
         /// </summary>
-        public ObservableCollection<BravobexToStagingAreaMappingItem> Items
+        public ObservableCollection<CsvToStagingAreaMappingItem> Items
         {
             get { return _Items; }
             set
@@ -58,9 +58,9 @@ namespace PMCubeExplorer.ETL.Adapter.BRAVOBEX
         /// Items is never null after construction, and TableName starts empty rather than null,
         /// which SAMappingEditor treats as invalid input.
         /// </summary>
-        public BravobexToStagingAreaMapping()
+        public CsvToStagingAreaMapping()
         {
-            Items = new ObservableCollection<BravobexToStagingAreaMappingItem>();
+            Items = new ObservableCollection<CsvToStagingAreaMappingItem>();
             TableName = string.Empty;
             IsDropTableIfExists = false;
         }

@@ -7,7 +7,7 @@ using System.Windows.Controls;
 using System.ComponentModel;
 using System.Collections;
 
-namespace PMCubeExplorer.ETL.Adapter.BRAVOBEX
+namespace PMCubeExplorer.ETL.Adapter.CSV
 {
     /// <summary>
     /// Interaction logic for SAMappingEditor.xaml
@@ -24,14 +24,14 @@ namespace PMCubeExplorer.ETL.Adapter.BRAVOBEX
                                   typeof(SAMappingEditor),
                                   new PropertyMetadata(false));
 
-        BravobexToStagingAreaMapping _BravobexMapping;
-        public BravobexToStagingAreaMapping BravobexMapping
+        CsvToStagingAreaMapping _CsvMapping;
+        public CsvToStagingAreaMapping CsvMapping
         {
-            get { return _BravobexMapping; }
+            get { return _CsvMapping; }
             set 
             {
-                _BravobexMapping = value;
-                OnPropertyChanged("BravobexMapping");
+                _CsvMapping = value;
+                OnPropertyChanged("CsvMapping");
             }
         }
 
@@ -39,7 +39,7 @@ namespace PMCubeExplorer.ETL.Adapter.BRAVOBEX
 
         public IDataSourceToStagingAreaMapping Mapping
         {
-            get { return BravobexMapping; }
+            get { return CsvMapping; }
         }
 
 
@@ -57,31 +57,31 @@ namespace PMCubeExplorer.ETL.Adapter.BRAVOBEX
         {
             // Only these three controls get DataContext; the column detail controls bind by
             // ElementName to the list's SelectedItem and need none.
-            BravobexColumnsListBox.DataContext = this;
+            CsvColumnsListBox.DataContext = this;
 
             TableNameTextBox.DataContext = this;
             DropTableCheckBox.DataContext = this;
         }
 
         /// <summary>
-        /// If the header is null or empty, BravobexMapping is left unchanged, so Mapping returns null on
+        /// If the header is null or empty, CsvMapping is left unchanged, so Mapping returns null on
         /// a first call.
         /// </summary>
         public void Init(string filePath, IDataSourceOptions options)
         {
-            var columnNames = GetBravobexColumnNames(filePath, options);
+            var columnNames = GetCsvColumnNames(filePath, options);
             if (columnNames != null && columnNames.Any())
             {
                 InitViewModel(columnNames);
             }
         }
 
-        IEnumerable<string> GetBravobexColumnNames(string file, IDataSourceOptions options)
+        IEnumerable<string> GetCsvColumnNames(string file, IDataSourceOptions options)
         {
-            var bravobexReader = new BRAVOBEXReader(file, options as BravobexOptions);
-            string[] bravobexRow = bravobexReader.ReadHeader();
+            var csvReader = new CSVReader(file, options as CsvOptions);
+            string[] csvRow = csvReader.ReadHeader();
             // ReadHeader's array is returned as it stands, possibly null; Init checks for that.
-            return bravobexRow as IEnumerable<string>;
+            return csvRow as IEnumerable<string>;
         }
 
         /// <summary>
@@ -92,29 +92,29 @@ namespace PMCubeExplorer.ETL.Adapter.BRAVOBEX
         {
             // Each successful Init replaces the whole mapping, so edits from an earlier call are
             // discarded.
-            BravobexMapping = new BravobexToStagingAreaMapping();
+            CsvMapping = new CsvToStagingAreaMapping();
 
             // Item edits do not raise this event; only TableName, IsDropTableIfExists and Items
             // changes reach the handler.
-            BravobexMapping.PropertyChanged += new PropertyChangedEventHandler(ViewModel_PropertyChanged);
+            CsvMapping.PropertyChanged += new PropertyChangedEventHandler(ViewModel_PropertyChanged);
 
             foreach (string columnName in columnNames)
             {
-                var item = new BravobexToStagingAreaMappingItem();
-                item.BravobexColumnName = columnName;
+                var item = new CsvToStagingAreaMappingItem();
+                item.CsvColumnName = columnName;
                 item.IsSelected = true;
                 item.DatabaseAttribute = new PMCubeExplorer.ETL.DatabaseAttribute(
-                    BravobexToDbColumnName(columnName),
+                    CsvToDbColumnName(columnName),
                     SchemaGenerator.GetDatabaseType(typeof(string).ToString()),
                     false);
-                BravobexMapping.Items.Add(item);
+                CsvMapping.Items.Add(item);
             }
         }
 
         void ViewModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             // Whitespace-only names count as valid, since only null and empty are rejected.
-            IsInputValid = !string.IsNullOrEmpty(BravobexMapping.TableName);
+            IsInputValid = !string.IsNullOrEmpty(CsvMapping.TableName);
         }
 
         /// <summary>
@@ -122,18 +122,18 @@ namespace PMCubeExplorer.ETL.Adapter.BRAVOBEX
         /// dropped. Example: "Unit Price ($)" gives "Unit_Price_", "a-b c" gives "ab_c". A header
         /// of symbols only gives an empty name, and two headers can yield the same name.
         /// </summary>
-        string BravobexToDbColumnName(string bravobexName)
+        string CsvToDbColumnName(string csvName)
         {
-            if (string.IsNullOrEmpty(bravobexName))
+            if (string.IsNullOrEmpty(csvName))
             {
                 return string.Empty;
             }
 
             StringBuilder sb = new StringBuilder();
 
-            for (int i = 0; i < bravobexName.Length; i++)
+            for (int i = 0; i < csvName.Length; i++)
             {
-                var c = bravobexName[i];
+                var c = csvName[i];
                 if (Char.IsLetterOrDigit(c))
                 {
                     sb.Append(c);
