@@ -21,7 +21,7 @@ namespace PMCubeExplorer.Tests.EtlUi
     /// <summary>
     /// The steps below ImportDataToStagingAreaWizard and MetadataExtractionWizard, through the adapter
     /// plug-ins; the mapping comes from the initializer each plug-in gives its (WPF) editor. The XES
-    /// reader's constructor imports through 001's FileImporterFactory, which cannot load without WPF:
+    /// reader's constructor imports through FileEventLogImporter's FileImporterFactory, which cannot load without WPF:
     /// its log is parsed by the EventLogParser that importer calls and put into an unconstructed reader.
     /// </summary>
     public class EtlUiTests

@@ -130,7 +130,7 @@ namespace PMCubeExplorer.Tests.MainV3
                 ["Xceed.Wpf.Toolkit.dll"] = new[] { "themes/generic.baml" },
                 // GSViewModel's edge template, the process map nodes' templates and the edge panel that DefaultEdge merges
                 ["PMCubeExplorer.VisualizationV3.dll"] = new[] { "viewmodel/defaultedge.baml", "viewmodel/processmap/resources/nodes.baml", "viewmodel/processmap/resources/perspectivespanel.baml" },
-                // 057's edge templates ("Resources/" + DictName)
+                // PMCubeExplorer.Visualization.ViewModel.ProcessMap's edge templates ("Resources/" + DictName)
                 ["Plugins/PMCubeExplorer.Visualization.ViewModel.ProcessMap.dll"] = new[] { "resources/edge.baml" },
                 // App.xaml's StartupUri
                 ["PMCubeExplorer.MainV3.dll"] = new[] { "mainwindow.baml" },
