@@ -51,8 +51,7 @@ namespace FileEventLogImporter
         {
             var feasibleConnStrings = new Dictionary<string, string>();
 
-            string defaultLogDir = mDefaultLogDirectory;
-            feasibleConnStrings.Add(defaultLogDir, "Default folder");
+            feasibleConnStrings.Add(mDefaultLogDirectory, "Default folder");
 
             return feasibleConnStrings;
         }
@@ -140,10 +139,10 @@ namespace FileEventLogImporter
             string filepath = GetFileConnString(pConnString, pEventLogName);
 
             //Parse the log
-            IXLog completeLog = EventLogParser.GetFilteredLog(File.OpenRead(filepath), pTraceIdLowerLimit,
+            IXLog filteredLog = EventLogParser.GetFilteredLog(File.OpenRead(filepath), pTraceIdLowerLimit,
                                                               pTraceIdUpperLimit);
 
-            return completeLog;
+            return filteredLog;
         }
 
         public IXLog ImportFiltered(string pConnString, string pEventLogName, IXAttributeTimestamp pFirstDate,

@@ -18,7 +18,7 @@ namespace FileEventLogImporter
         /// Creates a "Models" folder beside the log folder so the default connection string passes
         /// the directory check.
         /// </summary>
-        private readonly string mDefaultLogDirectory = XRuntimeUtils.GetSupportFolderPath() +
+        private readonly string mDefaultModelDirectory = XRuntimeUtils.GetSupportFolderPath() +
                                                        Path.DirectorySeparatorChar + "Models";
 
         public ProcessModelImporterMock()
@@ -27,9 +27,9 @@ namespace FileEventLogImporter
             mDescription = "Imports a process model from the file system.";
 
             //create the directory if not already existing
-            if (!Directory.Exists(mDefaultLogDirectory))
+            if (!Directory.Exists(mDefaultModelDirectory))
             {
-                Directory.CreateDirectory(mDefaultLogDirectory);
+                Directory.CreateDirectory(mDefaultModelDirectory);
             }
         }
 
@@ -53,8 +53,7 @@ namespace FileEventLogImporter
         {
             var feasibleConnStrings = new Dictionary<string, string>();
 
-            string defaultLogDir = mDefaultLogDirectory;
-            feasibleConnStrings.Add(defaultLogDir, "Default folder");
+            feasibleConnStrings.Add(mDefaultModelDirectory, "Default folder");
 
             return feasibleConnStrings;
         }

@@ -54,7 +54,7 @@ namespace PMCubeExplorer.ETL.Adapter.XES
             // The whole log is loaded into memory up front. Read then only walks it, resuming from
             // TraceIndex and EventIndex.
             FileInfo file = new FileInfo(filePath);
-            Log = FileImporterFactory.Instance.LogImporter.Import(file.DirectoryName, file.Name, null) as IXLog;
+            Log = FileImporterFactory.Instance.LogImporter.Import(file.DirectoryName, file.Name, null);
             IsDone = false;
             TraceIndex = 0;
             EventIndex = 0;

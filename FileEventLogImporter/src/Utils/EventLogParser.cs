@@ -408,9 +408,9 @@ namespace FileEventLogImporter.Utils
         /// <exception cref="InvalidDataException">If the parameter 'pThrowException' is 'true' it throws an exception.</exception>
         private static string ExtractAttributeValue(XElement pXElement, string pAttributeName, bool pThrowException = true, LogLevel pLogLevel = LogLevel.Warning)
         {
-            XAttribute lKey = pXElement.Attribute(pAttributeName);
+            XAttribute lAttribute = pXElement.Attribute(pAttributeName);
 
-            if (lKey == null)
+            if (lAttribute == null)
             {
                 var lException = new InvalidDataException(String.Format("Couldn't find the '{0}' attribute.", pAttributeName));
                 LogUtils.Log(pLogLevel, String.Format("Element need to have a '{0}' attribute.", pAttributeName), lException);
@@ -423,7 +423,7 @@ namespace FileEventLogImporter.Utils
                 return null;
             }
 
-            string lValue = lKey.Value;
+            string lValue = lAttribute.Value;
 
             if (String.IsNullOrEmpty(lValue))
             {

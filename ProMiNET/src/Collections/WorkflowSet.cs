@@ -60,11 +60,11 @@ namespace ProMiNET.Collections
             // The index is taken before removal because the Remove notification carries the item's
             // former position.
             var lIndex = mImpl.IndexOf(pItem);
-            var lInvokeMethod = mImpl.Remove(pItem);
+            var lRemoved = mImpl.Remove(pItem);
             
-            if (lInvokeMethod)
+            if (lRemoved)
                 PublishCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, pItem, lIndex));
-            return lInvokeMethod;
+            return lRemoved;
         }
 
         public int Count
@@ -93,9 +93,9 @@ namespace ProMiNET.Collections
         public void RemoveAt(int pIndex)
         {
             // The item is read before removal because the event args need the removed object.
-            var lPointer = mImpl[pIndex];
+            var lItem = mImpl[pIndex];
             mImpl.RemoveAt(pIndex);
-            PublishCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, lPointer, pIndex));
+            PublishCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, lItem, pIndex));
         }
 
         public Workflow this[int pIndex]

@@ -67,12 +67,10 @@ namespace ProMiNET.Exporter
             this.ModelExporterSet = new List<IProcessModelExportService>();
             this.ResultExporterSet = new List<IAnalysisResultExportService>();
 
-            Assembly assembly = pAssembly;
-
             // Every type the given assembly defines is inspected. A type implementing several
             // exporter interfaces gets a separate instance per interface, so the lists never share
             // an object.
-            foreach (Type type in assembly.GetTypes())
+            foreach (Type type in pAssembly.GetTypes())
             {
                 // A type whose FullName is null is never inspected or instantiated.
                 if (type.FullName != null)
@@ -221,8 +219,8 @@ namespace ProMiNET.Exporter
             // Name and Description, so both must be non-null.
             IEventLogExportService exporter =
                 this.LogExporterSet.Where(
-                    importer =>
-                    importer.Name.Equals(pNewLogExporter.Name) && importer.Description.Equals(pNewLogExporter.Description))
+                    candidate =>
+                    candidate.Name.Equals(pNewLogExporter.Name) && candidate.Description.Equals(pNewLogExporter.Description))
                     .FirstOrDefault();
 
             // When nothing matches, the active exporter stays as it was and the caller gets false.
@@ -256,8 +254,8 @@ namespace ProMiNET.Exporter
             // and the registered exporter's texts must be non-null.
             IProcessModelExportService exporter =
                 this.ModelExporterSet.Where(
-                    importer =>
-                    importer.Name.Equals(pNewModelExporter.Name) && importer.Description.Equals(pNewModelExporter.Description))
+                    candidate =>
+                    candidate.Name.Equals(pNewModelExporter.Name) && candidate.Description.Equals(pNewModelExporter.Description))
                     .FirstOrDefault();
 
             // With no match the active model exporter is left unchanged.
@@ -290,8 +288,8 @@ namespace ProMiNET.Exporter
             // Selection works as for log exporters: equal Name and Description, first match wins.
             IAnalysisResultExportService exporter =
                 this.ResultExporterSet.Where(
-                    importer =>
-                    importer.Name.Equals(pNewResultExporter.Name) && importer.Description.Equals(pNewResultExporter.Description))
+                    candidate =>
+                    candidate.Name.Equals(pNewResultExporter.Name) && candidate.Description.Equals(pNewResultExporter.Description))
                     .FirstOrDefault();
 
             // With no match the active result exporter is left unchanged.

@@ -66,12 +66,10 @@ namespace ProMiNET.Importer
             this.ModelImporterSet = new List<IProcessModelImportService>();
             this.ResultImporterSet = new List<IAnalysisResultImportService>();
 
-            Assembly assembly = pAssembly;
-
             // All types of the given assembly are scanned. A type implementing more than one
             // importer interface is instantiated once per interface, giving distinct objects in
             // each list.
-            foreach (Type type in assembly.GetTypes())
+            foreach (Type type in pAssembly.GetTypes())
             {
                 if (type.FullName != null)
                 {

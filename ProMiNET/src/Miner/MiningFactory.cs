@@ -96,7 +96,7 @@ namespace ProMiNET.Miner
             // Matching is by Name and Description with ordinal, case-sensitive comparison, not by
             // reference, so any IInformation with the same pair matches. With duplicates, the
             // first one discovered wins.
-            MiningAlgorithm myAlgo = MiningAlgorithms.Where(importer => importer.Name.Equals(pNewAlgorithm.Name) && importer.Description.Equals(pNewAlgorithm.Description)).FirstOrDefault();
+            MiningAlgorithm myAlgo = MiningAlgorithms.Where(algorithm => algorithm.Name.Equals(pNewAlgorithm.Name) && algorithm.Description.Equals(pNewAlgorithm.Description)).FirstOrDefault();
             if (myAlgo == null)
             {
                 LogUtils.Log(LogLevel.Warn, String.Format("No analysis result exporter with name '{0}' and description '{1}' was found in FileImportFactory!", pNewAlgorithm.Name, pNewAlgorithm.Description));

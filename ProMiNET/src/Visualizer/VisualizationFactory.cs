@@ -141,24 +141,24 @@ namespace ProMiNET.Visualizer
             // Visualizers are matched by equal Name and Description, not by reference, so a copy
             // of the same information also selects it. A null argument throws
             // NullReferenceException.
-            var exporterSet = LogVisualizerSet.Where(importer => importer.Name.Equals(pNewLogVisualizer.Name) && importer.Description.Equals(pNewLogVisualizer.Description));
+            var matchingVisualizers = LogVisualizerSet.Where(candidate => candidate.Name.Equals(pNewLogVisualizer.Name) && candidate.Description.Equals(pNewLogVisualizer.Description));
             // With no match, this returns false before any warning is logged.
-            if (!exporterSet.Any())
+            if (!matchingVisualizers.Any())
             {
                 return false;
             }
-            var exporter = exporterSet.First();
+            var visualizer = matchingVisualizers.First();
 
             // This branch runs only if the list itself holds a null entry, because an empty match
             // has already returned.
-            if (exporter == null)
+            if (visualizer == null)
             {
                 LogUtils.Log(LogLevel.Warn, String.Format("No analysis result exporter with name '{0}' and description '{1}' was found in FileImportFactory!", pNewLogVisualizer.Name, pNewLogVisualizer.Description));
                 return false;
             }
             else
             {
-                CurrentLogVisualizer = exporter;
+                CurrentLogVisualizer = visualizer;
                 return true;
             }
         }
@@ -172,16 +172,16 @@ namespace ProMiNET.Visualizer
         {
             // FirstOrDefault gives null when nothing matches, so the warning below covers every
             // failed lookup. When several match, the first in list order wins.
-            var exporter = ResultVisualizerSet.Where(importer => importer.Name.Equals(pNewModelVisualizer.Name) && importer.Description.Equals(pNewModelVisualizer.Description)).FirstOrDefault();
+            var visualizer = ResultVisualizerSet.Where(candidate => candidate.Name.Equals(pNewModelVisualizer.Name) && candidate.Description.Equals(pNewModelVisualizer.Description)).FirstOrDefault();
 
-            if (exporter == null)
+            if (visualizer == null)
             {
                 LogUtils.Log(LogLevel.Warn, String.Format("No analysis result exporter with name '{0}' and description '{1}' was found in FileImportFactory!", pNewModelVisualizer.Name, pNewModelVisualizer.Description));
                 return false;
             }
             else
             {
-                CurrentResultVisualizer = exporter;
+                CurrentResultVisualizer = visualizer;
                 return true;
             }
         }

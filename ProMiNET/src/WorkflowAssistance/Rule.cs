@@ -100,21 +100,21 @@ namespace ProMiNET.WorkflowAssistance
 			{
 				foreach (var tKnowledgeNode in mInputs)
 				{
-					var tNotApplicable = false;
+					var tMatchFound = false;
 					var tWorkflowStepsToCompare = new List<WorkflowStep>();
 					// Each input must match at least one step of its type collected from the
-					// selected step. The flag is true when a match is found, despite its name.
+					// selected step. The flag is true when a match is found.
 					pWorkflowStep.CollectAllOfType(tKnowledgeNode.StepType, tWorkflowStepsToCompare);
 					foreach (var tUnclearWorkflowStep in tWorkflowStepsToCompare)
 					{
 						if (tKnowledgeNode.IsWorkflowStepSimilar(tUnclearWorkflowStep))
 						{
-							tNotApplicable = true;
+							tMatchFound = true;
 							break;
 						}
 					}
 					// one knowledge point is not found
-					if (!tNotApplicable) { return false; }
+					if (!tMatchFound) { return false; }
 				}
 			}
 

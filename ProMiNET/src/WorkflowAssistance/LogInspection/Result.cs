@@ -168,13 +168,13 @@ namespace ProMiNET.WorkflowAssistance.LogInspection
 			return CompareTo(pLogInspectionResult) == 0;
 		}
 
-		private void AddAttributeResults(AttributeResultSet pGlobalAttributeResultSet, Collection<IXAttribute> pGlobalAttributes, long pOverallCount, Dictionary<string, long> pTraceAttrContainingCounter)
+		private void AddAttributeResults(AttributeResultSet pGlobalAttributeResultSet, Collection<IXAttribute> pGlobalAttributes, long pOverallCount, Dictionary<string, long> pAttrContainingCounter)
 		{
-			foreach (var tKVP in pTraceAttrContainingCounter)
+			foreach (var tKVP in pAttrContainingCounter)
 			{
 				// First throws if a counted key has no matching global attribute; the counters are
 				// built from these same attributes, so a match always exists.
-				var ownAttr = pGlobalAttributes.Where(traceAttr => traceAttr.Key.Equals(tKVP.Key)).First();
+				var ownAttr = pGlobalAttributes.Where(attr => attr.Key.Equals(tKVP.Key)).First();
 				pGlobalAttributeResultSet.Add(tKVP.Key, new AttributeResult(ownAttr, pOverallCount, tKVP.Value));
 			}
 		}
@@ -264,13 +264,13 @@ namespace ProMiNET.WorkflowAssistance.LogInspection
 			// therefore always counted as new.
 			for (int i = 0; i < pTraceToAnalyse.Count; i++)
 			{
-				var tEventsToRemove = new List<IXTrace>();
+				var tTracesToRemove = new List<IXTrace>();
 				foreach (var tDiffTrace in tDifferentTracesToRemove)
 				{
 					if (pTraceToAnalyse.Count != tDiffTrace.Count //Count differs
 						|| !pTraceToAnalyse[i].ContainsSameAttributeKeysAs(tDiffTrace[i]))
 					{
-						tEventsToRemove.Add(tDiffTrace);
+						tTracesToRemove.Add(tDiffTrace);
 						continue;
 					}
 					else if (i == pTraceToAnalyse.Count - 1)
@@ -279,7 +279,7 @@ namespace ProMiNET.WorkflowAssistance.LogInspection
 						break;
 					}
 				}
-				foreach (var tTraceToRemove in tEventsToRemove)
+				foreach (var tTraceToRemove in tTracesToRemove)
 				{
 					tDifferentTracesToRemove.Remove(tTraceToRemove);
 				}
