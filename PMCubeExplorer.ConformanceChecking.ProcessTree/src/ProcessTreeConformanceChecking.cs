@@ -179,14 +179,14 @@ namespace PMCubeExplorer.ConformanceChecking.ProcessTree
         {
             List<List<int>> possibleSplits = GetPossibleSplits(indices[childIndex]);
 
-            List<int> bestSplit = possibleSplits.First();
+            List<int> candidateSplit = possibleSplits.First();
             Conformance bestConformance = null;
             currentTraceIndex = 0;
 
             for (int j = 0; j < possibleSplits.Count; j++)
             {
-                bestSplit = possibleSplits[j];
-                SimpleTrace subtrace = trace.Subtrace(bestSplit.First(), bestSplit.Last() + 1);
+                candidateSplit = possibleSplits[j];
+                SimpleTrace subtrace = trace.Subtrace(candidateSplit.First(), candidateSplit.Last() + 1);
                 // When the first child is silent, a redo child may repeat back to back, so the
                 // subtrace is cut at each of its start activities and every piece is checked on
                 // its own.
@@ -195,7 +195,7 @@ namespace PMCubeExplorer.ConformanceChecking.ProcessTree
                 if (bestConformance == null || conformance.ErrorCount < bestConformance.ErrorCount)
                 {
                     bestConformance = conformance;
-                    currentTraceIndex = bestSplit.Last() + 1;
+                    currentTraceIndex = candidateSplit.Last() + 1;
                 }
                 if (bestConformance.IsPerfect)
                 {
@@ -442,11 +442,11 @@ namespace PMCubeExplorer.ConformanceChecking.ProcessTree
 
         private static void CountMatchingEvents(SimpleTrace trace, int childrenCount, int[] matchingEventCount, List<HashSet<string>> possibleActivities)
         {
-            foreach (SimpleEvent eventName in trace)
+            foreach (SimpleEvent simpleEvent in trace)
             {
                 for (int j = 0; j < childrenCount; j++)
                 {
-                    if (possibleActivities[j].Contains(eventName.Name))
+                    if (possibleActivities[j].Contains(simpleEvent.Name))
                     {
                         matchingEventCount[j]++;
                     }
@@ -502,9 +502,9 @@ namespace PMCubeExplorer.ConformanceChecking.ProcessTree
                     conformance.AddMissingEvent(node, node.EventName);
                 }
 
-                foreach (SimpleEvent eventName in trace)
+                foreach (SimpleEvent simpleEvent in trace)
                 {
-                    conformance.AddUnexpectedEvent(node, eventName.Name);
+                    conformance.AddUnexpectedEvent(node, simpleEvent.Name);
                 }
             }
 

@@ -209,14 +209,14 @@ namespace PMCubeExplorer.ProcessDiscovery.FuzzyMiner
             IEnumerable<Edge> followingEdges = GetFollowerEdges(a, edges);
             IEnumerable<Edge> predecessorEdges = GetPredecessorEdges(b, edges);
 
-            double maxFollowerSignificance = followingEdges.Select(item => item.Significance).Sum();
-            double maxPredecessorSignificance = predecessorEdges.Select(item => item.Significance).Sum();
+            double followerSignificanceSum = followingEdges.Select(item => item.Significance).Sum();
+            double predecessorSignificanceSum = predecessorEdges.Select(item => item.Significance).Sum();
             double relSignificance = EdgeMapping[new Tuple<DependencyGraphNode, DependencyGraphNode>(a, b)].Significance;
 
             // Each term is a share in [0,1] when the edge is still present: e.g. significance 2
             // over follower sum 4 and predecessor sum 8 gives 0.5*0.5 + 0.5*0.25 = 0.375. A zero
             // sum gives infinity or NaN under double division rather than an exception.
-            return 0.5 * relSignificance / maxFollowerSignificance + 0.5 * relSignificance / maxPredecessorSignificance;
+            return 0.5 * relSignificance / followerSignificanceSum + 0.5 * relSignificance / predecessorSignificanceSum;
         }
 
         private IEnumerable<Edge> GetFollowerEdges(DependencyGraphNode a, HashSet<Edge> edges)
@@ -382,9 +382,9 @@ namespace PMCubeExplorer.ProcessDiscovery.FuzzyMiner
         private void MergeClusters(ProcessMap processMap)
         {
             IEnumerable<Edge> incomingEdges;
-            bool mergeIsAllowed;
+            bool incomingMergeIsAllowed;
             IEnumerable<Edge> outgoingEdges;
-            bool mergeIsAllowed1;
+            bool outgoingMergeIsAllowed;
             // The clusters are copied to a list because merging changes the cluster collection
             // during the loop.
             foreach (var cluster in processMap.Clusters.ToList()) {
@@ -394,12 +394,12 @@ namespace PMCubeExplorer.ProcessDiscovery.FuzzyMiner
                 // A cluster is merged only if every neighbour on that side is a cluster; an empty
                 // side also passes, since All is true for no edges, but then no merge partner is
                 // found.
-                mergeIsAllowed = incomingEdges.All(edge => edge.From is Cluster);
-                CheckAndMergeClusters(mergeIsAllowed, cluster, incomingEdges, processMap);
+                incomingMergeIsAllowed = incomingEdges.All(edge => edge.From is Cluster);
+                CheckAndMergeClusters(incomingMergeIsAllowed, cluster, incomingEdges, processMap);
 
                 outgoingEdges = processMap.Edges.Where(edge => edge.From == cluster);
-                mergeIsAllowed1 = outgoingEdges.All(edge => edge.To is Cluster);
-                CheckAndMergeClusters(mergeIsAllowed1, cluster, outgoingEdges, processMap);
+                outgoingMergeIsAllowed = outgoingEdges.All(edge => edge.To is Cluster);
+                CheckAndMergeClusters(outgoingMergeIsAllowed, cluster, outgoingEdges, processMap);
             }
         }
 

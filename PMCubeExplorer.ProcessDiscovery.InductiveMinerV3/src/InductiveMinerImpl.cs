@@ -469,13 +469,13 @@ namespace PMCubeExplorer.ProcessDiscovery.InductiveMinerV3
 
         private void SplitSequence(Cut cut, SimpleTrace trace, List<SimpleTrace> splittedTraces)
         {
-            foreach (SimpleEvent node in trace)
+            foreach (SimpleEvent simpleEvent in trace)
             {
                 for (int cutIndex = 0; cutIndex < cut.Count; cutIndex++)
                 {
-                    if (cut[cutIndex].ContainsEvent(node.Name))
+                    if (cut[cutIndex].ContainsEvent(simpleEvent.Name))
                     {
-                        splittedTraces[cutIndex].Add(node);
+                        splittedTraces[cutIndex].Add(simpleEvent);
                         break;
                     }
                 }
@@ -519,7 +519,7 @@ namespace PMCubeExplorer.ProcessDiscovery.InductiveMinerV3
             // that partition are dropped from a copy: the trace is a key of the log being split.
             int partionIndex = this.FindPartitionIndexOfTrace(cut, trace);
             SimpleTrace subTrace = trace.Copy();
-            subTrace.RemoveAll(node => !cut[partionIndex].ContainsEvent(node.Name));
+            subTrace.RemoveAll(e => !cut[partionIndex].ContainsEvent(e.Name));
             splittedTraces[partionIndex] = subTrace;
         }
 
@@ -544,11 +544,11 @@ namespace PMCubeExplorer.ProcessDiscovery.InductiveMinerV3
         private int FindPartitionIndexOfTrace(Cut cut, SimpleTrace trace)
         {
             int[] partitionCounts = new int[cut.Count];
-            foreach (SimpleEvent node in trace)
+            foreach (SimpleEvent simpleEvent in trace)
             {
                 for (int i = 0; i < cut.Count; i++)
                 {
-                    if (cut[i].ContainsEvent(node.Name))
+                    if (cut[i].ContainsEvent(simpleEvent.Name))
                     {
                         partitionCounts[i]++;
                     }

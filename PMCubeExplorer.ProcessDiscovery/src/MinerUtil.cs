@@ -40,8 +40,8 @@ namespace PMCubeExplorer.ProcessDiscovery
                         if (lengthTwoLoopsCounting != null && (i == j - 2) && (eventName1 == eventName2) &&
                             (eventName1 != eventList.GetEventByIndex(i + 1).GetLabel(classifier)))
                         {
-                            String tmpEvent = eventList.GetEventByIndex(i + 1).GetLabel(classifier);
-                            lengthTwoLoopsCounting.Increment(eventName1, tmpEvent);
+                            String middleEventName = eventList.GetEventByIndex(i + 1).GetLabel(classifier);
+                            lengthTwoLoopsCounting.Increment(eventName1, middleEventName);
                         }
 
                         if (directOrIndirectSuccessorCounting != null)

@@ -57,8 +57,7 @@ namespace PMCubeExplorer.ProcessModel.PetriNet
 
       public void MergeWith(Marking otherMarking)
       {
-         Dictionary<Place, int>.KeyCollection keys = otherMarking.Keys;
-         foreach (var place in keys)
+         foreach (var place in otherMarking.Keys)
          {
             if (ContainsKey(place))
                this[place] += otherMarking[place];

@@ -21,9 +21,9 @@ namespace PMCubeExplorer.TimeEnhancement.ProcessMap
         /// </summary>
         public override void CalculateEdgeDurations(IProcessModel processModel, Dictionary<object, List<DateTime>> timestamps, Dictionary<object, List<TimeSpan>> durations)
         {
-            PMCubeExplorer.ProcessModel.ProcessMap.ProcessMap ptnet = processModel as PMCubeExplorer.ProcessModel.ProcessMap.ProcessMap;
+            PMCubeExplorer.ProcessModel.ProcessMap.ProcessMap processMap = processModel as PMCubeExplorer.ProcessModel.ProcessMap.ProcessMap;
 
-            foreach (Edge edge in ptnet.Edges)
+            foreach (Edge edge in processMap.Edges)
             {
                 if (timestamps.ContainsKey(edge.From) && timestamps.ContainsKey(edge.To))
                 {
@@ -92,13 +92,13 @@ namespace PMCubeExplorer.TimeEnhancement.ProcessMap
         {
             if (TimestampUtil.HasTimeStamp(e))
             {
-                PMCubeExplorer.ProcessModel.ProcessMap.ProcessMap ptnet = processModel as PMCubeExplorer.ProcessModel.ProcessMap.ProcessMap;
-                if (ptnet == null)
+                PMCubeExplorer.ProcessModel.ProcessMap.ProcessMap processMap = processModel as PMCubeExplorer.ProcessModel.ProcessMap.ProcessMap;
+                if (processMap == null)
                 {
                     throw new ArgumentException("expected model of type process map");
                 }
 
-                HashSet<Activity> activities = ptnet.Activities;
+                HashSet<Activity> activities = processMap.Activities;
                 // SingleOrDefault throws if two activities share the label; when none matches,
                 // clusters are tried next.
                 Node node = activities.SingleOrDefault(activity => activity.Name == e.GetLabel(classifier));
@@ -107,7 +107,7 @@ namespace PMCubeExplorer.TimeEnhancement.ProcessMap
                 if (node == null)
                 {
                     // Is it on a cluster?
-                    foreach (var cluster in ptnet.Clusters)
+                    foreach (var cluster in processMap.Clusters)
                     {
                         // The first cluster containing the label wins, so an activity in several
                         // clusters is only counted for one.

@@ -32,17 +32,17 @@ namespace PMCubeExplorer.TimeEnhancement
 
             // The log is a trace-to-count dictionary, and each trace is a list of events; the
             // count is the number of cases sharing that trace.
-            foreach (var trace in ((Dictionary<SimpleTrace, int>)eventLog).Keys)
+            foreach (var trace in eventLog.Keys)
             {
                 // Each iteration is one case, and event i of a case is read from evnt.Events[i],
                 // so every event must hold at least as many entries as the trace count.
-                for (int i = 0; i < ((Dictionary<SimpleTrace, int>)eventLog)[trace]; i++)
+                for (int i = 0; i < eventLog[trace]; i++)
                 {
                     // Timestamps are per case, so they are cleared for each case, while durations
                     // keep accumulating across all cases.
                     timestamps.Clear();
                     // for each node, determine its timestamp
-                    foreach (var evnt in (List<SimpleEvent>)trace)
+                    foreach (var evnt in trace)
                     {
                         // map each event's timestamps to a place
                         MapTimestampToNode(processModel, evnt.Events[i], timestamps, classifier);

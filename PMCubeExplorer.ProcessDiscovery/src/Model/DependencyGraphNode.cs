@@ -59,12 +59,12 @@ namespace PMCubeExplorer.ProcessDiscovery.Model
         {
             StringBuilder sb = new StringBuilder();
             sb.Append(Name).Append(" -> {");
-            List<String> lac = new List<string>();
+            List<String> followerNames = new List<string>();
             foreach (DependencyGraphNode node in Followers.Keys)
             {
-                lac.Add(node.Name);
+                followerNames.Add(node.Name);
             }
-            sb.Append(string.Join(", ", lac)).Append("}");
+            sb.Append(string.Join(", ", followerNames)).Append("}");
             if (IsStartNode) sb.Append("(S)");
             if (IsEndNode) sb.Append("(E)");
             return sb.ToString();

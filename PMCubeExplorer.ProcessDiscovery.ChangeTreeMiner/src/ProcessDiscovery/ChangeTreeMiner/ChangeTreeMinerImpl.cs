@@ -120,7 +120,7 @@ namespace PMCubeExplorer.ProcessDiscovery.ChangeTreeMiner
             int count = 0;
             foreach (SimpleTrace mitrace in set_of_instances)
             {
-                if ((mitrace as List<SimpleEvent>).Count >= iterator)
+                if (mitrace.Count >= iterator)
                 {
                     count++;
                 }
@@ -146,7 +146,7 @@ namespace PMCubeExplorer.ProcessDiscovery.ChangeTreeMiner
             {
                 // Assumes every trace in the group has an event at iterator; an empty trace at
                 // depth 0 throws ArgumentOutOfRangeException.
-                string currentvalue = (trace as List<SimpleEvent>)[iterator].Name;
+                string currentvalue = trace[iterator].Name;
                 CTNode currentnode = null;
                 //look for the child in the parent
                 foreach (CTNode mynode in parent.children)

@@ -239,9 +239,9 @@ namespace PMCubeExplorer.ProcessModel.ProcessMap
 
             foreach (var node in nodes)
             {
-                var predecessors = Edges.Where(edge => edge.From == node).Select(edge => edge.To);
-                foreach (var pred in predecessors)
-                    CollectFollowersRec(node, pred, new HashSet<Node>(), matrix);
+                var successors = Edges.Where(edge => edge.From == node).Select(edge => edge.To);
+                foreach (var successor in successors)
+                    CollectFollowersRec(node, successor, new HashSet<Node>(), matrix);
             }
 
             return matrix;
