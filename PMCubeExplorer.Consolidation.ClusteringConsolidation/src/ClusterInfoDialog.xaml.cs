@@ -55,24 +55,22 @@ namespace PMCubeExplorer.Consolidation.ClusteringConsolidation
             }
 
             for (int i = 0; i < result.AllModels.Count; i++) {
-                TextBlock rowHeader = new TextBlock();
-                rowHeader.Text = result.AllModels[i].Label;
-                rowHeader.ToolTip = result.AllModels[i].Label;
-                // Despite the names, this one labels the top row (a column) and the next one
-                // labels the left column (a row).
-                Grid.SetColumn(rowHeader, i + 1);
-                Grid.SetRow(rowHeader, 0);
-                rowHeader.Style = rowColumnHeaderStyle;
-
                 TextBlock columnHeader = new TextBlock();
                 columnHeader.Text = result.AllModels[i].Label;
                 columnHeader.ToolTip = result.AllModels[i].Label;
-                Grid.SetRow(columnHeader, i + 1);
-                Grid.SetColumn(columnHeader, 0);
+                Grid.SetColumn(columnHeader, i + 1);
+                Grid.SetRow(columnHeader, 0);
                 columnHeader.Style = rowColumnHeaderStyle;
 
-                DistanceMatrixGrid.Children.Add(rowHeader);
+                TextBlock rowHeader = new TextBlock();
+                rowHeader.Text = result.AllModels[i].Label;
+                rowHeader.ToolTip = result.AllModels[i].Label;
+                Grid.SetRow(rowHeader, i + 1);
+                Grid.SetColumn(rowHeader, 0);
+                rowHeader.Style = rowColumnHeaderStyle;
+
                 DistanceMatrixGrid.Children.Add(columnHeader);
+                DistanceMatrixGrid.Children.Add(rowHeader);
             }
 
             for (int i = 0; i < result.AllModels.Count; i++) {

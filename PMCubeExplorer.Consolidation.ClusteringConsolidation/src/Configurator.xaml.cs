@@ -84,8 +84,8 @@ namespace PMCubeExplorer.Consolidation.ClusteringConsolidation
             if (_LastResult != null)
             {
                 // open cluster area dialog
-                ClusterInfoDialog progress = new ClusterInfoDialog(_LastResult);
-                progress.ShowDialog();
+                ClusterInfoDialog clusterInfoDialog = new ClusterInfoDialog(_LastResult);
+                clusterInfoDialog.ShowDialog();
             }
         }
     }

@@ -51,7 +51,7 @@ namespace PMCubeExplorer.Consolidation.ClusteringConsolidation
             {
                 // get average distance to all other models in cluster
                 double minDist = double.MaxValue;
-                IProcessModel sum = null;
+                IProcessModel representative = null;
                 foreach (IProcessModel model in cluster)
                 {                    
                     // The candidate's own distance (normally zero) is included, so the divisor is
@@ -62,12 +62,12 @@ namespace PMCubeExplorer.Consolidation.ClusteringConsolidation
                     if (dist < minDist)
                     {
                         minDist = dist;
-                        sum = model;
+                        representative = model;
                     }
                 }
 
-                // sum has the most central model
-                representatives.Add(sum);
+                // representative is the most central model
+                representatives.Add(representative);
             }
 
             return representatives;

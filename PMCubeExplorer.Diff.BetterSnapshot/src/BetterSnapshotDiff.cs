@@ -80,30 +80,24 @@ namespace PMCubeExplorer.Diff.BetterSnapshot
 
             List<TGraphNode> deleted = nodesGraph1.Where(k => !nodesGraph2.ContainsKey(k.Key)).Select(k => k.Value).ToList();
             List<TGraphNode> added = nodesGraph2.Where(k => !nodesGraph1.ContainsKey(k.Key)).Select(k => k.Value).ToList();
-            // Despite the name, this holds every node present in both graphs. Whether one changed
-            // is decided below.
-            List<TGraphNode> unchanged = nodesGraph1.Values.Except(deleted).ToList();
+            // Every node present in both graphs. Whether one changed is decided below.
+            List<TGraphNode> commonNodes = nodesGraph1.Values.Except(deleted).ToList();
 
-            // The lists below are aliases, not copies. AddRange also grows unchanged, added and
-            // deleted.
-            List<TGraphNode> deallNodes = unchanged;
             if (diffEdges)
             {
-                deallNodes.AddRange(changedEdges.Keys.ToList());
+                commonNodes.AddRange(changedEdges.Keys.ToList());
             }
 
-            List<TGraphNode> addallNodes = added;
-            addallNodes.AddRange(added_edges);
+            added.AddRange(added_edges);
 
-            List<TGraphNode> delallNodes = deleted;
-            delallNodes.AddRange(deleted_edges);
+            deleted.AddRange(deleted_edges);
 
             List<TGraphNode> changedNodes = new List<TGraphNode>();
-            foreach (var key in deallNodes)
+            foreach (var key in commonNodes)
             {
                 if (!key.IsEdge)
                 {
-                    // Looks up the graph2 node with the same Identifier; unchanged only ever holds
+                    // Looks up the graph2 node with the same Identifier; commonNodes only ever holds
                     // identifiers present in both.
                     if (!key.Equals(nodesGraph2[key.Identifier]))
                     {
@@ -123,7 +117,7 @@ namespace PMCubeExplorer.Diff.BetterSnapshot
             // Changed and Deleted keys come from graph1.
             var result = new Dictionary<TGraphNode, TGraphNode.DiffStates>();
 
-            foreach (TGraphNode node in addallNodes)
+            foreach (TGraphNode node in added)
             {
                 result.Add(node, TGraphNode.DiffStates.Added);
             }
@@ -133,7 +127,7 @@ namespace PMCubeExplorer.Diff.BetterSnapshot
                 result.Add(node, TGraphNode.DiffStates.Changed);
             }
 
-            foreach (TGraphNode node in delallNodes)
+            foreach (TGraphNode node in deleted)
             {
                 result.Add(node, TGraphNode.DiffStates.Deleted);
             }

@@ -127,15 +127,15 @@ namespace PMCubeExplorer.Diff.LogDiff
             var excOnly1 = new HashSet<State>();
             var common = new HashSet<Tuple<State, State>>();
             var commonIn2 = new HashSet<State>();
-            var tmp = (State)null;
+            var matchingState = (State)null;
 
             foreach (var state in ats1.States)
             {
-                tmp = ats2.States.FirstOrDefault(s => state.Name == s.Name);
-                if (tmp != null)
+                matchingState = ats2.States.FirstOrDefault(s => state.Name == s.Name);
+                if (matchingState != null)
                 {
-                    commonIn2.Add(tmp);
-                    common.Add(new Tuple<State, State>(state, tmp));
+                    commonIn2.Add(matchingState);
+                    common.Add(new Tuple<State, State>(state, matchingState));
                 }
                 else
                 {
@@ -149,17 +149,17 @@ namespace PMCubeExplorer.Diff.LogDiff
             var excOnly1T = new HashSet<Transition>();
             var commonIn2T = new HashSet<Transition>();
             var commonT = new HashSet<Tuple<Transition, Transition>>();
-            var tmpT = (Transition)null;
+            var matchingTransition = (Transition)null;
 
             foreach (var transition in ats1.Transitions)
             {
                 // Transitions are matched by endpoint names and activity, not by reference,
                 // because the two graphs hold separate State objects.
-                tmpT = ats2.Transitions.FirstOrDefault(t => t.From.Name == transition.From.Name && t.To.Name == transition.To.Name && t.Activity == transition.Activity);
-                if (tmpT != null)
+                matchingTransition = ats2.Transitions.FirstOrDefault(t => t.From.Name == transition.From.Name && t.To.Name == transition.To.Name && t.Activity == transition.Activity);
+                if (matchingTransition != null)
                 {
-                    commonIn2T.Add(tmpT);
-                    commonT.Add(new Tuple<Transition, Transition>(transition, tmpT));
+                    commonIn2T.Add(matchingTransition);
+                    commonT.Add(new Tuple<Transition, Transition>(transition, matchingTransition));
                 }
                 else
                 {

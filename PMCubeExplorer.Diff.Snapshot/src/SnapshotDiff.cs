@@ -61,13 +61,12 @@ namespace PMCubeExplorer.Diff.Snapshot
             // 2. Compare the sets and fill the result list
             /////
 
-            List<TGraphNode> added = elementsGraph1.Keys.Where(k => !elementsGraph2.ContainsKey(k)).Select(k => elementsGraph1[k]).ToList();
-            // Present only in graph2; reported as added below, so graph2 is the newer graph even
-            // though the local name says removed.
-            List<TGraphNode> removed = elementsGraph2.Keys.Where(k => !elementsGraph1.ContainsKey(k)).Select(k => elementsGraph2[k]).ToList();
+            List<TGraphNode> deletedNodes = elementsGraph1.Keys.Where(k => !elementsGraph2.ContainsKey(k)).Select(k => elementsGraph1[k]).ToList();
+            // Present only in graph2, so graph2 is the newer graph.
+            List<TGraphNode> addedNodes = elementsGraph2.Keys.Where(k => !elementsGraph1.ContainsKey(k)).Select(k => elementsGraph2[k]).ToList();
             // Nodes of graph1 whose identifier also exists in graph2; the entries are graph1
             // nodes.
-            List<TGraphNode> commonNodes = elementsGraph1.Values.Except(added).ToList();
+            List<TGraphNode> commonNodes = elementsGraph1.Values.Except(deletedNodes).ToList();
 
             List<TGraphNode> changed = new List<TGraphNode>();
 
@@ -82,10 +81,8 @@ namespace PMCubeExplorer.Diff.Snapshot
             }
 
             // fill the resulting diff list
-            foreach (var item in removed)
+            foreach (var item in addedNodes)
             {
-                // States are swapped on purpose: nodes only in graph2 are added, nodes only in
-                // graph1 are deleted.
                 resultList.Add(item, TGraphNode.DiffStates.Added);
             }
 
@@ -94,7 +91,7 @@ namespace PMCubeExplorer.Diff.Snapshot
                 resultList.Add(item, TGraphNode.DiffStates.Changed);
             }
 
-            foreach (var item in added)
+            foreach (var item in deletedNodes)
             {
                 resultList.Add(item, TGraphNode.DiffStates.Deleted);
             }

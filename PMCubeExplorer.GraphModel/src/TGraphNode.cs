@@ -116,18 +116,18 @@ namespace PMCubeExplorer.GraphModel
       var hash = 0;
       // Each neighbour adds the first four bytes of the MD5 of its identifier, so the sum does not
       // depend on neighbour order. Backward neighbours go into hash, forward ones into hash2.
-      foreach (var not in FollowEdges(false))
+      foreach (var neighbour in FollowEdges(false))
       {
         // Encoding.Default is the machine's code page, so identifiers outside ASCII may hash
         // differently on other machines.
-        var bytes = Encoding.Default.GetBytes(not.Identifier);
+        var bytes = Encoding.Default.GetBytes(neighbour.Identifier);
         var res = md5.ComputeHash(bytes);
         hash += System.BitConverter.ToInt32(res, 0);
       }
       var hash2 = 0;
-      foreach (var not in FollowEdges(true))
+      foreach (var neighbour in FollowEdges(true))
       {
-        var bytes = Encoding.Default.GetBytes(not.Identifier);
+        var bytes = Encoding.Default.GetBytes(neighbour.Identifier);
         var res = md5.ComputeHash(bytes);
         hash2 += System.BitConverter.ToInt32(res, 0);
       }

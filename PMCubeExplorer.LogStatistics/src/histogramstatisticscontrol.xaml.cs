@@ -25,9 +25,9 @@ namespace PMCubeExplorer.LogStatistics
         private static void LabelAxisX_Changed(DependencyObject d,
         DependencyPropertyChangedEventArgs e)
         {
-            HistogramStatisticsControl strobj = d as HistogramStatisticsControl;
-            if (strobj != null)
-                strobj.dynamicHistogramControl.LayoutParams.AxisCaptionX = e.NewValue as string;
+            HistogramStatisticsControl control = d as HistogramStatisticsControl;
+            if (control != null)
+                control.dynamicHistogramControl.LayoutParams.AxisCaptionX = e.NewValue as string;
         }
 
         private LogMetrics _LogMetrics;

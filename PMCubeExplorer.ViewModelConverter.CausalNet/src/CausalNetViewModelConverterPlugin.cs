@@ -146,7 +146,7 @@ namespace PMCubeExplorer.ViewModelConverter.CausalNet
                     }
                 }
 
-                ((Dictionary<string, object>)node.Data)[Keys.Tooltip] = tooltip;
+                node.Data[Keys.Tooltip] = tooltip;
 
                 Tasks.Add(task, node);
             }

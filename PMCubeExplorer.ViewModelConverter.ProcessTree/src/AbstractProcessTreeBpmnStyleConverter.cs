@@ -72,11 +72,11 @@ namespace PMCubeExplorer.ViewModelConverter.ProcessTree
         private Subnet HandleNode(IProcessTreeNode treeNode, Dictionary<object, TGraphNode> mapping)
         {
             var subnets = new List<Subnet>();
-            Subnet tmp;
+            Subnet childSubnet;
             foreach (var treeNodeChild in treeNode.Children)
             {
-                tmp = HandleNode(treeNodeChild, mapping);
-                subnets.Add(tmp);
+                childSubnet = HandleNode(treeNodeChild, mapping);
+                subnets.Add(childSubnet);
             }
 
             if (treeNode is LoopNode)
@@ -130,8 +130,8 @@ namespace PMCubeExplorer.ViewModelConverter.ProcessTree
         /// <returns>Subnet with Start-Node: Split XOR-Node | End-Node: Join XOR-Node</returns>
         private Subnet HandleExclusiveChoiceNode(List<Subnet> subnets)
         {
-            TGraphNode join = this.CreateTGraphNode(string.Empty, AbstractProcessTreeBpmnStyleConverter.NODE_TYPE_EXCLUSIVECHOICE, this.GetExclusiveChoiceNodeType());
             TGraphNode split = this.CreateTGraphNode(string.Empty, AbstractProcessTreeBpmnStyleConverter.NODE_TYPE_EXCLUSIVECHOICE, this.GetExclusiveChoiceNodeType());
+            TGraphNode join = this.CreateTGraphNode(string.Empty, AbstractProcessTreeBpmnStyleConverter.NODE_TYPE_EXCLUSIVECHOICE, this.GetExclusiveChoiceNodeType());
 
             var startChildIdentifiers = new List<string>();
             var endChildIdentifiers = new List<string>();
@@ -143,15 +143,15 @@ namespace PMCubeExplorer.ViewModelConverter.ProcessTree
             // The identifier comes from the identifiers of the children's entry nodes
             // XOR-combined, so it does not depend on the children's order. With no children the
             // hash part is empty.
-            join.Identifier = "split_exlusivechoice_" + GetFollowerHash(startChildIdentifiers);
-            split.Identifier = "join_exclusivechoice_" + GetFollowerHash(endChildIdentifiers);
+            split.Identifier = "split_exlusivechoice_" + GetFollowerHash(startChildIdentifiers);
+            join.Identifier = "join_exclusivechoice_" + GetFollowerHash(endChildIdentifiers);
 
             foreach (var subnet in subnets)
             {
-                this.ConnectNodes(join, subnet.Start);
-                this.ConnectNodes(subnet.End, split);
+                this.ConnectNodes(split, subnet.Start);
+                this.ConnectNodes(subnet.End, join);
             }
-            return new Subnet(join, split);
+            return new Subnet(split, join);
         }
 
         private Subnet HandleParallelNode(List<Subnet> subnets)

@@ -67,10 +67,9 @@ namespace PMCubeExplorer.Visualization.ViewModel.ProcessMap
 
         private void SetCenter(Point p)
         {
-            var size = this.DesiredSize;
             // Shifts from centre to top-left by half the desired size, e.g. a 40x20 label centred
             // at (100,50) gets top-left (80,40).
-            p.Offset(-size.Width / 2, -DesiredSize.Height / 2);
+            p.Offset(-DesiredSize.Width / 2, -DesiredSize.Height / 2);
             Canvas.SetLeft(this, p.X);
             Canvas.SetTop(this, p.Y);
 

@@ -46,28 +46,28 @@ namespace PMCubeExplorer.Visualization.ViewModel.ProcessMap
                     Height = values[7] != DependencyProperty.UnsetValue ? (double) values[7] : 0
                 };
 
-            var dcs = values[8] != DependencyProperty.UnsetValue ? (Point[]) (values[8]) : null;
-            var hasDublinCoreControlPoints = dcs != null && (dcs.Length > 0);
+            var routePoints = values[8] != DependencyProperty.UnsetValue ? (Point[]) (values[8]) : null;
+            var hasRoutePoints = routePoints != null && (routePoints.Length > 0);
 
             // With control points, each end attaches toward its nearest control point rather than
             // toward the other node.
             Point sourceAttachPoint = GraphConverterHelper.CalculateAttachPoint(
-                sourcePosition, sourceSize, hasDublinCoreControlPoints ? dcs[0] : targetPosition);
+                sourcePosition, sourceSize, hasRoutePoints ? routePoints[0] : targetPosition);
             Point targetAttachPoint = GraphConverterHelper.CalculateAttachPoint(
-                targetPosition, targetSize, hasDublinCoreControlPoints ? dcs[dcs.Length - 1] : sourcePosition);
+                targetPosition, targetSize, hasRoutePoints ? routePoints[routePoints.Length - 1] : sourcePosition);
 
             // define outgoing pathsegments
-            var pathSegments = new PathSegment[1 + (hasDublinCoreControlPoints ? dcs.Length : 0)];
+            var pathSegments = new PathSegment[1 + (hasRoutePoints ? routePoints.Length : 0)];
 
             // Control points fill the leading slots, and the last slot is kept for the stop before
             // the arrowhead.
-            if (hasDublinCoreControlPoints)
+            if (hasRoutePoints)
             {
-                for (int i = 0; i < dcs.Length; i++)
-                    pathSegments[i] = new LineSegment(dcs[i], true);
+                for (int i = 0; i < routePoints.Length; i++)
+                    pathSegments[i] = new LineSegment(routePoints[i], true);
             }
 
-            Point referencePoint = hasDublinCoreControlPoints ? dcs[dcs.Length - 1] : sourceAttachPoint;
+            Point referencePoint = hasRoutePoints ? routePoints[routePoints.Length - 1] : sourceAttachPoint;
             Vector diff = referencePoint - targetAttachPoint;
             // Scales the direction to a 5-unit step back from the target. For example, (30,40) has
             // length 50 and becomes (3,4).
@@ -79,8 +79,8 @@ namespace PMCubeExplorer.Visualization.ViewModel.ProcessMap
             // The straight line stops at the arrowhead base and does not run through the tip.
             pathSegments[pathSegments.Length - 1] = new LineSegment(targetAttachPoint + diff, true);
 
-            var bezierPoints = hasDublinCoreControlPoints
-                                   ? new List<Point>(dcs)
+            var bezierPoints = hasRoutePoints
+                                   ? new List<Point>(routePoints)
                                    : new List<Point> { sourceAttachPoint };
             bezierPoints.Add(targetAttachPoint + diff);
             bezierPoints.Add(targetAttachPoint);

@@ -152,16 +152,15 @@ namespace PMCubeExplorer.Visualization.ViewModel
             object o = Activator.CreateInstance(node.RepresentationType);
             try
             {
-                var template = (ITemplateResolver)o;
+                var templateResolver = (ITemplateResolver)o;
                 string diffStatus = node.DiffStatus.ToString();
-                ret.Template = template.Resolve(diffStatus);
+                ret.Template = templateResolver.Resolve(diffStatus);
                 // The node is its own DataContext, so template bindings see Caption and
                 // IsHighlighted.
                 ret.DataContext = ret;
                 if (ret != null)
                 {
-                    var node2 = ret;
-                    template.ApplyCustomProperties(node2);
+                    templateResolver.ApplyCustomProperties(ret);
                 }
                 return ret;
             }
@@ -186,9 +185,9 @@ namespace PMCubeExplorer.Visualization.ViewModel
             object o = Activator.CreateInstance(node.RepresentationType);
             try
             {
-                var template = (ITemplateResolver)o;
+                var templateResolver = (ITemplateResolver)o;
                 var diffString = node.DiffStatus.ToString();
-                ret.Template = template.Resolve(diffString);
+                ret.Template = templateResolver.Resolve(diffString);
                 return ret;
             }
             catch (Exception)

@@ -78,11 +78,10 @@ namespace PMCubeExplorer.VisualizationV3.ViewModel
 
         private void SetCenter(Point p)
         {
-            var size = this.DesiredSize;
 
             // Shifts by half the desired size so that p becomes the label's center; an 80×20 label
             // for p = (100, 50) goes to (60, 40).
-            p.Offset(-size.Width / 2, -DesiredSize.Height / 2);
+            p.Offset(-DesiredSize.Width / 2, -DesiredSize.Height / 2);
 
             Canvas.SetLeft(this, p.X);
             Canvas.SetTop(this, p.Y);
