@@ -42,7 +42,7 @@ namespace PMCubeExplorer.ETL.Adapter.CSV
         /// <param name="formatter">Datenbank formatter der dafür sorgt das die Elemente korrekt formartiert sind.</param>
         private DataSourceToStagingAreaMapping InitViewModel(IEnumerable<string> columnNames, DatabaseFormatter formatter)
         {
-            DataSourceToStagingAreaMapping list = new DataSourceToStagingAreaMapping();
+            DataSourceToStagingAreaMapping mapping = new DataSourceToStagingAreaMapping();
 
 
             // Items keep header order; duplicate header names each get their own item.
@@ -57,10 +57,10 @@ namespace PMCubeExplorer.ETL.Adapter.CSV
                 // conversion is attempted at staging; the column name goes through
                 // ETLUtil.ConvertToDbColumnName.
                 item.DatabaseAttribute = new DatabaseAttribute(ETLUtil.ConvertToDbColumnName(col), formatter.GetDatabaseType(typeof(string).ToString()), false, false);
-                list.Items.Add(item);
+                mapping.Items.Add(item);
             }
 
-            return list;
+            return mapping;
         }
     }
 }

@@ -81,7 +81,7 @@ namespace PMCubeExplorer.ETL.Adapter.CSV
             var csvReader = new CSVReader(file, options as CsvOptions);
             string[] csvRow = csvReader.ReadHeader();
             // ReadHeader's array is returned as it stands, possibly null; Init checks for that.
-            return csvRow as IEnumerable<string>;
+            return csvRow;
         }
 
         /// <summary>

@@ -134,7 +134,7 @@ namespace PMCubeExplorer.ETL
 
             level.TableInfo.Description = DEFAULT_COLUMN_NAME_DESCRIPTION;
             level.TableInfo.Id = DEFAULT_COLUMN_NAME_ID;
-            level.TableInfo.Name = DeriveDimensionName(level, prefix);
+            level.TableInfo.Name = DeriveDimensionTableName(level, prefix);
             level.TableInfo.Value = DEFAULT_COLUMN_NAME_VALUE;
 
             return dim;
@@ -145,7 +145,7 @@ namespace PMCubeExplorer.ETL
         /// the event attribute "concept:name" maps to "dim_e_concept_name". Different keys can map
         /// to the same name, such as "a b" and "a:b".
         /// </summary>
-        private String DeriveDimensionName(DimensionLevel level, String prefix)
+        private String DeriveDimensionTableName(DimensionLevel level, String prefix)
         {
             return String.Format("dim_{0}{1}", prefix, level.Name.Replace(" ", "_").Replace(":", "_"));
         }

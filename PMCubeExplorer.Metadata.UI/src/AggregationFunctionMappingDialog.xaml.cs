@@ -20,10 +20,10 @@ namespace PMCubeExplorer.Metadata.UI
         public SimpleAttribute Attribute { get; set; }
         public string AggregationFunction { get; set; }
 
-        public AggregationFunctionMappingDialog(IEnumerable<SimpleAttribute> attributeNames)
+        public AggregationFunctionMappingDialog(IEnumerable<SimpleAttribute> attributes)
         {
             InitializeComponent();
-            AttributeNameComboBox.ItemsSource = attributeNames;
+            AttributeNameComboBox.ItemsSource = attributes;
             AggregationFunctionComboBox.ItemsSource = DefaultAggregationFuntions.All;
 
             AggregationFunctionComboBox.DataContext = this;

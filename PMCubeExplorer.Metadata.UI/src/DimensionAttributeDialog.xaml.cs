@@ -63,13 +63,13 @@ namespace PMCubeExplorer.Metadata.UI
 
         private void ButtonSelect_Click(object sender, RoutedEventArgs e)
         {
-            DimensionLevelSelectionDialog dimensionLevel = new DimensionLevelSelectionDialog(Dimensions, false, false);
-            dimensionLevel.ShowDialog();
+            DimensionLevelSelectionDialog dialog = new DimensionLevelSelectionDialog(Dimensions, false, false);
+            dialog.ShowDialog();
             // A null selection keeps the previous level.
-            if (dimensionLevel.Selection != null)
+            if (dialog.Selection != null)
             {
                 // A selection that is not a DimensionLevel sets Level to null, which disables OK.
-                Level = dimensionLevel.Selection as DimensionLevel;
+                Level = dialog.Selection as DimensionLevel;
             }
             EnableButtonOK();
         }

@@ -109,9 +109,7 @@ namespace PMCubeExplorer.ETL.UI.Wizards
 
         private void SimpleCaseAttributeButton_Click(object sender, System.Windows.RoutedEventArgs e)
         {
-            // The case table must be an AttributedTableInfo, or the cast throws
-            // InvalidCastException.
-            SelectAttribute(((AttributedTableInfo)Metadata.Cube.CaseTable).Attributes, "Simple case attribute");
+            SelectAttribute(Metadata.Cube.CaseTable.Attributes, "Simple case attribute");
         }
 
         private void CaseIdButton_Click(object sender, System.Windows.RoutedEventArgs e)
@@ -133,7 +131,7 @@ namespace PMCubeExplorer.ETL.UI.Wizards
 
         private void SimpleEventAttributeButton_Click(object sender, System.Windows.RoutedEventArgs e)
         {
-            SelectAttribute(((AttributedTableInfo)Metadata.Cube.EventTable).Attributes, "Simple event attribute");
+            SelectAttribute(Metadata.Cube.EventTable.Attributes, "Simple event attribute");
         }
 
         private void EventIdButton_Click(object sender, System.Windows.RoutedEventArgs e)
@@ -160,9 +158,9 @@ namespace PMCubeExplorer.ETL.UI.Wizards
         /// Lets the user pick one attribute from the given list and maps the selected column to it;
         /// a cancelled dialog or an empty choice leaves the mapping unchanged.
         /// </summary>
-        private void SelectAttribute(IEnumerable<IAttribute> dimensions, string caption)
+        private void SelectAttribute(IEnumerable<IAttribute> attributes, string caption)
         {
-            var dlg = new PMCubeExplorer.Commons.ListSelectionDialog(dimensions.ToList(), "Name")
+            var dlg = new PMCubeExplorer.Commons.ListSelectionDialog(attributes.ToList(), "Name")
             {
                 Title = caption
             };

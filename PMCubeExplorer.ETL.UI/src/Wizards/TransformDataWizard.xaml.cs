@@ -221,11 +221,10 @@ namespace PMCubeExplorer.ETL.UI.Wizards
 
             foreach (var table in tables)
             {
-                // These are event dimension mappings, despite the variable name.
-                var caseDimensions = ETLUtil.GetEventDimensionMappings(table, metadata);
+                var eventDimensionMappings = ETLUtil.GetEventDimensionMappings(table, metadata);
 
                 var missingDims = from dim in metadata.Cube.EventDimensions
-                                  where caseDimensions.Any(item => item.TargetMetadataAttribute.Attribute == dim) == false
+                                  where eventDimensionMappings.Any(item => item.TargetMetadataAttribute.Attribute == dim) == false
                                   select dim;
 
                 foreach (var missingDim in missingDims)
@@ -276,12 +275,12 @@ namespace PMCubeExplorer.ETL.UI.Wizards
 
             foreach (var table in tables)
             {
-                var caseAttributes = ETLUtil.GetSimpleEventAttributeMappings(table, metadata);
+                var eventAttributeMappings = ETLUtil.GetSimpleEventAttributeMappings(table, metadata);
 
                 // Only attributes listed in the event table metadata are required here. If it
                 // lists none, no warnings are added.
                 var missingAttributes = from attr in metadata.Cube.EventTable.Attributes
-                                        where caseAttributes.Any(item => item.TargetMetadataAttribute.Attribute == attr) == false
+                                        where eventAttributeMappings.Any(item => item.TargetMetadataAttribute.Attribute == attr) == false
                                         select attr;
 
                 foreach (var missingAttr in missingAttributes)

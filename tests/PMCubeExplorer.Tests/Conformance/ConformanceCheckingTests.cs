@@ -103,12 +103,12 @@ namespace PMCubeExplorer.Tests.Conformance
             // the other traces fit: (1 + 1 + 1 + 5/6) / 4.
             var sequence = Node<SequenceNode>(new LeafNode("start"), new LeafNode("a"),
                 Node<ExclusiveChoiceNode>(new LeafNode(string.Empty), new LeafNode("b")), new LeafNode("c"), new LeafNode("end"));
-            var tree = (ProcessTreeConformanceCheckingResult)Fitness(new Tree(sequence), metrics);
-            Assert.Equal(20, tree.TotalConformance.ExpectedEventCount);
-            Assert.Equal(1, tree.TotalConformance.MissingEvents[sequence.Children[1]]["a"]);
-            Assert.Equal(1, tree.TotalConformance.MissingEventCount);
-            Assert.Equal(0, tree.TotalConformance.UnexpectedEventsCount);
-            Assert.Equal(23.0 / 24, tree.Fitness, 12);
+            var treeResult = (ProcessTreeConformanceCheckingResult)Fitness(new Tree(sequence), metrics);
+            Assert.Equal(20, treeResult.TotalConformance.ExpectedEventCount);
+            Assert.Equal(1, treeResult.TotalConformance.MissingEvents[sequence.Children[1]]["a"]);
+            Assert.Equal(1, treeResult.TotalConformance.MissingEventCount);
+            Assert.Equal(0, treeResult.TotalConformance.UnexpectedEventsCount);
+            Assert.Equal(23.0 / 24, treeResult.Fitness, 12);
         }
 
         [Fact]

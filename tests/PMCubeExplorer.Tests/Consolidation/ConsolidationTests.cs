@@ -88,9 +88,9 @@ namespace PMCubeExplorer.Tests.Consolidation
             var product = new Dimension { Name = "Product" };
             var cube = new PreviewCube { AxisX = Level(region, region.Root, "Country", "DE", "FR"), AxisY = Level(product, product.Root, "Kind", "Book", "Game") };
             DataSelectionCommands.UpdateCells(cube);
-            var cells = new ResultCube(cube);
-            MatrixUtil.IterateSimultanously(cells.Cells, cube.Cells, (target, source, x, y) => target[x, y] = new ResultCell(source[x, y]));
-            cells.SetProcessModels(trees);
+            var resultCube = new ResultCube(cube);
+            MatrixUtil.IterateSimultanously(resultCube.Cells, cube.Cells, (target, source, x, y) => target[x, y] = new ResultCell(source[x, y]));
+            resultCube.SetProcessModels(trees);
             var treeResult = Cluster(trees, settings);
             var file = Path.Combine(Path.GetTempPath(), "pmc-clusters-" + Guid.NewGuid().ToString("N"));
             try

@@ -71,23 +71,23 @@ namespace PMCubeExplorer.Tests.Etl
         [Fact]
         public void ExtractsCubeMetadataFromTheGlobalAttributesOfAXesLog()
         {
-            var cube = ExtractMetadata();
+            var metadata = ExtractMetadata();
 
             Func<IEnumerable<Dimension>, IEnumerable<string>> describe = dims => dims.Select(d => d.Name + " " + d.Type + " " + d.Root.GetLeafLevel().TableInfo.Name);
-            Assert.Equal(new[] { "amount System.Int64 dim_c_amount" }, describe(cube.Cube.CaseDimensions));
+            Assert.Equal(new[] { "amount System.Int64 dim_c_amount" }, describe(metadata.Cube.CaseDimensions));
             Assert.Equal(new[] { "concept:name System.String dim_e_concept_name", "org:resource System.String dim_e_org_resource",
-                "cost System.Double dim_e_cost", "urgent System.Boolean dim_e_urgent" }, describe(cube.Cube.EventDimensions));
-            Assert.Equal(new[] { "dim_c_amount" }, cube.Cube.FactTable.DimensionAttributes.Select(kvp => kvp.Key));
-            Assert.Equal(cube.Cube.EventDimensions.Select(d => d.Root.GetLeafLevel()), cube.Cube.EventTable.DimensionAttributes.Select(kvp => kvp.Value));
-            Assert.Equal("fact_table fact_id case_table case_id fact_id event_table event_id case_id", string.Join(" ", cube.Cube.FactTable.Name, cube.Cube.FactTable.Id,
-                cube.Cube.CaseTable.Name, cube.Cube.CaseTable.Id, cube.Cube.CaseTable.FactId, cube.Cube.EventTable.Name, cube.Cube.EventTable.Id, cube.Cube.EventTable.CaseId));
+                "cost System.Double dim_e_cost", "urgent System.Boolean dim_e_urgent" }, describe(metadata.Cube.EventDimensions));
+            Assert.Equal(new[] { "dim_c_amount" }, metadata.Cube.FactTable.DimensionAttributes.Select(kvp => kvp.Key));
+            Assert.Equal(metadata.Cube.EventDimensions.Select(d => d.Root.GetLeafLevel()), metadata.Cube.EventTable.DimensionAttributes.Select(kvp => kvp.Value));
+            Assert.Equal("fact_table fact_id case_table case_id fact_id event_table event_id case_id", string.Join(" ", metadata.Cube.FactTable.Name, metadata.Cube.FactTable.Id,
+                metadata.Cube.CaseTable.Name, metadata.Cube.CaseTable.Id, metadata.Cube.CaseTable.FactId, metadata.Cube.EventTable.Name, metadata.Cube.EventTable.Id, metadata.Cube.EventTable.CaseId));
 
-            var timestamp = Assert.Single(cube.Cube.EventTable.Attributes);
+            var timestamp = Assert.Single(metadata.Cube.EventTable.Attributes);
             Assert.Equal("timetimestamp System.DateTime", timestamp.Name + " " + timestamp.Type);
-            Assert.Same(timestamp, cube.Cube.EventTable.OrderingAttribute);
-            Assert.Same(timestamp, Assert.Single(cube.Semantics, s => s.Item1 is Timestamp).Item2);
-            Assert.Equal(DefaultAggregationFuntions.Min, Assert.Single(cube.Cube.EventTable.AggregationFunctions).Value);
-            Assert.Same(cube.Cube.EventDimensions[0], cube.Cube.EventTable.DefaultClassifierAttribute);
+            Assert.Same(timestamp, metadata.Cube.EventTable.OrderingAttribute);
+            Assert.Same(timestamp, Assert.Single(metadata.Semantics, s => s.Item1 is Timestamp).Item2);
+            Assert.Equal(DefaultAggregationFuntions.Min, Assert.Single(metadata.Cube.EventTable.AggregationFunctions).Value);
+            Assert.Same(metadata.Cube.EventDimensions[0], metadata.Cube.EventTable.DefaultClassifierAttribute);
         }
 
         [Theory]

@@ -139,9 +139,9 @@ namespace PMCubeExplorer.Tests.MainV3
             Assert.All(expected, entry => Assert.Subset(resources[entry.Key], entry.Value.ToHashSet()));
 
             // every icon path that the built main window names, relative to the window
-            var window = new AssemblyLoadContext(null, true).LoadFromAssemblyPath(Path.Combine(program, "PMCubeExplorer.MainV3.dll"));
+            var mainAssembly = new AssemblyLoadContext(null, true).LoadFromAssemblyPath(Path.Combine(program, "PMCubeExplorer.MainV3.dll"));
             var baml = new MemoryStream();
-            using (var reader = new ResourceReader(window.GetManifestResourceStream("PMCubeExplorer.MainV3.g.resources")))
+            using (var reader = new ResourceReader(mainAssembly.GetManifestResourceStream("PMCubeExplorer.MainV3.g.resources")))
             {
                 reader.GetResourceData("mainwindow.baml", out _, out var data);
                 baml.Write(data);

@@ -107,10 +107,10 @@ namespace PMCubeExplorer.Tests.Olap
             MetadataManager.Instance.SaveToXML(file, Metadata());
             var metadata = MetadataManager.Instance.LoadFromXML(file);
             File.Delete(file);
-            var connection = provider = db.Connect();
-            connection.ExecuteSQL(new SchemaGenerator(connection.Formatter).GenerateSqlMel(metadata));
-            connection.ExecuteSQL(Rows.Select(rows => "INSERT INTO " + rows));
-            LoadLevels(connection, metadata);
+            provider = db.Connect();
+            provider.ExecuteSQL(new SchemaGenerator(provider.Formatter).GenerateSqlMel(metadata));
+            provider.ExecuteSQL(Rows.Select(rows => "INSERT INTO " + rows));
+            LoadLevels(provider, metadata);
             return metadata;
         }
 
