@@ -80,7 +80,7 @@ namespace PMCubeExplorer.Commons.Operation
     }
     public void RegisterAddOperationCallback<T> (Action<T> callback)
     {
-      AddOperationCallbacks.AddOrUpdate (typeof(T), (object)callback);
+      AddOperationCallbacks.AddOrUpdate (typeof(T), callback);
     }
     #endregion
 

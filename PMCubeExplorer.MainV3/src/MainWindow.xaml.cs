@@ -161,7 +161,7 @@ namespace PMCubeExplorer.MainV3
             {
                 // The lambda captures the document, so the callback receives the new IsActive
                 // value rather than the event arguments.
-                document.IsActiveChanged += (param0, param1) => callback(document.IsActive);
+                document.IsActiveChanged += (_, _) => callback(document.IsActive);
             }
             document.Content = userControl;
             document.Title = title;
@@ -206,11 +206,11 @@ namespace PMCubeExplorer.MainV3
                     ApplicationState.Instance.MatrixView.Title = "Model Overview";
                     // Closing the document from its tab resets the toggle. The next click then
                     // takes the checked branch and reinserts the document.
-                    ApplicationState.Instance.MatrixView.Closed += ( param0, param1 ) => ShowMatrixViewToggleButton.IsChecked = false;
+                    ApplicationState.Instance.MatrixView.Closed += ( _, _ ) => ShowMatrixViewToggleButton.IsChecked = false;
                     // The contextual Visualization tab follows the matrix document's active state.
                     // It shows when the document is focused and hides when focus moves to another
                     // document.
-                    ApplicationState.Instance.MatrixView.IsActiveChanged += ( param0, param1 ) => ShowOrHideContextualTabsForMatrixView();
+                    ApplicationState.Instance.MatrixView.IsActiveChanged += ( _, _ ) => ShowOrHideContextualTabsForMatrixView();
                 }
                 // The Math.Min clamp keeps the insert index valid when the pane holds fewer than
                 // two documents. With only the OLAP results tab present, Count is 1 and the view
@@ -461,13 +461,13 @@ namespace PMCubeExplorer.MainV3
                 MainRibbon.Tabs.Add(modelTab);
 
                 // create groups for model
-                foreach(string opType in
+                foreach(string operationGroup in
                     PluginManager.Instance.GetPlugins<IStyleOperationPlugin>().Where(plugin => plugin.ModelType == processModelType).Select(plugin => plugin.OperationGroup).Distinct())
                 {
-                    RibbonGroupBox group = new RibbonGroupBox { Header = opType };
+                    RibbonGroupBox group = new RibbonGroupBox { Header = operationGroup };
 
                     foreach( IStyleOperationPlugin plugin in 
-                        PluginManager.Instance.GetPlugins<IStyleOperationPlugin>().Where(plugin => plugin.ModelType == processModelType && plugin.OperationGroup == opType) )
+                        PluginManager.Instance.GetPlugins<IStyleOperationPlugin>().Where(plugin => plugin.ModelType == processModelType && plugin.OperationGroup == operationGroup) )
                     {
                         group.Items.Add(CreateButton(plugin));    
                     }
@@ -499,7 +499,7 @@ namespace PMCubeExplorer.MainV3
 
             // The handler captures both the button and its plugin, so each button changes only its
             // own operation before the resync below.
-            button.Click += ( param0, param1 ) =>
+            button.Click += ( _, _ ) =>
                                 {
                                     if (button.IsChecked == true)
                                     {

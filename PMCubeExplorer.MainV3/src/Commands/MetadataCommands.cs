@@ -109,7 +109,7 @@ namespace PMCubeExplorer.MainV3.Commands {
         foreach (var eventDimension in metadata.Cube.EventDimensions) {
           // Labels are a lazy Select over the leaf values and are evaluated when read, not at this
           // point.
-          var labels = ((AbstractDimensionLevel)eventDimension.Root.GetLeafLevel()).Values.Select(item => item.Value);
+          var labels = eventDimension.Root.GetLeafLevel().Values.Select(item => item.Value);
           // Dictionary.Add throws if the same attribute appears twice.
           result.Add(eventDimension, labels);
           progress.ReportProgress(1);

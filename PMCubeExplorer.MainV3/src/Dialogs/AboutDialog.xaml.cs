@@ -42,11 +42,11 @@ namespace PMCubeExplorer.MainV3.Dialogs
             }
             var offset = BitConverter.ToInt32(buffer, c_PeHeaderOffset);
             var timestamp = BitConverter.ToInt32(buffer, offset + c_LinkerTimestampOffset);
-            var timespan = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+            var linkTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
             // The stamp counts seconds since 1970-01-01 UTC and is shown in local time.
-            timespan = timespan.AddSeconds(timestamp);
-            timespan = timespan.ToLocalTime();
-            return timespan;
+            linkTime = linkTime.AddSeconds(timestamp);
+            linkTime = linkTime.ToLocalTime();
+            return linkTime;
         }
 
         private void Hyperlink_RequestNavigate(object sender, RequestNavigateEventArgs e)

@@ -36,12 +36,12 @@ namespace PMCubeExplorer.MainV3.Export
                 rtb.Render(modelPanel);
 
                 // imageType is a filter pattern such as "*.png". Any other value yields null.
-                BitmapEncoder pngEncoder = GetEncoder(settings.ImageType);
-                pngEncoder.Frames.Add(BitmapFrame.Create(rtb));
+                BitmapEncoder encoder = GetEncoder(settings.ImageType);
+                encoder.Frames.Add(BitmapFrame.Create(rtb));
 
                 using (var fs = File.Create(settings.FileName))
                 {
-                    pngEncoder.Save(fs);
+                    encoder.Save(fs);
                 }
                 // Reached only after the file was saved; on an exception the error dialog is shown
                 // instead.

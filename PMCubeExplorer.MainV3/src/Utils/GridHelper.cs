@@ -191,10 +191,10 @@ namespace PMCubeExplorer.MainV3.Utils
         /// Sets the <see cref="ColumnCountProperty"/>
         /// </summary>
         /// <param name="obj">The object.</param>
-        /// <param name="rowCount">value of the property to be set.</param>
-        public static void SetColumnCount(DependencyObject obj, int rowCount)
+        /// <param name="columnCount">value of the property to be set.</param>
+        public static void SetColumnCount(DependencyObject obj, int columnCount)
         {
-            obj.SetValue(ColumnCountProperty, rowCount);
+            obj.SetValue(ColumnCountProperty, columnCount);
         }
 
         /// <summary>

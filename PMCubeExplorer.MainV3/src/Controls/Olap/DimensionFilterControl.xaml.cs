@@ -61,7 +61,6 @@ namespace PMCubeExplorer.MainV3.Controls.Olap
             // Searching does nothing until a dimension level has been chosen.
             if (Filter.DimensionLevel != null)
             {
-                var level = Filter.DimensionLevel;
                 // Assigning the predicate refreshes the item view, so each keystroke filters the
                 // list again.
                 FilterListBox.Items.Filter = FilterPredicate;

@@ -60,10 +60,10 @@ namespace PMCubeExplorer.MainV3.Controls.Olap
             {
                 // Union drops duplicates by SimpleAttribute equality: event attributes come first,
                 // then case attributes not already listed.
-                var simpleCaseAttributes =
+                var simpleAttributes =
                     ApplicationState.Instance.Metadata.Cube.EventTable.Attributes.Union(ApplicationState.Instance.Metadata.Cube.CaseTable.Attributes);
                 VariableComboBox.ItemsSource =
-                    new ObservableCollection<SimpleAttribute>(simpleCaseAttributes);
+                    new ObservableCollection<SimpleAttribute>(simpleAttributes);
 
                 // This runs after the source is replaced. The filter's variable must be an item of
                 // the new list, or nothing is selected.

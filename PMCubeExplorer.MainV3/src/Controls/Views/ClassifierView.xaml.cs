@@ -30,10 +30,10 @@ namespace PMCubeExplorer.MainV3.Controls.Views
         private void ListBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             // retrieve the currently applied classifier
-            IClassifierOperation currentClassifier = OperationManager.Instance.ClassifierOperationLevel.CurrentOp;
+            IClassifierOperation currentOperation = OperationManager.Instance.ClassifierOperationLevel.CurrentOp;
 
             // update the current state of the classifier list box
-            ApplicationState.Instance.IsSelectedClassifierDirty = currentClassifier != null && (object)ApplicationState.Instance.SelectedClassifier != (object)currentClassifier.Classifier;
+            ApplicationState.Instance.IsSelectedClassifierDirty = currentOperation != null && ApplicationState.Instance.SelectedClassifier != currentOperation.Classifier;
         }
 
         private void ToolBar_Loaded(object sender, RoutedEventArgs e)
@@ -63,8 +63,8 @@ namespace PMCubeExplorer.MainV3.Controls.Views
                     if (result == MessageBoxResult.No)
                     {
                         // However revert to the classifier that was active before
-                        IClassifierOperation previousClassifier = OperationManager.Instance.ClassifierOperationLevel.CurrentOp;
-                        this.ClassifierListBox.SelectedItem = previousClassifier != null ? previousClassifier.Classifier : null;
+                        IClassifierOperation previousOperation = OperationManager.Instance.ClassifierOperationLevel.CurrentOp;
+                        this.ClassifierListBox.SelectedItem = previousOperation != null ? previousOperation.Classifier : null;
 
                         return;
                     }
@@ -86,10 +86,10 @@ namespace PMCubeExplorer.MainV3.Controls.Views
         private void DiscardChangesButton_Click(object sender, RoutedEventArgs e)
         {
             // retrieve the currently applied classifier
-            IClassifierOperation currentClassifier = OperationManager.Instance.ClassifierOperationLevel.CurrentOp;
+            IClassifierOperation currentOperation = OperationManager.Instance.ClassifierOperationLevel.CurrentOp;
 
             // update the current state of the classifier list box
-            ApplicationState.Instance.SelectedClassifier = currentClassifier.Classifier;
+            ApplicationState.Instance.SelectedClassifier = currentOperation.Classifier;
             // The flag is cleared after the selection reset, so the state ends clean even if the
             // selection change recomputes it.
             ApplicationState.Instance.IsSelectedClassifierDirty = false;

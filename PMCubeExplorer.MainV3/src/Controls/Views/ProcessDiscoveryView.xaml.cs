@@ -52,8 +52,8 @@ namespace PMCubeExplorer.MainV3.Controls.Views
         public void SettingsChangedHandler(object sender, PropertyChangedEventArgs e)
         {
             // Changes raised by senders other than AbstractMinerSettings are ignored.
-            AbstractMinerSettings miner = sender as AbstractMinerSettings;
-            if (miner != null)
+            AbstractMinerSettings settings = sender as AbstractMinerSettings;
+            if (settings != null)
             {
                 ApplicationState.Instance.IsProcessDiscoverySettingsDirty = true;
             }
