@@ -26,10 +26,10 @@ namespace PMCubeExplorer.Commons
             {
                 for (int i = 0; i <= n-k; i++)
                 {
-                    var obj = new Point();
-                    obj.X = (1-t) * P[i].X + t * P[i + 1].X;
-                    obj.Y = (1 - t) * P[i].Y + t * P[i + 1].Y;
-                    P[i] = obj;
+                    var interpolatedPoint = new Point();
+                    interpolatedPoint.X = (1-t) * P[i].X + t * P[i + 1].X;
+                    interpolatedPoint.Y = (1 - t) * P[i].Y + t * P[i + 1].Y;
+                    P[i] = interpolatedPoint;
                 }            
             }
             return P[0];

@@ -95,8 +95,7 @@ namespace PMCubeExplorer.Commons
         /// <returns>mean</returns>
         public static TimeSpan IterativeMean(List<TimeSpan> values)
         {
-            var zero = TimeSpan.Zero.Ticks;
-            double mean = zero;
+            double mean = TimeSpan.Zero.Ticks;
             if (values.Any())
             {
                 for (var i = 0; i < values.Count(); i++)

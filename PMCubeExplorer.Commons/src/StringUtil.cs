@@ -9,18 +9,18 @@ namespace PMCubeExplorer.Commons
         public static void FormatSet(HashSet<string> items, StringBuilder sb)
         {
             sb.Append("{");
-            // Despite its name, the flag means "an item has already been written". It puts commas
+            // The flag means an item has already been written. It puts commas
             // between items only, so { a,b } is written as {a,b}.
-            var first = false;
+            var anyItemWritten = false;
             foreach(var item in items)
             {
-                if (first)
+                if (anyItemWritten)
                 {
                     sb.Append(",");
                 }
                 else
                 {
-                    first = true;
+                    anyItemWritten = true;
                 }
                 sb.Append(item);
             }

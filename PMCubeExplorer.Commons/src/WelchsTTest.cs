@@ -53,14 +53,13 @@ namespace PMCubeExplorer.Commons
         /// </summary>
         public static double Student(double t, double df)
         {
-            double p = df;
             t *= t;
-            var w = t / p;
+            var w = t / df;
             var w2 = w + 1.0;
             // The logarithm is taken only when w is above 1e-6. Below that, w stays as t²/df,
             // because log(1+w) is approximately w there.
             if (w > 1.0e-6) w = Math.Log(w2);
-            var oddP = p - 0.5;
+            var oddP = df - 0.5;
             w2 = 48.0 * oddP * oddP;
             w = oddP * w;
             w = (((((-0.4 * w - 3.3) * w - 24.0) * w - 85.5) /
@@ -103,11 +102,11 @@ namespace PMCubeExplorer.Commons
         /// </summary>
         private static double DegreeOfFreedom(double variance1, double variance2, int sampleSize1, int sampleSize2)
         {
-            var tmp1 = variance1 / sampleSize1;
-            var tmp2 = variance2 / sampleSize2;
-            var numerator = MathUtil.Square(tmp1 + tmp2);
-            var denominator1 = MathUtil.Square(tmp1) / (sampleSize1 - 1);
-            var denominator2 = MathUtil.Square(tmp2) / (sampleSize2 - 1);
+            var squaredStandardError1 = variance1 / sampleSize1;
+            var squaredStandardError2 = variance2 / sampleSize2;
+            var numerator = MathUtil.Square(squaredStandardError1 + squaredStandardError2);
+            var denominator1 = MathUtil.Square(squaredStandardError1) / (sampleSize1 - 1);
+            var denominator2 = MathUtil.Square(squaredStandardError2) / (sampleSize2 - 1);
             return numerator / (denominator1 + denominator2);
         }
 

@@ -55,10 +55,10 @@ namespace PMCubeExplorer.DataSelection
             var metrics = new LogMetrics[sizeX, sizeY];
 
             // Create tasks
-            var elements = MatrixUtil.CountElements(metrics);
+            var cellCount = MatrixUtil.CountElements(metrics);
             // One task per cell, laid out row by row; a 2 by 3 grid gives 6 tasks, and cell (1,2)
             // goes to slot 1*3+2 = 5.
-            var tasks = new Task[elements];
+            var tasks = new Task[cellCount];
 
             for (int x = 0; x < sizeX; x++)
             {

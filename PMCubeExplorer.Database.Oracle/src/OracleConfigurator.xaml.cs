@@ -42,7 +42,7 @@ namespace PMCubeExplorer.Database.Oracle
                 OracleSettings = value as OracleSettings;
                 InitBinding();
                 //Update PasswordBox password
-                (DatabasePasswordBox as PasswordBox).Password = OracleSettings.Password;
+                DatabasePasswordBox.Password = OracleSettings.Password;
             }
         }
 

@@ -85,10 +85,9 @@ namespace PMCubeExplorer.OlapServer
             resultCube.Cells[currentX, currentY].EventLog = logs[currentX, currentY];
             resultCube.Cells[currentX, currentY].Sql = sqlQueries[currentX, currentY];
             sw.Stop();
-            double progressValue = 1D;
 
             // Each finished cell reports a value of 1, one step per cell toward the total.
-            progress.ReportProgress(progressValue);
+            progress.ReportProgress(1D);
           });
         }
       }

@@ -18,13 +18,13 @@ namespace PMCubeExplorer.OlapServer
 
     private DatabaseFormatter Formatter { get; set; }
 
-    private String Classifier { get; set; }
+    private String ClassifierAlias { get; set; }
 
-    public EventLogParser(MetadataContainer metadata, DatabaseFormatter formatter, String classifier)
+    public EventLogParser(MetadataContainer metadata, DatabaseFormatter formatter, String classifierAlias)
     {
       this.Metadata = metadata;
       this.Formatter = formatter;
-      this.Classifier = classifier;
+      this.ClassifierAlias = classifierAlias;
     }
 
     /// <summary>

@@ -92,8 +92,8 @@ namespace PMCubeExplorer.Commons.UI.Controls.Histogram
             histogram.ItemCount = values.Select(frequencySelector).Sum();
             // A positive bin count is used as given; zero or less falls back to the size-based
             // count, for example 120 items give 10 bins.
-            int rowCount = (numberOfBins > 0) ? numberOfBins : CalculateNumberOfBins(histogram.ItemCount);
-            histogram.AddRange(BinFactroy.Instance.CreateBins(rowCount, min, max));
+            int binCount = (numberOfBins > 0) ? numberOfBins : CalculateNumberOfBins(histogram.ItemCount);
+            histogram.AddRange(BinFactroy.Instance.CreateBins(binCount, min, max));
         }        
 
         private void CreateCategoricalBins<T, U>(

@@ -426,15 +426,15 @@ namespace PMCubeExplorer.OlapServer.Sql
                 {
                     DimensionLevel dimensionLevel = adl as DimensionLevel;
                     this.CollectJoinsRecursively(dimensionLevel, dimensionAttributable, this.JoinTableToConditionMapping);
-                    List<string> tmpList = new List<string>();
-                    foreach (DimensionLevelValue leaf in adl.Values)
+                    List<string> selectedValueIds = new List<string>();
+                    foreach (DimensionLevelValue levelValue in adl.Values)
                     {
-                        if (leaf.IsSelected)
+                        if (levelValue.IsSelected)
                         {
-                            tmpList.Add(leaf.ID);
+                            selectedValueIds.Add(levelValue.ID);
                         }
                     }
-                    this.WhereConditions.Add(this.Formatter.FormatInCondition(dimensionLevel.TableInfo.Name,dimensionLevel.TableInfo.Id,tmpList));
+                    this.WhereConditions.Add(this.Formatter.FormatInCondition(dimensionLevel.TableInfo.Name,dimensionLevel.TableInfo.Id,selectedValueIds));
                 }
                 else if (projectionInfo.ContainsKey(adl.Dimension) && projectionInfo[adl.Dimension])
                 {
@@ -587,7 +587,7 @@ namespace PMCubeExplorer.OlapServer.Sql
         
         private void AddSelectColumnNames(string tableName,string columnName,Dictionary<string,string> aliasMap,string originalAttributeName)
         {
-            string tmp = string.Empty;
+            string selectColumn = string.Empty;
             if (this.IsEventAggregation)
             {
                 string aggregationFunction = null;
@@ -595,17 +595,17 @@ namespace PMCubeExplorer.OlapServer.Sql
                 {
                     aggregationFunction = this.GetAggregationFunction(columnName);
                 }
-                tmp = this.Formatter.FormatAggregationFunction(tableName,
+                selectColumn = this.Formatter.FormatAggregationFunction(tableName,
                                                                columnName,
                                                                aggregationFunction ?? DefaultAggregationFuntions.Default);
             }
             else
             {
-                tmp = this.Formatter.FormatTableColumn(tableName, columnName);
+                selectColumn = this.Formatter.FormatTableColumn(tableName, columnName);
             }
             aliasMap.Add(this.Formatter.FormatAlias(tableName,columnName),originalAttributeName);
-            tmp += " AS " + this.Formatter.FormatAlias(tableName,columnName);
-            this.SelectColumnNames.Add(tmp);
+            selectColumn += " AS " + this.Formatter.FormatAlias(tableName,columnName);
+            this.SelectColumnNames.Add(selectColumn);
         }
 
         /// <summary>
