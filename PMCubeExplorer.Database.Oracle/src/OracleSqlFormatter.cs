@@ -12,6 +12,11 @@ namespace PMCubeExplorer.Database.Oracle
         /// </summary>
         public static int MaxIdentifierLength = 30;
 
+        public override string FormatParameter(string name)
+        {
+            return ":" + name;
+        }
+
         public override string FormatAlias(string tableName, string columnName)
         {
             string alias = base.FormatAlias(tableName, columnName);

@@ -64,11 +64,25 @@ namespace PMCubeExplorer.Database
             }
         }
 
-        public DataTable GetDataTable(string sql)
+        /// <summary>
+        /// The parameters are named as in the SQL text, without the formatter's marker.
+        /// </summary>
+        public DataTable GetDataTable(string sql, IDictionary<string, object> parameters = null)
         {
             try
             {
                 S dataAdapter = GetAdapter(sql);
+                if (parameters != null)
+                {
+                    DbCommand cmd = (dataAdapter as DbDataAdapter).SelectCommand;
+                    foreach (var pair in parameters)
+                    {
+                        DbParameter parameter = cmd.CreateParameter();
+                        parameter.ParameterName = pair.Key;
+                        parameter.Value = pair.Value;
+                        cmd.Parameters.Add(parameter);
+                    }
+                }
                 DataSet ds = new DataSet();
 
                 dataAdapter.Fill(ds);
@@ -105,11 +119,14 @@ namespace PMCubeExplorer.Database
             try
             {
                 Connect();
-                U cmd = GetCommand(sql);
-                DbDataReader reader = cmd.ExecuteReader();
-                while (reader.Read())
+                // Closing the reader closes the connection opened here.
+                using (U cmd = GetCommand(sql))
+                using (DbDataReader reader = cmd.ExecuteReader(CommandBehavior.CloseConnection))
                 {
-                    processor.ProcessLine(reader);
+                    while (reader.Read())
+                    {
+                        processor.ProcessLine(reader);
+                    }
                 }
             }
             catch (Exception e)

@@ -49,6 +49,14 @@ namespace PMCubeExplorer.Database
             return marker + escaped + marker;
         }
 
+        /// <summary>
+        /// The placeholder of a command parameter in the SQL text.
+        /// </summary>
+        public virtual string FormatParameter(string name)
+        {
+            return "@" + name;
+        }
+
         public virtual string FormatTableColumn(string tableName, string columnName)
         {
             return tableName + "." + columnName;

@@ -9,7 +9,7 @@ namespace PMCubeExplorer.Database
         void Disconnect();
         void ExecuteSQL(string sql);
         void ExecuteSQL(IEnumerable<string> sql);
-        DataTable GetDataTable(string sql);
+        DataTable GetDataTable(string sql, IDictionary<string, object> parameters = null);
         string CreateConnectionString();
         string Name { get; }
         void ProcessLinesOnRead(string sql, IDataLineProcessor processor);

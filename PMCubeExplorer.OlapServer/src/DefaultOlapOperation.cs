@@ -69,7 +69,7 @@ namespace PMCubeExplorer.OlapServer
           string classifierAlias = GetClassifierAlias(inputArgs.Item3, formatter, inputArgs.Item2, this.DataCube);
           // The query runs on the calling thread, one cell after another; only parsing and filling
           // the result cell happen in parallel.
-          DataTable eventData = inputArgs.Item1.GetDataTable(sqlQueries[i, j]);
+          DataTable eventData = inputArgs.Item1.GetDataTable(sqlQueries[i, j], sc.Parameters);
           // Copies of the loop counters for the lambda, so each task keeps its own cell
           // coordinates instead of the final loop values.
           int currentX = i;

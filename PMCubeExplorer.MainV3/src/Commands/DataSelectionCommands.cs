@@ -104,14 +104,14 @@ namespace PMCubeExplorer.MainV3.Commands {
 
         var sqlDirector = new OlapServer.Sql.SqlCreator3(ApplicationState.Instance.Metadata, ApplicationState.Instance.Cube,ApplicationState.Instance.SelectedDatabaseConnection.Formatter,ApplicationState.Instance.SelectedClassifier);
           var sql1 = sqlDirector.GetNumberOfCasesStatement(cell);
-          DataTable dataTable1 = ApplicationState.Instance.SelectedDatabaseConnection.GetDataTable(sql1);
+          DataTable dataTable1 = ApplicationState.Instance.SelectedDatabaseConnection.GetDataTable(sql1, sqlDirector.Parameters);
           cell.PreviewCaseCount = ReadCountFromDataTable(dataTable1);
           progress.ReportProgress(1);
 
           // A new creator is built for the second statement rather than reusing the first.
           sqlDirector = new OlapServer.Sql.SqlCreator3(ApplicationState.Instance.Metadata, ApplicationState.Instance.Cube, ApplicationState.Instance.SelectedDatabaseConnection.Formatter,ApplicationState.Instance.SelectedClassifier);
           var sql2 = sqlDirector.GetNumberOfEventsStatement(cell);
-          DataTable dataTable2 = ApplicationState.Instance.SelectedDatabaseConnection.GetDataTable(sql2);
+          DataTable dataTable2 = ApplicationState.Instance.SelectedDatabaseConnection.GetDataTable(sql2, sqlDirector.Parameters);
           cell.PreviewEventCount = ReadCountFromDataTable(dataTable2);
           progress.ReportProgress(1);
       }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using PMCubeExplorer.Metadata;
@@ -38,6 +39,7 @@ namespace PMCubeExplorer.OlapServer.Sql
 
         public Dictionary<string, IAttribute> CaseAttributeAliases { get; private set; } //OUTPUT
         public Dictionary<string, IAttribute> EventAttributeAliases { get; private set; } //OUTPUT
+        public Dictionary<string, object> Parameters { get; private set; } //OUTPUT: the filter values
 
         #region Constructors
 
@@ -62,6 +64,7 @@ namespace PMCubeExplorer.OlapServer.Sql
 
             CaseAttributeAliases = new Dictionary<string, IAttribute>();
             EventAttributeAliases = new Dictionary<string, IAttribute>();
+            Parameters = new Dictionary<string, object>();
 
             Classifier = classifier;
         }
@@ -342,7 +345,7 @@ namespace PMCubeExplorer.OlapServer.Sql
                 {
                     SimpleAttributeFilter atFilter = (SimpleAttributeFilter)filter;
                     AttributedTableInfo attributeTable = GetTableInfoForSimpleAttribute(atFilter);
-                    sb.Append(Formatter.FormatTableColumn(attributeTable.Name, atFilter.Variable.Name)).Append(" ").Append(atFilter.Operator.ToSql()).Append(" ").Append(atFilter.Value);
+                    sb.Append(Formatter.FormatTableColumn(attributeTable.Name, atFilter.Variable.Name)).Append(" ").Append(atFilter.Operator.ToSql()).Append(" ").Append(AddParameter(atFilter.Variable, atFilter.Value));
                 }
                 else if (filter is EventDimensionCaseFilter)
                 {
@@ -467,7 +470,7 @@ namespace PMCubeExplorer.OlapServer.Sql
                     StringBuilder sb = new StringBuilder();
 
                     sb.Append(Formatter.FormatTableColumn(Metadata.Cube.EventTable.Name, saf.Variable.Name)).Append(Formatter.Blank)
-                        .Append(saf.Operator.ToSql()).Append(Formatter.Blank).Append(saf.Value);
+                        .Append(saf.Operator.ToSql()).Append(Formatter.Blank).Append(AddParameter(saf.Variable, saf.Value));
 
                     WhereConditions.Add(sb.ToString());
                 }
@@ -485,7 +488,7 @@ namespace PMCubeExplorer.OlapServer.Sql
                     SimpleAttributeFilter saf = (SimpleAttributeFilter)filter;
 
                     sb.Append(Formatter.FormatTableColumn(Metadata.Cube.CaseTable.Name, saf.Variable.Name))
-                        .Append(" ").Append(saf.Operator.ToSql()).Append(" ").Append(saf.Value);
+                        .Append(" ").Append(saf.Operator.ToSql()).Append(" ").Append(AddParameter(saf.Variable, saf.Value));
                 }
                 else if (filter is EventAttributeCaseFilter)
                 {
@@ -539,7 +542,7 @@ namespace PMCubeExplorer.OlapServer.Sql
             sb.Append(" FROM ").Append(Formatter.FormatTableName(Metadata.Cube.EventTable.Name));
 
             // append where clause
-            sb.Append(" WHERE ").Append(Formatter.FormatTableColumn(Metadata.Cube.EventTable.Name, filter.Variable.Name)).Append(" ").Append(filter.Operator.ToSql()).Append(" ").Append(filter.Value);
+            sb.Append(" WHERE ").Append(Formatter.FormatTableColumn(Metadata.Cube.EventTable.Name, filter.Variable.Name)).Append(" ").Append(filter.Operator.ToSql()).Append(" ").Append(AddParameter(filter.Variable, filter.Value));
 
             sb.Append(")");
         }
@@ -590,7 +593,7 @@ namespace PMCubeExplorer.OlapServer.Sql
             // if there is a null field r.caseattribute = 'x' results in false, and NOT false results in false
             // and in the formal way in our case it must be true because of the fullfilled forall operator explained by the script
             sb.Append(Formatter.FormatTableColumn(Metadata.Cube.EventTable.Name, filter.Variable.Name)).Append(" ");
-            sb.Append(filter.Operator.ToSql()).Append(" ").Append(filter.Value);
+            sb.Append(filter.Operator.ToSql()).Append(" ").Append(AddParameter(filter.Variable, filter.Value));
             sb.Append(" OR ").Append(Formatter.FormatTableColumn(Metadata.Cube.EventTable.Name, filter.Variable.Name)).Append(" IS NULL");
 
             sb.Append(")");
@@ -642,8 +645,8 @@ namespace PMCubeExplorer.OlapServer.Sql
             // aggregation function (event attr)
             sb.Append(filter.Kind.ToSql()).Append("( ").Append(Formatter.FormatTableColumn(Metadata.Cube.EventTable.Name, filter.Variable.Name)).Append(") ");
 
-            // operator value
-            sb.Append(filter.Operator.ToSql()).Append(" ").Append(filter.Value);
+            // operator value (an average of whole numbers may have a fraction)
+            sb.Append(filter.Operator.ToSql()).Append(" ").Append(AddParameter(filter.Variable, filter.Value, filter.Kind == FilterKind.Average ? typeof(double) : null));
 
             sb.Append(")");
         }
@@ -754,6 +757,7 @@ namespace PMCubeExplorer.OlapServer.Sql
             JoinTableToConditionMapping.Clear();
             CaseAttributeAliases.Clear();
             EventAttributeAliases.Clear();
+            Parameters.Clear();
         }
 
         private void AddSelectColumnNames(string tableName, string columnName, Dictionary<string, IAttribute> aliasMap,
@@ -796,6 +800,17 @@ namespace PMCubeExplorer.OlapServer.Sql
         {
             string alias = Formatter.FormatAlias(tableName, columnName);
             OrderByAttributeNames.Add(CaseAttributeAliases.ContainsKey(alias) || EventAttributeAliases.ContainsKey(alias) ? alias : FormatSelectColumn(tableName, columnName));
+        }
+
+        /// <summary>
+        /// Adds a filter's value as a parameter of the attribute's type (or of the given type) and
+        /// returns its placeholder.
+        /// </summary>
+        private string AddParameter(SimpleAttribute attribute, string value, Type type = null)
+        {
+            string name = "p" + Parameters.Count;
+            Parameters.Add(name, Convert.ChangeType(value, type ?? Type.GetType(attribute.Type), CultureInfo.InvariantCulture));
+            return Formatter.FormatParameter(name);
         }
 
         private string GetAggregationFunction(string attribute)

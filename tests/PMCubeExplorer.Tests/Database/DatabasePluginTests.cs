@@ -40,6 +40,8 @@ namespace PMCubeExplorer.Tests.Database
                 var lines = new LineCollector();
                 provider.ProcessLinesOnRead("SELECT name FROM t ORDER BY id", lines);
                 Assert.Equal(new[] { "a", "b" }, lines.Values);
+                // ProcessLinesOnRead closes its reader and the connection it opened, so the next query runs.
+                Assert.Equal(2, provider.GetDataTable("SELECT id FROM t").Rows.Count);
                 provider.Disconnect();
 
                 db.Settings.Password = "wrong";

@@ -164,7 +164,7 @@ namespace PMCubeExplorer.Tests.Olap
                     var sc = new SqlCreator3(metadata, cube, provider.Formatter, classifier);
                     string sql = sc.GetEventLogSqlStatement(cube.Cells[i, j], true);
                     string classifierAlias = DefaultOlapOperation.GetClassifierAlias(classifier, provider.Formatter, metadata, cube);
-                    DataTable eventData = provider.GetDataTable(sql);
+                    DataTable eventData = provider.GetDataTable(sql, sc.Parameters);
                     var log = new EventLogParser(metadata, provider.Formatter, classifierAlias).Parse(eventData, sc.CaseAttributeAliases, sc.EventAttributeAliases);
                     result.Cells[i, j] = new ResultCell(cube.Cells[i, j]) { EventLog = log, Sql = sql };
                 }
@@ -224,16 +224,16 @@ namespace PMCubeExplorer.Tests.Olap
         internal static IEnumerable<string> PreviewCount(IDBConnectionProvider provider, MetadataContainer metadata, PreviewCube cube)
         {
             var classifier = new DimensionAttributeClassifier(metadata.Cube.EventDimensions[0]);
-            Func<string, int> count = sql =>
+            Func<SqlCreator3, Func<SqlCreator3, string>, int> count = (creator, statement) =>
             {
-                var table = provider.GetDataTable(sql);
+                var table = provider.GetDataTable(statement(creator), creator.Parameters);
                 Assert.Equal(provider.Formatter.CountResultType(), table.Columns[0].DataType);
                 return Convert.ToInt32(table.Rows[0][0]);
             };
             foreach (PreviewCell cell in cube.Cells)
             {
-                cell.PreviewCaseCount = count(new SqlCreator3(metadata, cube, provider.Formatter, classifier).GetNumberOfCasesStatement(cell));
-                cell.PreviewEventCount = count(new SqlCreator3(metadata, cube, provider.Formatter, classifier).GetNumberOfEventsStatement(cell));
+                cell.PreviewCaseCount = count(new SqlCreator3(metadata, cube, provider.Formatter, classifier), creator => creator.GetNumberOfCasesStatement(cell));
+                cell.PreviewEventCount = count(new SqlCreator3(metadata, cube, provider.Formatter, classifier), creator => creator.GetNumberOfEventsStatement(cell));
             }
             return cube.Cells.Cast<PreviewCell>().Select(c => c.Label + " " + c.CountPreview);
         }
@@ -309,6 +309,15 @@ namespace PMCubeExplorer.Tests.Olap
 
                 Assert.Equal("101: create check ship deliver; 104: create ship deliver", traces(cube => cube.Filters.Add(new EventAttributeCaseFilter
                     { Kind = FilterKind.Sum, Variable = metadata.Cube.EventTable.Attributes[2], Operator = FilterOperator.GreaterThan, Value = "50" })));
+
+                // Filter values are parameters of the attribute's type, text as typed; an average may have a fraction.
+                Assert.Equal("101: ship; 102: ship; 104: ship; 105: ship", traces(cube => cube.Filters.Add(new SimpleAttributeFilter
+                    { Variable = metadata.Cube.EventTable.Attributes[1], Operator = FilterOperator.EqualTo, Value = "carl" })));
+                Assert.Equal("102: create ship; 104: create ship deliver", traces(cube =>
+                {
+                    cube.Filters.Add(new EventAttributeCaseFilter { Kind = FilterKind.Exists, Variable = metadata.Cube.EventTable.Attributes[1], Operator = FilterOperator.NotEqualTo, Value = "bob's" });
+                    cube.Filters.Add(new EventAttributeCaseFilter { Kind = FilterKind.Average, Variable = metadata.Cube.EventTable.Attributes[2], Operator = FilterOperator.GreaterThan, Value = "16.5" });
+                }));
 
                 // The events of a case in one phase become one event: costs summed, the rest by the default (MIN).
                 Assert.Equal(new[] { "101 Berlin Bike 1: Order 08:00 ann 15 1 101, Ship 10:00 carl 50 3 101",
