@@ -32,11 +32,12 @@ namespace PMCubeExplorer.ConformanceChecking.ProcessTree
             foreach (SimpleTrace trace in traceConformances.Keys)
             {
                 Conformance conformance = traceConformances[trace];
-                // The trace length and the expected count are each reduced by 2 before dividing,
-                // and each half contributes at most 0.5. With 2 unexpected events in a 6-event
-                // trace and 1 missing of 6 expected, fitness is (1 - 2/4)/2 + (1 - 1/4)/2 = 0.625.
-                double traceFitness = ((1 - (((double) conformance.UnexpectedEventsCount) / (trace.Count - 2))) / 2
-                                      + (1 - ((double) conformance.MissingEventCount / (conformance.ExpectedEventCount - 2))) / 2);
+                // The trace length and the expected count are each reduced by 2 (start and end)
+                // before dividing, but not below 1, and each half contributes at most 0.5. With 2
+                // unexpected events in a 6-event trace and 1 missing of 6 expected, fitness is
+                // (1 - 2/4)/2 + (1 - 1/4)/2 = 0.625.
+                double traceFitness = ((1 - (((double) conformance.UnexpectedEventsCount) / Math.Max(1, trace.Count - 2))) / 2
+                                      + (1 - ((double) conformance.MissingEventCount / Math.Max(1, conformance.ExpectedEventCount - 2))) / 2);
                 // Each trace's score is weighted by its frequency in the log, so the final result
                 // is a frequency-weighted mean.
                 scores.Add(traceFitness * eventLog[trace]);
@@ -259,6 +260,12 @@ namespace PMCubeExplorer.ConformanceChecking.ProcessTree
 
                 // remove first nodes that were used in best split
                 RemoveIndices(indices, currentTraceIndex);
+            }
+
+            // Events after the last child's split are unexpected here.
+            for (int i = currentTraceIndex; i < trace.Count; i++)
+            {
+                conformance.AddUnexpectedEvent(node, trace[i].Name);
             }
 
             for (int i = 0; i < node.Children.Count; i++)
@@ -495,8 +502,8 @@ namespace PMCubeExplorer.ConformanceChecking.ProcessTree
             // one of the events matches this node, so other events are unexpected
             else if (trace.Count > 1)
             {
-                // This removes the matched event from the trace passed in, so the caller's
-                // subtrace is changed.
+                // The matched event is removed from a copy: the trace may be a key of the log.
+                trace = trace.Copy();
                 if (!trace.RemoveFirstOccurence(node.EventName))
                 {
                     conformance.AddMissingEvent(node, node.EventName);

@@ -112,6 +112,23 @@ namespace PMCubeExplorer.Tests.Conformance
         }
 
         [Fact]
+        public void ProcessTreeCheckChargesEveryEventOnceAndLeavesTheLogAsItWas()
+        {
+            // start; (a; b); end over start a b a end: the second a comes after b's split and is unexpected.
+            var nested = new Tree(Node<SequenceNode>(new LeafNode("start"), Node<SequenceNode>(new LeafNode("a"), new LeafNode("b")), new LeafNode("end")));
+            Assert.Equal(1, ((ProcessTreeConformanceCheckingResult)Fitness(nested, LogMetricsTests.Cell("a b a"))).TotalConformance.UnexpectedEventsCount);
+
+            // A leaf as the root gets the log's own trace: start and end are unexpected, the trace stays whole.
+            var metrics = LogMetricsTests.Cell("a");
+            var leaf = (ProcessTreeConformanceCheckingResult)Fitness(new Tree(new LeafNode("a")), metrics);
+            Assert.Equal(2, leaf.TotalConformance.UnexpectedEventsCount);
+            Assert.Equal(3, metrics.SimpleEventLog.Keys.Single().Count);
+
+            // start; end expects nothing besides start and end: a is unexpected, nothing is missing.
+            Assert.Equal(0.5, Fitness(new Tree(Node<SequenceNode>(new LeafNode("start"), new LeafNode("end"))), LogMetricsTests.Cell("a")).Fitness, 12);
+        }
+
+        [Fact]
         public void TheReferenceModelIsCheckedAgainstTheLogOfEveryCellThatHasAModel()
         {
             // CalculateFitnessToSelectedCellOperation: the cell's own model only decides whether
