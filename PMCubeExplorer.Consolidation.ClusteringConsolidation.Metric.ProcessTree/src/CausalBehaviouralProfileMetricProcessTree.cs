@@ -160,6 +160,9 @@ namespace PMCubeExplorer.Consolidation.ClusteringConsolidation.Metric.ProcessTre
         {
             profile.OrderRelations.SetValue(from, to, OrderRelation.ObservationConcurrencyRelation);
             profile.OrderRelations.SetValue(to, from, OrderRelation.ObservationConcurrencyRelation);
+
+            profile.CoOccurenceRelations.SetValue(from, to, true);
+            profile.CoOccurenceRelations.SetValue(to, from, true);
         }
 
     }

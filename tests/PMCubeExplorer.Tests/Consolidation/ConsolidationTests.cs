@@ -83,6 +83,11 @@ namespace PMCubeExplorer.Tests.Consolidation
                 Assert.Equal(new[] { models[1, 1] }, result.Outliers);
             }
 
+            // Parallel tasks always occur together, as in a sequence: looped, both bodies have the same profile.
+            var loops = new IProcessModel[,] { { new Tree(Node<LoopNode>(Node<ParallelNode>(new LeafNode("b"), new LeafNode("c")), new LeafNode(string.Empty))),
+                new Tree(Node<LoopNode>(Node<SequenceNode>(new LeafNode("b"), new LeafNode("c")), new LeafNode(string.Empty))) } };
+            Assert.Equal(0, Cluster(loops, settings).DistanceMatrix[0, 1]);
+
             // a cell's model carries the cell's label (the discovery stage hands the models to the result cube)
             var region = new Dimension { Name = "Region" };
             var product = new Dimension { Name = "Product" };
