@@ -89,12 +89,15 @@ namespace PMCubeExplorer.Diff.LogDiff
                     // matching transition would leave t null.
                     var t = ats.Transitions.FirstOrDefault(transition => transition.From == currentState && transition.Activity == e.Name);
                     currentState = t.To;
-                    // A loop that revisits a transition adds 1 again, so a key-1 entry can exceed
-                    // the trace frequency.
-                    t.AddAnnotation(1, count);
-                    coveredTransitions.Add(t);
-                    currentState.AddAnnotation(1, count);
-                    coveredStates.Add(currentState);
+                    // A loop that revisits a state or transition annotates it once per trace.
+                    if (coveredTransitions.Add(t))
+                    {
+                        t.AddAnnotation(1, count);
+                    }
+                    if (coveredStates.Add(currentState))
+                    {
+                        currentState.AddAnnotation(1, count);
+                    }
                 }
 
                 // Uncovered items get 0 with the same frequency, so each item's frequencies sum to

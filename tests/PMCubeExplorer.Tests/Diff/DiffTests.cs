@@ -99,6 +99,11 @@ namespace PMCubeExplorer.Tests.Diff
             var b = merged.States.Single(state => state.Name == "b");
             Assert.Equal(0.25 / Math.Sqrt(0.3125), b.EffectSize, 6);
             Assert.InRange(b.StatisticalPValue, 0.1, 1);
+
+            // a loop passes state a and the transition a -> b twice, the case counts once
+            var looped = (MergedATS)diff.Compare(LogMetricsTests.Cell("a b a b").SimpleEventLog, cell2.SimpleEventLog);
+            Assert.Equal(new Dictionary<double, int> { { 1, 1 } }, looped.States.Single(state => state.Name == "a").Annotation1);
+            Assert.Equal(new Dictionary<double, int> { { 1, 1 } }, looped.Transitions.Single(t => t.From.Name == "a" && t.Activity == "b").Annotation1);
         }
     }
 }
