@@ -487,12 +487,19 @@ namespace ProMiNET
                 // where they exist, e.g. replacing index 0 sets no predecessor and replacing the
                 // last index sets no successor.
                 item.Successor = null;
-                // greab the values from the old ones and assign them to the new item
+                // greab the values from the old ones and assign them to the new item,
+                // and link the neighbours to the new item
                 if (pIndex > 0)
+                {
                     value.Predecessor = this.mImpl[pIndex - 1];
+                    this.mImpl[pIndex - 1].Successor = value;
+                }
                 // Count is unchanged by a replacement, so Count - 1 is still the last index here.
                 if (pIndex < mImpl.Count - 1)
+                {
                     value.Successor = this.mImpl[pIndex + 1];
+                    this.mImpl[pIndex + 1].Predecessor = value;
+                }
                 // now we assign the new value to the internal list
                 this.mImpl[pIndex] = value;
                 // and finally we publish a collection changed notification

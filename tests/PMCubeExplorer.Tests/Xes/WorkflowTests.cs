@@ -23,6 +23,10 @@ namespace PMCubeExplorer.Tests.Xes
             workflow.SelectWorkflowStepAt(0);
             workflow.SelectedWorkflowStep = new WorkflowStep(WorkflowStepType.Export, typeof(int));
             Assert.Same(import, workflow.SelectedWorkflowStep);
+            // the neighbour of a replaced step links to its replacement
+            var replacement = new WorkflowStep(WorkflowStepType.Import, typeof(long));
+            workflow[0] = replacement;
+            Assert.Same(replacement, mining.Predecessor);
             workflow.Clear();
             Assert.Empty(workflow);
             Assert.Null(workflow.SelectedWorkflowStep);
