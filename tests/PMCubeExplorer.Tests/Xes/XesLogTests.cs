@@ -93,8 +93,8 @@ namespace PMCubeExplorer.Tests.Xes
             // Four traces are fewer than the default minimum of ten.
             Assert.Equal(MaturityLevel.One, new Result(log).MaturityLevel);
             var result = new Result(log, new LogAnalysisParameter(4, 4, 0, "Semantic", 50));
-            // Globals fully covered and one trace variant; the default classifier limits are never met.
-            Assert.Equal(MaturityLevel.Three, result.MaturityLevel);
+            // Globals and the classifier's keys fully covered, one trace variant, no semantic extension.
+            Assert.Equal(MaturityLevel.Four, result.MaturityLevel);
             Assert.Equal(1, result.DifferentTraces);
             Assert.Equal(100, result.GlobalEventAttributes["time:timestamp"].Percentage);
             Assert.Equal(8, result.ExtensionFrequencies[XExtensionManager.Instance.GetByPrefix("time")]);

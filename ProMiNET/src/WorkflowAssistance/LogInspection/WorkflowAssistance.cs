@@ -98,8 +98,7 @@ namespace ProMiNET.WorkflowAssistance.LogInspection
                 }
 
                 // Every key starts with a limit of 100, so a fresh result only counts as covered
-                // if each key is fully covered; the overall limit is also 100 and must be
-                // exceeded, so the default check can never succeed.
+                // if each key is fully covered; the overall limit is also 100.
                 mKeyPercentageLimits.Add(attributeHeader, 100);
             }
 
@@ -116,7 +115,7 @@ namespace ProMiNET.WorkflowAssistance.LogInspection
         /// <param name="pEventClassifier">The classifier that was applied to the log (has to be instantiated)</param>
         /// <param name="pAttributeResultSet">The results received when applying the classifier to the log (Keys of both, given classifier and given AttributeResultSet, must be equal and their counts must also be the equal)</param>
         /// <param name="pNotDefinedKeys">List of keys, that were defined by the classifier but were not found by the log</param>
-        /// <param name="pOverallPercentageLimit">The percentage that the classifiers overall result has to exceed to be satisfyingly covered</param>
+        /// <param name="pOverallPercentageLimit">The percentage that the classifiers overall result has to reach to be satisfyingly covered</param>
         /// <param name="pKeyPercentageLimits">Percentage limits for the keys to be satisfyingly covered</param>
         public ClassifierResult(IXEventClassifier pEventClassifier, AttributeResultSet pAttributeResultSet, List<string> pNotDefinedKeys, double pOverallPercentageLimit, Dictionary<string, double> pKeyPercentageLimits)
             : this(pEventClassifier, pAttributeResultSet, pNotDefinedKeys)
@@ -214,8 +213,6 @@ namespace ProMiNET.WorkflowAssistance.LogInspection
             mKeyPercentageLimits = pKeyPercentageLimits;
             mOverallPercentageLimit = overallPercentage/pKeyPercentageLimits.Count;
 
-            // The overall limit must be strictly exceeded, so with equal key limits a result that
-            // only just meets every key limit fails the overall test.
             return IsCoverageSatisifying(pKeyPercentageLimits, mOverallPercentageLimit);
         }
 
@@ -326,7 +323,7 @@ namespace ProMiNET.WorkflowAssistance.LogInspection
         /// <summary>
         /// Compares all single percentages as well as the overall percentage with their percentage limits
         /// </summary>
-        /// <param name="pOverallPercentageLimit">Percentage limit the overall percentage has to exceed</param>
+        /// <param name="pOverallPercentageLimit">Percentage limit the overall percentage has to reach</param>
         /// <param name="pKeyPercentageLimits">Percentage limits for the single keys</param>
         /// <param name="pAttributesToIgnore">Names of the attributes that shouldn't be considered while computing the overall percentage and so on</param>
         /// <returns>The truncated difference of the first differing single percentage, otherwise the truncated difference of the overall percentage; 0 if no attribute is considered</returns>
@@ -365,7 +362,7 @@ namespace ProMiNET.WorkflowAssistance.LogInspection
         /// <summary>
         /// Compares the average of all single percentages with the overall percentage limit
         /// </summary>
-        /// <param name="pOverallPercentageLimit">Percentage limit the overall percentage has to exceed</param>
+        /// <param name="pOverallPercentageLimit">Percentage limit the overall percentage has to reach</param>
         /// <param name="pAttributesToIgnore">Names of the attributes that shouldn't be considered while computing the overall percentage and so on</param>
         /// <returns>The truncated difference of the overall percentage and its limit; 0 if no attribute is considered</returns>
         private int ComparePercentages(double pOverallPercentageLimit, List<string> pAttributesToIgnore)
@@ -411,8 +408,7 @@ namespace ProMiNET.WorkflowAssistance.LogInspection
 
                 overallPercentage += AttributeResults[kv.Key].Percentage;
             }
-            // Strict comparison: an average equal to the overall limit is not enough.
-            return pOverallPercentageLimit < overallPercentage/pKeyPercentageLimits.Count;
+            return pOverallPercentageLimit <= overallPercentage/pKeyPercentageLimits.Count;
         }
 
         #endregion
