@@ -42,8 +42,8 @@ namespace PMCubeExplorer.ETL.Adapter.CSV
         }
 
         /// <summary>
-        /// Up to chunkSize lines; a selected column gets the cell under its header, an unselected
-        /// one stays empty. Empty lines are skipped.
+        /// Up to chunkSize lines; a selected column gets the cell under its header (an unselected
+        /// one has no column). Empty lines are skipped.
         /// </summary>
         public override DataTable Read(int chunkSize, IDataSourceToStagingAreaMapping mapping)
         {

@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Collections.ObjectModel;
+using System.Linq;
 using PMCubeExplorer.ETL.StagingArea;
 
 namespace PMCubeExplorer.ETL.Adapter.CSV
@@ -84,8 +85,8 @@ namespace PMCubeExplorer.ETL.Adapter.CSV
 
 
         /// <summary>
-        /// Builds a schema holding exactly one table, named TableName, with one attribute per item
-        /// in Items order.
+        /// Builds a schema holding exactly one table, named TableName, with one attribute per
+        /// selected item in Items order.
         /// </summary>
         public SASchema GetStagingAreaSchema()
         {
@@ -96,7 +97,7 @@ namespace PMCubeExplorer.ETL.Adapter.CSV
 
             schema.Add(table);
             // An empty Items yields a table with no columns.
-            foreach (var item in Items)
+            foreach (var item in Items.Where(item => item.IsSelected))
             {
                 // A null DatabaseAttribute on an item is passed to table.Add as it stands.
                 table.Add(item.DatabaseAttribute);

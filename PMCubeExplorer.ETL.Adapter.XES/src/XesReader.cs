@@ -108,7 +108,7 @@ namespace PMCubeExplorer.ETL.Adapter.XES
         }
 
         /// <summary>
-        /// Unselected items and items at Log level leave their column unset. The stored value is
+        /// Unselected items have no column, and items at Log level leave theirs unset. The stored value is
         /// the attribute object taken by key from the trace or event.
         /// </summary>
         private DataRow GetRow(DataTable data, IXTrace currentTrace, IXEvent currentEvent, DataSourceToStagingAreaMapping mapping)

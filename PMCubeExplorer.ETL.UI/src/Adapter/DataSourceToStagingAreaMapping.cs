@@ -1,5 +1,6 @@
 using System.Collections.ObjectModel;
 using System.ComponentModel;
+using System.Linq;
 using PMCubeExplorer.ETL.StagingArea;
 
 namespace PMCubeExplorer.ETL.UI.Adapter
@@ -129,9 +130,9 @@ namespace PMCubeExplorer.ETL.UI.Adapter
 			var schema = new SASchema();
 			var table = new SATable(){Name = TableName};
 			schema.Add(table);
-            // Attributes are added in the collection's order, which is the order shown in the
-            // editor's list.
-            foreach (var item in Items)
+            // The selected items' attributes are added in the collection's order, which is the
+            // order shown in the editor's list.
+            foreach (var item in Items.Where(item => item.IsSelected))
             {
                 table.Add(item.DatabaseAttribute);
             }

@@ -86,7 +86,8 @@ namespace PMCubeExplorer.Tests.EtlUi
                     var mapping = (DataSourceToStagingAreaMapping)new CsvMappingEditorInitializer().InitMapping(path, options, db.Plugin.Formatter);
                     mapping.Items[3].IsSelected = false;
 
-                    Assert.Equal(new[] { "case_nr activity resource note", "1 pay bob -", "1 register ann -", "2 register carl -" },
+                    // The column that is not selected for import is left out of the staging table.
+                    Assert.Equal(new[] { "case_nr activity resource", "1 pay bob", "1 register ann", "2 register carl" },
                         ImportAndSelect(db, plugin.GetReader(path, options), mapping, "case_nr, activity"));
                 }
             }
