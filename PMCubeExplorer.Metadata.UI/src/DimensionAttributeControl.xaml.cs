@@ -45,10 +45,8 @@ namespace PMCubeExplorer.Metadata.UI
         {
             // A default pair has a null key and level, so the dialog opens empty.
             DimensionAttributeDialog dialog = new DimensionAttributeDialog(new KeyValuePair<string, DimensionLevel>(), Dimensions);
-            dialog.ShowDialog();
-
-            // Success is judged from the dialog's fields, not from the ShowDialog result.
-            if (!string.IsNullOrEmpty(dialog.AttributeName) && dialog.Level != null)
+            // Only OK, enabled once both fields are set, adds the mapping.
+            if (dialog.ShowDialog() == true && !string.IsNullOrEmpty(dialog.AttributeName) && dialog.Level != null)
             {
                 TableInfo.DimensionAttributes.Add(new KeyValuePair<string, DimensionLevel>(dialog.AttributeName, dialog.Level));
             }
@@ -71,11 +69,10 @@ namespace PMCubeExplorer.Metadata.UI
             {
                 KeyValuePair<string, DimensionLevel> selection = (KeyValuePair<string, DimensionLevel>)this.ListBoxFactTableDimensionAttributes.SelectedItem;
                 DimensionAttributeDialog dialog = new DimensionAttributeDialog(selection, Dimensions);
-                dialog.ShowDialog();
-                if (!string.IsNullOrEmpty(dialog.AttributeName) && dialog.Level != null)
+                if (dialog.ShowDialog() == true && !string.IsNullOrEmpty(dialog.AttributeName) && dialog.Level != null)
                 {
                     // Remove then Add moves the edited entry to the end. The dialog opens
-                    // prefilled, so closing it unchanged still re-adds the same pair.
+                    // prefilled, so OK without changes still re-adds the same pair.
                     TableInfo.DimensionAttributes.Remove(selection);
                     TableInfo.DimensionAttributes.Add(new KeyValuePair<string, DimensionLevel>(dialog.AttributeName, dialog.Level));
                 }

@@ -95,7 +95,8 @@ namespace PMCubeExplorer.Metadata.UI
 
         private void ButtonOK_Click(object sender, RoutedEventArgs e)
         {
-            this.Close();
+            // Closes the dialog; Cancel and the close box leave DialogResult false.
+            this.DialogResult = true;
         }
     }
 }
