@@ -109,9 +109,9 @@ namespace ProMiNET.Miner
         {
             // The syntactic checks run before the semantic ones so that overrides of
             // CheckLogSemantical and CheckModelSemantical get non-null inputs with Attributes
-            // filled in. A null log, model or required collection throws from these checks. An
-            // empty log or a model without nodes only returns false, and this method then returns
-            // null.
+            // filled in. A null log or required collection throws from these checks; the model is
+            // optional and checked only when given. An empty log or a model without nodes only
+            // returns false, and this method then returns null.
             if (!CheckLogSyntactical(pEventLog))
             {
                 LogUtils.Log(LogLevel.Error,
@@ -119,9 +119,9 @@ namespace ProMiNET.Miner
                 return null;
             }
 
-            // The model is checked like the log: it must be non-null and contain at least one
-            // node, or no result is produced.
-            if (!CheckModelSyntactical(pProcessModel))
+            // A given model is checked like the log: it must contain at least one node, or no
+            // result is produced.
+            if (pProcessModel != null && !CheckModelSyntactical(pProcessModel))
             {
                 LogUtils.Log(LogLevel.Error,
                     String.Format("The given process model has to be syntactical correct to execute the '{0}' algorithm!", Name));
@@ -135,7 +135,7 @@ namespace ProMiNET.Miner
                 return null;
             }
 
-            if (!CheckModelSemantical(pProcessModel))
+            if (pProcessModel != null && !CheckModelSemantical(pProcessModel))
             {
                 LogUtils.Log(LogLevel.Error,
                     String.Format("The given process model has to be semantical correct to execute the '{0}' algorithm!", Name));
