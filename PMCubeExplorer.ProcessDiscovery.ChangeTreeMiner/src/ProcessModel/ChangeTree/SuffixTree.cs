@@ -98,9 +98,9 @@ namespace PMCubeExplorer.ProcessModel.ChangeTree
                 {
                     return new Tuple<bool, STNode>(false, s);
                 }
-                // Equals on List compares references, not contents, so this branch only runs when
-                // remainder is the very list stored as the edge label.
-                if (remainder.Equals(g.label))
+                // The remainder equals the edge label when it has its length and starts with it
+                // (event Names compared).
+                if (remainder.Count == g.label.Count && ListStartsWith(remainder, g.label))
                 {
                     g.dest.addRef(value);
                     return new Tuple<bool, STNode>(true, s);
